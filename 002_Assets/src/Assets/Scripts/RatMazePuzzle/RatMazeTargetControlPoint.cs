@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RatMazeTargetControlPoint
+{
+	public RatMazeDirection Direction;
+	public RatMazeControlPoint ControlPoint;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Gui_StorageItemTemplate : Gui_ItemTemplate
+{
+}

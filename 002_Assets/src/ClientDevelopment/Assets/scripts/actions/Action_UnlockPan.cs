@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Action_UnlockPan : GCAction
+{
+	public override void activate()
+	{
+		Game.current.currentScene.unlockPan();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Service_Thought : Service {
+    public Service_Thought() {
+    }
+}

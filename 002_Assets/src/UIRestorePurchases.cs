@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UIRestorePurchases : MonoBehaviour {
+
+	void restorePurchases_clicked()
+	{
+	}
+}
