@@ -4,6 +4,13 @@ using UnityEngine;
 [Serializable]
 public partial class UvFlipbookAnimator : MonoBehaviour
 {
+    public int uvAnimationTileX;
+    public int uvAnimationTileY;
+    public float framesPerSecond;
+    public bool playing;
+    public bool loop;
+    public float startTime;
+
     public UvFlipbookAnimator()
     {
         this.uvAnimationTileX = 24;

@@ -4,6 +4,10 @@ using UnityEngine;
 [Serializable]
 public partial class AnimatingTexture : MonoBehaviour
 {
+    public int uvAnimationTileX;
+    public int uvAnimationTileY;
+    public float framesPerSecond;
+
     public AnimatingTexture()
     {
         this.uvAnimationTileX = 24;

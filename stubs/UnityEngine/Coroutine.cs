@@ -1,0 +1,19 @@
+// Stand-in for Unity's UnityEngine.Coroutine: the engine can't be had here.
+using System.Collections;
+
+namespace UnityEngine
+{
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal string methodName;
+		internal bool done;
+		internal object waitingFor;
+		internal float resumeAt;
+
+		internal Coroutine()
+		{
+		}
+	}
+}

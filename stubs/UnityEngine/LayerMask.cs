@@ -1,0 +1,23 @@
+// Stand-in for Unity's UnityEngine.LayerMask: Unity's built-in layers, and the project's own layers numbered from 8 as they are first asked for.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct LayerMask
+	{
+		static List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+		public static int NameToLayer(string layerName)
+		{
+			if (string.IsNullOrEmpty(layerName))
+			{
+				return -1;
+			}
+			if (!layers.Contains(layerName))
+			{
+				layers.Add(layerName);
+			}
+			return layers.IndexOf(layerName);
+		}
+	}
+}

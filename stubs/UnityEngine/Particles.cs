@@ -1,0 +1,32 @@
+// Stand-ins for Unity's particles (ParticleSystem and the legacy ParticleEmitter, ParticleRenderer, ParticleAnimator): they keep their playing state; nothing is drawn.
+namespace UnityEngine
+{
+	public sealed class ParticleSystem : Component
+	{
+		public bool enableEmission = true;
+		public bool isPlaying;
+
+		public void Play()
+		{
+			isPlaying = true;
+		}
+
+		public void Stop()
+		{
+			isPlaying = false;
+		}
+	}
+
+	public sealed class ParticleEmitter : Component
+	{
+		public bool emit = true;
+	}
+
+	public sealed class ParticleRenderer : Renderer
+	{
+	}
+
+	public sealed class ParticleAnimator : Component
+	{
+	}
+}
