@@ -27,4 +27,8 @@ namespace UnityEngine
 	public sealed class HideInInspector : Attribute
 	{
 	}
+
+	public sealed class SerializeField : Attribute
+	{
+	}
 }

@@ -7,6 +7,26 @@ namespace UnityEngine
 	{
 		static List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
 
+		int mask;
+
+		public int value
+		{
+			get { return mask; }
+			set { mask = value; }
+		}
+
+		public static implicit operator int(LayerMask mask)
+		{
+			return mask.mask;
+		}
+
+		public static implicit operator LayerMask(int intVal)
+		{
+			LayerMask mask = new LayerMask();
+			mask.mask = intVal;
+			return mask;
+		}
+
 		public static int NameToLayer(string layerName)
 		{
 			if (string.IsNullOrEmpty(layerName))

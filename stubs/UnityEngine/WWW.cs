@@ -73,6 +73,11 @@ namespace UnityEngine
 		{
 			fields[fieldName] = value;
 		}
+
+		public void AddField(string fieldName, int i)
+		{
+			AddField(fieldName, i.ToString());
+		}
 	}
 
 	public sealed class AssetBundle : Object

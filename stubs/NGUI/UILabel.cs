@@ -1,0 +1,204 @@
+// Stand-in for NGUI's UILabel: the library can't be had here; it keeps its text and wraps it to its line width, each character taken as half the font size wide.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UILabel : UIWidget
+{
+	public enum Effect
+	{
+		None,
+		Shadow,
+		Outline,
+	}
+
+	[SerializeField]
+	UIFont mFont;
+	[SerializeField]
+	string mText = "";
+	[SerializeField]
+	int mLineWidth;
+	[SerializeField]
+	int mMaxLineCount;
+	[SerializeField]
+	bool mMultiline = true;
+	[SerializeField]
+	bool mEncoding = true;
+	[SerializeField]
+	bool mPassword;
+	[SerializeField]
+	UIFont.SymbolStyle mSymbols = UIFont.SymbolStyle.Uncolored;
+	string mProcessedText;
+
+	public Effect effectStyle = Effect.None;
+	public Color effectColor = Color.black;
+
+	public UIFont font
+	{
+		get { return mFont; }
+		set
+		{
+			mFont = value;
+			Changed();
+		}
+	}
+
+	public string text
+	{
+		get { return mText; }
+		set
+		{
+			string v = value ?? "";
+			if (mText != v)
+			{
+				mText = v;
+				Changed();
+			}
+		}
+	}
+
+	public int lineWidth
+	{
+		get { return mLineWidth; }
+		set
+		{
+			mLineWidth = value;
+			Changed();
+		}
+	}
+
+	public int maxLineCount
+	{
+		get { return mMaxLineCount; }
+		set
+		{
+			mMaxLineCount = value;
+			Changed();
+		}
+	}
+
+	public bool multiLine
+	{
+		get { return mMultiline; }
+		set
+		{
+			mMultiline = value;
+			Changed();
+		}
+	}
+
+	public bool supportEncoding
+	{
+		get { return mEncoding; }
+		set
+		{
+			mEncoding = value;
+			Changed();
+		}
+	}
+
+	public UIFont.SymbolStyle symbolStyle
+	{
+		get { return mSymbols; }
+		set { mSymbols = value; }
+	}
+
+	public bool password
+	{
+		get { return mPassword; }
+		set
+		{
+			mPassword = value;
+			Changed();
+		}
+	}
+
+	void Changed()
+	{
+		mProcessedText = null;
+		mChanged = true;
+	}
+
+	float CharWidth
+	{
+		get { return System.Math.Max(transform.localScale.x, 1f) * 0.5f; }
+	}
+
+	public string processedText
+	{
+		get
+		{
+			if (mProcessedText == null)
+			{
+				mProcessedText = Wrap(mPassword ? new string('*', mText.Length) : mText);
+			}
+			return mProcessedText;
+		}
+	}
+
+	int Length(string line)
+	{
+		return mEncoding ? UIFont.StripSymbols(line).Length : line.Length;
+	}
+
+	string Wrap(string text)
+	{
+		List<string> lines = new List<string>();
+		int maxChars = mLineWidth > 0 ? System.Math.Max(1, (int)(mLineWidth / CharWidth)) : int.MaxValue;
+		foreach (string paragraph in text.Replace("\r", "").Split('\n'))
+		{
+			string line = "";
+			foreach (string word in paragraph.Split(' '))
+			{
+				string candidate = line.Length == 0 ? word : line + " " + word;
+				if (line.Length > 0 && Length(candidate) > maxChars)
+				{
+					lines.Add(line);
+					line = word;
+				}
+				else
+				{
+					line = candidate;
+				}
+			}
+			lines.Add(line);
+		}
+		if (!mMultiline)
+		{
+			lines.RemoveRange(1, lines.Count - 1);
+		}
+		if (mMaxLineCount > 0 && lines.Count > mMaxLineCount)
+		{
+			lines.RemoveRange(mMaxLineCount, lines.Count - mMaxLineCount);
+		}
+		return string.Join("\n", lines);
+	}
+
+	public override Vector2 relativeSize
+	{
+		get
+		{
+			Vector2 size = mFont != null ? mFont.CalculatePrintedSize(processedText, mEncoding, mSymbols) : UIFont.Measure(processedText, mEncoding);
+			return new Vector2(System.Math.Max(size.x, 0.5f), size.y);
+		}
+	}
+
+	public override Material material
+	{
+		get { return mMat != null ? mMat : (mFont != null ? mFont.material : null); }
+		set { base.material = value; }
+	}
+
+	public override void MakePixelPerfect()
+	{
+		if (mFont != null)
+		{
+			transform.localScale = new Vector3(mFont.size, mFont.size, 1f);
+		}
+		base.MakePixelPerfect();
+	}
+
+	internal override string Describe()
+	{
+		return mText.Replace("\n", "\\n");
+	}
+}
