@@ -1,0 +1,7 @@
+public enum RatMazeDirection
+{
+	UP,
+	DOWN,
+	LEFT,
+	RIGHT
+}

@@ -1,0 +1,11 @@
+public enum PT
+{
+	INVALID,
+	ALPHA,
+	X,
+	Y,
+	WIDTH,
+	HEIGHT,
+	ROTATION,
+	AMBIENTLIGHT
+}

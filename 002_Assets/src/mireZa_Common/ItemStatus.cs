@@ -1,0 +1,9 @@
+public enum ItemStatus
+{
+	NOT_YET_FOUND,
+	TO_BE_FOUND,
+	AVAILABLE_IN_SCENE,
+	IN_HAND,
+	NO_LONGER_NEEDED,
+	LOCKED
+}

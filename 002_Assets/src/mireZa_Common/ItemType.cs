@@ -1,0 +1,9 @@
+public enum ItemType
+{
+	INVENTORY,
+	ITEM,
+	MATERIAL,
+	POWERUP,
+	ENERGY,
+	UPGRADE
+}

@@ -1,0 +1,6 @@
+public enum ItemUsage
+{
+	DRAG,
+	USE,
+	UTILIZE
+}

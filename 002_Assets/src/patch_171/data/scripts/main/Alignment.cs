@@ -1,0 +1,11 @@
+public enum Alignment
+{
+	NONE,
+	TOPLEFT,
+	TOP,
+	TOPRIGHT,
+	LEFT,
+	CENTER,
+	RIGHT,
+	BOTTOM
+}
