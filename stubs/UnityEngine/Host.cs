@@ -277,6 +277,7 @@ namespace UnityEngine
 					Call(b, "Start", null);
 				}
 			}
+			CallEach(running, "FixedUpdate");
 			CallEach(running, "Update");
 			RunInvocations();
 			RunCoroutines();

@@ -14,6 +14,11 @@ namespace UnityEngine
 			return (float)Math.Tan(f);
 		}
 
+		public static float Clamp(float value, float min, float max)
+		{
+			return value < min ? min : (value > max ? max : value);
+		}
+
 		public static int Clamp(int value, int min, int max)
 		{
 			return value < min ? min : (value > max ? max : value);

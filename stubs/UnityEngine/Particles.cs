@@ -20,6 +20,12 @@ namespace UnityEngine
 	public sealed class ParticleEmitter : Component
 	{
 		public bool emit = true;
+		public int emitted;
+
+		public void Emit()
+		{
+			emitted++;
+		}
 	}
 
 	public sealed class ParticleRenderer : Renderer
@@ -28,5 +34,6 @@ namespace UnityEngine
 
 	public sealed class ParticleAnimator : Component
 	{
+		public bool autodestruct;
 	}
 }

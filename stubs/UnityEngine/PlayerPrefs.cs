@@ -17,6 +17,12 @@ namespace UnityEngine
 			values[key] = value;
 		}
 
+		public static int GetInt(string key, int defaultValue)
+		{
+			object value;
+			return values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+		}
+
 		public static void DeleteAll()
 		{
 			values.Clear();

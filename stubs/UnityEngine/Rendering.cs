@@ -18,6 +18,7 @@ namespace UnityEngine
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public Shader shader;
 		public Color color = Color.white;
@@ -26,6 +27,17 @@ namespace UnityEngine
 		{
 			this.shader = shader;
 			name = shader == null ? "" : shader.name;
+		}
+
+		public Color GetColor(string propertyName)
+		{
+			Color value;
+			return colors.TryGetValue(propertyName, out value) ? value : color;
+		}
+
+		public void SetColor(string propertyName, Color value)
+		{
+			colors[propertyName] = value;
 		}
 
 		public Texture mainTexture

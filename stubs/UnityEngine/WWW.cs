@@ -82,6 +82,11 @@ namespace UnityEngine
 
 	public sealed class AssetBundle : Object
 	{
+		public bool Contains(string name)
+		{
+			return Resources.Load(name, typeof(TextAsset)) != null;
+		}
+
 		public Object Load(string name, Type type)
 		{
 			return Resources.Load(name, type);
@@ -113,6 +118,11 @@ namespace UnityEngine
 		public static string operatingSystem
 		{
 			get { return Environment.OSVersion.ToString(); }
+		}
+
+		public static string deviceUniqueIdentifier
+		{
+			get { return Environment.MachineName + "-" + Environment.UserName; }
 		}
 	}
 }

@@ -23,7 +23,7 @@ public class Gui_HelpArrow : MonoBehaviour
 		mStarted = true;
 	}
 
-	public void Initialize(GameObject target, float angle, float radius, Vector3 offset, bool isGui)
+	public void Initialize(GameObject target, float angle, float radius, Vector3 offset, bool isGui = false)
 	{
 		NGUITools.SetActive(this.gameObject, true);
 	

@@ -403,7 +403,7 @@ public static class GCTools
 		return null;
 	}
 
-	public static void MoveToLayer(Transform root, int layer)
+	public static void MoveToLayer(this Transform root, int layer)
 	{
 		root.gameObject.layer = layer;
 		foreach (Transform child in root)

@@ -26,10 +26,11 @@ public class Point2D
 		return new Point2D(x, y);
 	}
 
-	public void copyFrom(Point2D other)
+	public Point2D copyFrom(Point2D other)
 	{
 		x = other.x;
 		y = other.y;
+		return this;
 	}
 
 	public Point2D flipY()
@@ -55,6 +56,26 @@ public class Point2D
 	public bool isWithinRect(Rect rect)
 	{
 		return x >= rect.xMin && x <= rect.xMax && y >= rect.yMin && y <= rect.yMax;
+	}
+
+	public static Point2D operator +(Point2D a, Point2D b)
+	{
+		return new Point2D(a.x + b.x, a.y + b.y);
+	}
+
+	public static Point2D operator -(Point2D a, Point2D b)
+	{
+		return new Point2D(a.x - b.x, a.y - b.y);
+	}
+
+	public static Point2D operator *(Point2D a, float scale)
+	{
+		return new Point2D(a.x * scale, a.y * scale);
+	}
+
+	public static Point2D operator /(Point2D a, float divisor)
+	{
+		return new Point2D(a.x / divisor, a.y / divisor);
 	}
 
 	public override string ToString()

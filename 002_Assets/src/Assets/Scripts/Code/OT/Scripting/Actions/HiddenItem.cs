@@ -33,7 +33,7 @@ public class HiddenItem : FlourishableItem
 			objectiveName=id;
 		}
 
-		invBinding = this.myProfileManager.currentProfile.getItem(this.id);
+		invBinding = myProfileManager.currentProfile.getItem(this.id);
 		
 		finalization.onFinalize += finalize;
 	}

@@ -1,0 +1,6 @@
+public class SupportWrapper
+{
+	public static void Initialize()
+	{
+	}
+}
