@@ -9,6 +9,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		Boot.Start();
 		Run(Console.In);
 		return 0;
 	}

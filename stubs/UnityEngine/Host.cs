@@ -274,7 +274,11 @@ namespace UnityEngine
 				if (!b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
 				{
 					b.started = true;
-					Call(b, "Start", null);
+					IEnumerator routine = Call(b, "Start", null) as IEnumerator;
+					if (routine != null)
+					{
+						StartCoroutine(b, routine);
+					}
 				}
 			}
 			CallEach(running, "FixedUpdate");

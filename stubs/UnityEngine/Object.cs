@@ -96,7 +96,9 @@ namespace UnityEngine
 					}
 				}
 			}
-			return found.ToArray();
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

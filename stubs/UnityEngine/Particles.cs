@@ -6,14 +6,20 @@ namespace UnityEngine
 		public bool enableEmission = true;
 		public bool isPlaying;
 
-		public void Play()
+		public void Play(bool withChildren = true)
 		{
-			isPlaying = true;
+			foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
+			{
+				p.isPlaying = true;
+			}
 		}
 
-		public void Stop()
+		public void Stop(bool withChildren = true)
 		{
-			isPlaying = false;
+			foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
+			{
+				p.isPlaying = false;
+			}
 		}
 	}
 

@@ -90,7 +90,7 @@ namespace UnityEngine
 			}
 			else if (type == typeof(Texture2D) || type == typeof(Texture))
 			{
-				blank = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+				blank = new Texture2D(0, 0, TextureFormat.ARGB32, false);
 			}
 			else if (type == typeof(Material))
 			{

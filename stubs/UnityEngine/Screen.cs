@@ -3,8 +3,8 @@ namespace UnityEngine
 {
 	public static class Screen
 	{
-		public static int width = 1024;
-		public static int height = 768;
+		public static int width = 1280;
+		public static int height = 800;
 
 		public static Resolution currentResolution
 		{

@@ -51,7 +51,7 @@ public class StandardScriptsTests : Engine
 	[Fact]
 	public void ConnectButtonSendsItsMessageAndTheEventsLog()
 	{
-		string output = Play("add Button JSUseExample\nclick 100 650\nclick 100 300\nsend Button PlayerConnectd\nsend Button PlayerDisconected");
+		string output = Play("add Button JSUseExample\nclick 100 700\nclick 100 300\nsend Button PlayerConnectd\nsend Button PlayerDisconected");
 		Assert.Equal(1, output.Split("SendMessage ConnectToPlaySertivce has no receiver!").Length - 1);
 		Assert.Contains("Player Connected Event received", output);
 		Assert.Contains("Player Disconected Event received", output);

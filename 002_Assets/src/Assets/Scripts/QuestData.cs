@@ -821,7 +821,7 @@ public class QuestData
 			if( initNode.hasChild("helper") )
 			{
 				GCXmlNode helpernode = initNode.getChild("helper");
-				m_helper = (TaskHelper)Activator.CreateInstance( Type.GetType("QuestData+"+helpernode.getChild("helper_type").getAttribute("value") ) );
+				m_helper = (TaskHelper)System.Activator.CreateInstance( Type.GetType("QuestData+"+helpernode.getChild("helper_type").getAttribute("value") ) );
 	            if( m_helper == null )
 				{
 					Debug.LogWarning("Failed to create quest helper of class '" + helpernode.getChild("type").getAttribute("value") + "'.");

@@ -30,6 +30,11 @@ public class GCAction
 		return action;
 	}
 
+	protected static UnityEngine.Object[] FindObjectsOfType(Type type)
+	{
+		return UnityEngine.Object.FindObjectsOfType(type);
+	}
+
 	public virtual void initialize(Scene scene, GCXmlNode node)
 	{
 		this.scene = scene;

@@ -205,9 +205,9 @@ public class Main : MonoBehaviour
 		SetSaveData();
 	}
 
-	public static void FinishHOB(string puzzleID, int score, int foundItems)
+	public static void FinishHOB(string puzzleID, long score, int foundItems)
 	{
-		ParseWrapper.postScore(score, puzzleID);
+		ParseWrapper.postScore((int)score, puzzleID);
 	}
 
 	public static void SaveEpisodeBegin(string episodeID, Service_Loot.LootResult loot)

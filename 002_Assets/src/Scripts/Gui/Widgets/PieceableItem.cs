@@ -121,7 +121,7 @@ public class PieceableItem : DraggableItem
 
     public override void mouseMove(Point2D mouseLoc)
     {
-		if(isDragging)
+		if(zw)
 		{
 			if (!isAttachedToImmovable())
 			{

@@ -9,7 +9,7 @@ public class Action_SceneTransition : GCAction
    {
       if (Game.current.sceneTransition != null)
       {
-         if (Game.current.sceneTransition.CurrentMode == SceneTransition.Mode.COMPLETE || Game.current.sceneTransition.CurrentMode == SceneTransition.Mode.NONE)
+         if (Game.current.sceneTransition.CurrentMode == SceneTransition.Mode.COMPLETE || Game.current.sceneTransition.CurrentMode == SceneTransition.Mode.IDLE)
          {
             scene.requestSceneChange(transData);
          }
@@ -44,7 +44,7 @@ public class Action_SceneTransition : GCAction
                scene = Game.current.currentScene;
             }
          }
-         else if (Game.current.sceneTransition.CurrentMode == SceneTransition.Mode.COMPLETE || Game.current.sceneTransition.CurrentMode == SceneTransition.Mode.NONE)
+         else if (Game.current.sceneTransition.CurrentMode == SceneTransition.Mode.COMPLETE || Game.current.sceneTransition.CurrentMode == SceneTransition.Mode.IDLE)
          {
             scene.requestSceneChange(transData);
             delayFlag = false;

@@ -436,7 +436,7 @@ public class Gui_InventoryBar : Gui
 	{
 		foreach(KeyValuePair<string, NeighbourItem> item in list)
 		{
-			if(item.Value.NeighbourType != NeighbourItem.ENeighbourType.NOTPLAYING && item.Value.NeighbourType != NeighbourItem.ENeighbourType.PLAYNOW)
+			if(item.Value.NeighbourType != NeighbourItem.ENeighbourType.NOTPLAYING && item.Value.NeighbourType != NeighbourItem.ENeighbourType.INVITE)
 			{
 				AddFriendToBar(item.Value, false);
 			}

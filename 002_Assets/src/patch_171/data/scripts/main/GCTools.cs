@@ -169,6 +169,15 @@ public static class GCTools
 		return Math.Max(current - step, target);
 	}
 
+	public static double approachValue(double current, double target, double step)
+	{
+		if (current < target)
+		{
+			return Math.Min(current + step, target);
+		}
+		return Math.Max(current - step, target);
+	}
+
 	public static bool approachValue(ref float current, float target, float step)
 	{
 		current = approachValue(current, target, step);

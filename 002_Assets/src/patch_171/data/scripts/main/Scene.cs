@@ -23,6 +23,16 @@ public class Scene : GhostGameWidget
 		scripting.onRunScript += playScript;
 	}
 
+	public override void initAtlas(GCXmlNode node)
+	{
+		atlasID = node.getAttribute("atlas");
+		if (!String.IsNullOrEmpty(atlasID))
+		{
+			spriteAtlas = myBundleManager.loadPrefabFromAssetBundle(atlasID).GetComponent<UIAtlas>();
+			Clickmap = myBundleManager.loadTextureFromAssetBundle(atlasID + "_clickmap");
+		}
+	}
+
 	public override void cleanup()
 	{
 		base.cleanup();

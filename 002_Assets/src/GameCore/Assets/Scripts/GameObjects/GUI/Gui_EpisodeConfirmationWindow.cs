@@ -340,7 +340,7 @@ internal class Gui_EpisodeConfirmationWindow : GuiWindow
 		// Animate opening
        Service_Sound.play(SoundsManager.requestAudioClip("ui_menu_swoosh_in"), SoundType.EFFECT);
 		GCTools.playTweens(this.gameObject, 0, true, false, null, string.Empty);
-        UIDarkener.Instance.Show(this.gameObject);
+        UIDarkener.Instance.Show(this.gameObject, 0);
 	}
 	
 	public override void Close()

@@ -25,7 +25,7 @@ public class Gui_SpeechSystem : Gui
 		{
 			currentLabel = GuiManager.current.getGui("dialogue_box") as Gui_DialogueBox;
 		}
-		currentLabel.NewDialogue(Localization.Localize(text), Localization.Localize(speakerName), portrait, portraitSide, string.Empty);
+		currentLabel.NewDialogue(Localization.Localize(text), Localization.Localize(speakerName), portrait, portraitSide, string.Empty, null);
 	}
 
 	internal void cutOutSpeech()

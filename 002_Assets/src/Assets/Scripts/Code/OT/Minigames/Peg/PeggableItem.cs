@@ -94,7 +94,7 @@ public class PeggableItem : DraggableItem
 	{
 		if(bTexChanged)
 		{			
-			if(mouseIsDown && !string.IsNullOrEmpty(grabbedTexture))
+			if(zw && !string.IsNullOrEmpty(grabbedTexture))
 			{
 				setSprite(grabbedTexture);
 			}
@@ -138,7 +138,7 @@ public class PeggableItem : DraggableItem
 	{
 		base.mouseMove(mouseLoc);
 		
-		if(mouseIsDown)
+		if(zw)
 		{
 			this.tempPeg = null;
 			isBeingDragged = true;
@@ -275,7 +275,7 @@ public class PeggableItem : DraggableItem
 			}
 		}
 		
-		this.mouseIsDown = false;
+		this.zw = false;
 		this.location = this.location.copyFrom(originalLocation);
 		this.occupiedPeg = null;
 		this.previousPeg = null;

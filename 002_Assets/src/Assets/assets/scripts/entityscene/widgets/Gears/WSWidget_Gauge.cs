@@ -78,7 +78,7 @@ public class Gauge : GhostGameWidget
 
 	private void setState(Valve.ValveState newState){
 		float theRotation = 0;
-		if (newState == Valve.ValveState.MIN) {
+		if (newState == Valve.ValveState.OFF) {
 			theRotation = 90;
 		}
 		else if (newState == Valve.ValveState.HALF){

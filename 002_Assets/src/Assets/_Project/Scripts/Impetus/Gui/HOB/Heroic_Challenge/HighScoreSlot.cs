@@ -63,7 +63,7 @@ public class HighScoreSlot : MonoBehaviour
 			else
 				{
 				scoreLabel.text = friend.GetRhogScore(Service_RHog.lastPuzzleInstance, NeighbourItem.ScoreType.WEEKLY).ToString("#,##0");
-				if(friend.NeighbourType == NeighbourItem.ENeighbourType.NOTINVITED)
+				if(friend.NeighbourType == NeighbourItem.ENeighbourType.DEFAULT)
 					{
 					NGUITools.SetActive(addButton.gameObject, true);
 					}

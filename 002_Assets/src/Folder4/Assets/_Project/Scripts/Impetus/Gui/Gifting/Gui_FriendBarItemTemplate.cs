@@ -59,7 +59,7 @@ public class Gui_FriendBarItemTemplate : MonoBehaviour
 			if(neighbourItem.NeighbourType == NeighbourItem.ENeighbourType.SELF)
 				{
 				}
-			else if(neighbourItem.NeighbourType == NeighbourItem.ENeighbourType.NOTINVITED)
+			else if(neighbourItem.NeighbourType == NeighbourItem.ENeighbourType.DEFAULT)
 				{
 				((Gui_GiftingWindow)GuiManager.current.getGui("gifting_window")).Open();
 				}

@@ -1,0 +1,6 @@
+public enum AppRequestType
+{
+	ASK,
+	GIFT,
+	INVITE
+}

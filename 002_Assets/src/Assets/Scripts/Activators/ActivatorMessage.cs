@@ -1,0 +1,4 @@
+public enum ActivatorMessage
+{
+	PAN_STOP
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ItemWindow
+{
+	GameObject GetItem(string itemName);
+}
