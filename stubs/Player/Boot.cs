@@ -8,6 +8,8 @@ public static class Boot
 	static readonly string[][] windows =
 	{
 		new[] { "full_screen_darkener", "Gui", "UISprite" },
+		new[] { "darkener", "UIDarkener", "UIPanel" },
+		new[] { "tooltip", "UICursorTooltip" },
 		new[] { "gameplay", "Gui_Gameplay" },
 		new[] { "cursor", "Gui_Cursor", "UISprite" },
 		new[] { "dragger", "Gui_Dragger" },
@@ -20,9 +22,39 @@ public static class Boot
 		new[] { "inventory", "Gui_InventoryBar" },
 		new[] { "help_box", "Gui_HelpBox" },
 		new[] { "dialogue_box", "Gui_DialogueBox" },
+		new[] { "speech", "Gui_SpeechSystem" },
 		new[] { "rhog_bar", "Gui_RHogBar" },
+		new[] { "hob_tally", "Gui_HOBTallyScreen" },
+		new[] { "hob_ranked_complete", "Gui_HOBRankedCompleteWindow" },
+		new[] { "hob_unranked_complete", "Gui_HOBUnrankedCompleteWindow" },
+		new[] { "hob_ranked_confirm", "Gui_HobRankedConfirmationWindow" },
+		new[] { "hob_unranked_confirm", "Gui_HobUnrankedConfirmationWindow" },
 		new[] { "map", "Gui_MapScreen" },
-		new[] { "scene_transition", "Gui_SceneTransition" },
+		new[] { "collections_window", "Gui_Collections" },
+		new[] { "single_exhibit", "Gui_CollectionShop" },
+		new[] { "exit_memory_window", "Gui_ExitMemoryWindow" },
+		new[] { "shop", "Gui_ShopWindow" },
+		new[] { "hintshop", "Gui_ShopWindow" },
+		new[] { "hobshop", "Gui_ShopWindow" },
+		new[] { "energy_menu", "Gui_ShopWindow" },
+		new[] { "storage", "Gui_StorageWindow" },
+		new[] { "currency_store_window", "Gui_CurrencyStoreWindow" },
+		new[] { "confirm_purchase", "Gui_ConfirmPurchaseWindow", "UIPanel" },
+		new[] { "material_info", "Gui_ConfirmPurchaseWindow", "UIPanel" },
+		new[] { "promo_window", "Gui_PromoWindow" },
+		new[] { "currency_bar", "Gui_CurrencyBar" },
+		new[] { "ep_confirm", "Gui_EpisodeConfirmationWindow" },
+		new[] { "episode_rewards", "Gui_EpisodeRewardsWindow" },
+		new[] { "gifting_window", "Gui_GiftingWindow" },
+		new[] { "inbox", "Gui_InboxWindow" },
+		new[] { "quest_complete_window", "Gui_QuestCompleteWindow" },
+		new[] { "quest_info", "Gui_QuestInfoWindow" },
+		new[] { "quest_icons", "Gui_QuestIconBar" },
+		new[] { "facebook_blocker", "Gui_ActivityBlocker" },
+		new[] { "purchase_loader", "Gui_ActivityBlocker" },
+		new[] { "confirm_profile", "Gui_ConfirmProfileWindow" },
+		new[] { "facebook_upsell", "Gui_UpsellFacebook" },
+		new[] { "ios_rate", "Gui_IosRate" },
 	};
 
 	static GameObject atlas;
@@ -112,11 +144,28 @@ public static class Boot
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 				{
-					if (f.GetValue(c) != null)
+					if (f.GetValue(c) != null || f.FieldType == typeof(UICamera) || f.FieldType == typeof(Camera) || typeof(Widget).IsAssignableFrom(f.FieldType))
 					{
 						continue;
 					}
-					if (f.FieldType == typeof(UIAtlas))
+					if (f.FieldType.IsArray)
+					{
+						Type element = f.FieldType.GetElementType();
+						bool one = depth > 0 && typeof(Component).IsAssignableFrom(element);
+						Array array = Array.CreateInstance(element, one ? 1 : 0);
+						if (one)
+						{
+							GameObject child = Make(f.Name, window.transform, element.Name);
+							array.SetValue(child.GetComponent(element), 0);
+							Fill(child, depth - 1);
+						}
+						f.SetValue(c, array);
+					}
+					else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+					{
+						f.SetValue(c, System.Activator.CreateInstance(f.FieldType));
+					}
+					else if (f.FieldType == typeof(UIAtlas))
 					{
 						f.SetValue(c, atlas.GetComponent<UIAtlas>());
 					}
@@ -124,7 +173,7 @@ public static class Boot
 					{
 						f.SetValue(c, Make(f.Name, window.transform));
 					}
-					else if (depth > 0 && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType != typeof(Camera))
+					else if (depth > 0 && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 					{
 						GameObject child = Make(f.Name, window.transform, f.FieldType.Name);
 						f.SetValue(c, child.GetComponent(f.FieldType));
