@@ -18,7 +18,7 @@ public static class Boot
 		new[] { "save_screen", "Gui_SaveScreen", "UIPanel" },
 		new[] { "note", "GuiWindow" },
 		new[] { "HintOrigin", "Gui" },
-		new[] { "InGameConsole", "InGameConsole" },
+		new[] { "InGameConsole", "InGameConsole", "TweenAlpha" },
 		new[] { "inventory", "Gui_InventoryBar" },
 		new[] { "help_box", "Gui_HelpBox" },
 		new[] { "dialogue_box", "Gui_DialogueBox" },
@@ -65,6 +65,7 @@ public static class Boot
 		atlas = Make("Atlas", null, "UIAtlas");
 
 		GameObject gameManager = Make("Game Manager", null, "UIRoot", "Main", "CameraGestures");
+		Set(gameManager.GetComponent("Main"), "appID", Environment.GetEnvironmentVariable("GAME_APP_ID") ?? "mobile");
 		GameObject gameCamera = Make("Camera", gameManager.transform, "Camera", "UICamera");
 		gameCamera.tag = "MainCamera";
 		Lens(gameCamera.camera, 0f, ~(1 << gui));
@@ -86,6 +87,12 @@ public static class Boot
 				Fill(go, 2);
 			}
 		}
+		Transform console = uiCamera.transform.Find("InGameConsole");
+		Set(console.GetComponent("InGameConsole"), "tween", console.GetComponent<TweenAlpha>());
+		console.GetComponent<TweenAlpha>().eventReceiver = console.gameObject;
+		UIInput entry = console.Find("EntryLabel").gameObject.AddComponent<UIInput>();
+		entry.eventReceiver = console.gameObject;
+		entry.functionName = "ParseCommand";
 		foreach (Transform t in uiManager.GetComponentsInChildren<Transform>(true))
 		{
 			t.gameObject.layer = gui;

@@ -82,6 +82,10 @@ public static class Program
 				{
 					Input.Type(words[1].ToLowerInvariant());
 				}
+				else if (key == KeyCode.Return || key == KeyCode.Backspace)
+				{
+					Input.Type(key == KeyCode.Return ? "\n" : "\b");
+				}
 				Host.Frame();
 				Input.SetKey(key, false);
 				break;

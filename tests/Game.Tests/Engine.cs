@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -8,21 +9,21 @@ using Xunit;
 public abstract class Engine : IDisposable
 {
 	readonly TextWriter console = Console.Out;
+	readonly List<GameObject> before = Host.Roots();
 	protected readonly StringWriter log = new StringWriter();
 
 	protected Engine()
 	{
 		Console.SetOut(log);
-		Time.time = 0f;
 	}
 
 	protected static string Play(string commands)
 	{
 		StringWriter output = new StringWriter();
-		TextWriter before = Console.Out;
+		TextWriter previous = Console.Out;
 		Console.SetOut(output);
 		Program.Run(new StringReader(commands));
-		Console.SetOut(before);
+		Console.SetOut(previous);
 		return output.ToString();
 	}
 
@@ -30,9 +31,46 @@ public abstract class Engine : IDisposable
 	{
 		foreach (GameObject go in Host.Roots())
 		{
-			UnityEngine.Object.DestroyImmediate(go);
+			if (!before.Contains(go))
+			{
+				UnityEngine.Object.DestroyImmediate(go);
+			}
 		}
 		Host.Step = 1f / 30f;
 		Console.SetOut(console);
+	}
+}
+
+public class Game_Booted
+{
+	public readonly string bootLog;
+	public readonly string firstScene;
+
+	public Game_Booted()
+	{
+		Environment.SetEnvironmentVariable("GAME_APP_ID", "mobiletest");
+		StringWriter output = new StringWriter();
+		TextWriter previous = Console.Out;
+		Console.SetOut(output);
+		Boot.Start();
+		Host.Frames(150);
+		Program.Run(new StringReader("type ?"));
+		Console.SetOut(previous);
+		bootLog = output.ToString();
+		firstScene = Game.current.currentScene.id;
+	}
+}
+
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<Game_Booted>
+{
+}
+
+[Collection("Game")]
+public abstract class GameTest : Engine
+{
+	protected static string Visit(string scene)
+	{
+		return Play("key C\nframes 30\ntype changescene " + scene + "\nkey Return\nframes 150");
 	}
 }

@@ -3,6 +3,11 @@ using Xunit;
 
 public class StandardScriptsTests : Engine
 {
+	public StandardScriptsTests()
+	{
+		Time.time = Mathf.Ceil(Time.time);
+	}
+
 	[Fact]
 	public void FlipbookStepsOverItsFramesAndStopsAfterTheLastUnlessLooping()
 	{
@@ -41,10 +46,11 @@ public class StandardScriptsTests : Engine
 		AnimatingTexture texture = water.GetComponent<AnimatingTexture>();
 		texture.uvAnimationTileX = 3;
 		texture.framesPerSecond = 4f;
+		int frame = ((int)Time.time * 4 + 2) % 3;
 		Host.Frames(2);
-		Assert.Equal(new Vector2(2f / 3f, 0f), water.renderer.material.GetTextureOffset("_BumpMap"));
+		Assert.Equal(new Vector2(frame / 3f, 0f), water.renderer.material.GetTextureOffset("_BumpMap"));
 		Host.Frames(3);
-		Assert.Equal(new Vector2(2f / 3f, 0f), water.renderer.material.GetTextureOffset("_BumpMap"));
+		Assert.Equal(new Vector2(frame / 3f, 0f), water.renderer.material.GetTextureOffset("_BumpMap"));
 		Assert.Equal(new Vector2(0f, 0f), water.renderer.material.GetTextureOffset("_MainTex"));
 	}
 

@@ -19,6 +19,7 @@ public class Main : MonoBehaviour
 	public static int MessageCount;
 	public static string UserCurrency = string.Empty;
 
+	public string appID = "mobile";
 	public float orderCheckSeconds = 60f;
 	public bool DragLocked;
 	public bool Pinching;
@@ -52,6 +53,10 @@ public class Main : MonoBehaviour
 			return;
 		}
 		game.update(Time.deltaTime);
+		if (Input.inputString.Length > 0)
+		{
+			game.keyDown(Input.inputString);
+		}
 		if (pointerOver)
 		{
 			game.mouseMove();
@@ -134,7 +139,7 @@ public class Main : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(AppID))
 		{
-			AppID = "mobile";
+			AppID = instance.appID;
 		}
 		if (string.IsNullOrEmpty(UserID))
 		{
