@@ -64,11 +64,14 @@ public static class Boot
 		int gui = LayerMask.NameToLayer("GUI");
 		atlas = Make("Atlas", null, "UIAtlas");
 
-		GameObject gameManager = Make("Game Manager", null, "UIRoot", "Main", "CameraGestures");
+		GameObject gameManager = Make("Game Manager", null, "Main", "CameraGestures");
 		Set(gameManager.GetComponent("Main"), "appID", Environment.GetEnvironmentVariable("GAME_APP_ID") ?? "mobile");
 		GameObject gameCamera = Make("Camera", gameManager.transform, "Camera", "UICamera");
 		gameCamera.tag = "MainCamera";
 		Lens(gameCamera.camera, 0f, ~(1 << gui));
+		gameCamera.camera.orthographicSize = Screen.height / 2f;
+		gameCamera.camera.nearClipPlane = -5000f;
+		gameCamera.camera.farClipPlane = 5000f;
 		Make("MainScene", gameManager.transform).transform.localPosition = new Vector3(-640f, 400f, 0f);
 
 		GameObject uiManager = Make("UIManager", null, "UIRoot", "GUIController");
@@ -93,6 +96,21 @@ public static class Boot
 		UIInput entry = console.Find("EntryLabel").gameObject.AddComponent<UIInput>();
 		entry.eventReceiver = console.gameObject;
 		entry.functionName = "ParseCommand";
+		Transform subscenePanel = uiCamera.transform.Find("subscene_panel");
+		subscenePanel.Find("topLeft").localPosition = new Vector3(-400f, 250f, 0f);
+		subscenePanel.Find("bottomRight").localPosition = new Vector3(400f, -250f, 0f);
+		UIButtonMessage close = subscenePanel.Find("closeButton").gameObject.AddComponent<UIButtonMessage>();
+		close.target = subscenePanel.gameObject;
+		close.functionName = "close_onMouseClick";
+		GameObject locked = Make("locked_button", uiCamera.transform.Find("gameplay"), "UIButton", "BoxCollider", "Gui_VariableLock", "UIAutoHideByVariable");
+		locked.transform.localPosition = new Vector3(560f, 340f, 0f);
+		UILabel lockedLabel = Make("Label", locked.transform, "UILabel").GetComponent<UILabel>();
+		lockedLabel.text = "Open";
+		Set(locked.GetComponent("Gui_VariableLock"), "label", lockedLabel);
+		Set(locked.GetComponent("Gui_VariableLock"), "lockedVar", "unlocked");
+		Set(locked.GetComponent("Gui_VariableLock"), "LockedText", "Locked");
+		Set(locked.GetComponent("UIAutoHideByVariable"), "lockedVar", "unlocked");
+		Set(locked.GetComponent("UIAutoHideByVariable"), "ObjectsToHide", new[] { Make("badge", locked.transform, "UISprite") });
 		foreach (Transform t in uiManager.GetComponentsInChildren<Transform>(true))
 		{
 			t.gameObject.layer = gui;
