@@ -54,6 +54,13 @@ public static class Program
 	public static void Execute(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		int quote = line.IndexOf('"');
+		if (quote > 0 && line.IndexOf('"', quote + 1) > quote)
+		{
+			int end = line.IndexOf('"', quote + 1);
+			string rest = line.Substring(end + 1).Trim();
+			words = (line.Substring(0, quote).Trim() + "\n" + line.Substring(quote + 1, end - quote - 1) + (rest.Length > 0 ? "\n" + rest.Replace(' ', '\n') : "")).Split('\n');
+		}
 		switch (words[0])
 		{
 			case "frames":

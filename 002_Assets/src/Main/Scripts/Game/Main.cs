@@ -106,6 +106,16 @@ public class Main : MonoBehaviour
 		}
 	}
 
+	private void PanLeft()
+	{
+		game.PanLeft();
+	}
+
+	private void PanRight()
+	{
+		game.PanRight();
+	}
+
 	public void OnPressDelegate(GameObject go, bool isPressed)
 	{
 		OnPress(isPressed);

@@ -11,6 +11,7 @@ public class Scene : GhostGameWidget
 	private List<Script> scripts = new List<Script>();
 	private Service_Scripting scripting = Service.get<Service_Scripting>();
 	private bool panLocked;
+	private bool panned;
 
 	public override void initFromXmlNode(GCXmlNode node)
 	{
@@ -188,6 +189,20 @@ public class Scene : GhostGameWidget
 			Transform cameraTransform = Game.current.gameCamera.transform;
 			float x = Mathf.Clamp(cameraTransform.localPosition.x - delta.x, 0f, size.x - 1280);
 			Game.current.setCameraPosition(new Vector3(x, cameraTransform.localPosition.y, cameraTransform.localPosition.z), true);
+			panned = true;
+		}
+	}
+
+	public override void mouseUp(Point2D mouseLoc)
+	{
+		base.mouseUp(mouseLoc);
+		if (panned)
+		{
+			panned = false;
+			foreach (Activator activator in getActivators())
+			{
+				activator.sendMessage(ActivatorMessage.PAN_STOP);
+			}
 		}
 	}
 }
