@@ -111,6 +111,14 @@ public static class Boot
 		Set(locked.GetComponent("Gui_VariableLock"), "LockedText", "Locked");
 		Set(locked.GetComponent("UIAutoHideByVariable"), "lockedVar", "unlocked");
 		Set(locked.GetComponent("UIAutoHideByVariable"), "ObjectsToHide", new[] { Make("badge", locked.transform, "UISprite") });
+		Transform map = uiCamera.transform.Find("map");
+		foreach (string place in new[] { "hub", "garden" })
+		{
+			Button(Make(place, map.Find("locations")), map, "location_onMouseClick");
+		}
+		Button(Make("closeButton", map), map, "close_onMouseClick");
+		Transform inventory = uiCamera.transform.Find("inventory");
+		Button(inventory.Find("mapButton").gameObject, inventory, "map_onMouseClick");
 		foreach (Transform t in uiManager.GetComponentsInChildren<Transform>(true))
 		{
 			t.gameObject.layer = gui;
@@ -125,6 +133,13 @@ public static class Boot
 		Component parseInit = parse.AddComponent("Parse.ParseInitializeBehaviour");
 		Component levelManager = new GameObject("LevelManager").AddComponent("myLevelManager");
 		Set(levelManager, "parseInitScript", parseInit);
+	}
+
+	static void Button(GameObject button, Transform target, string functionName)
+	{
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = target.gameObject;
+		message.functionName = functionName;
 	}
 
 	static void Lens(Camera camera, float depth, int mask)
@@ -194,9 +209,10 @@ public static class Boot
 					{
 						f.SetValue(c, atlas.GetComponent<UIAtlas>());
 					}
-					else if (f.FieldType == typeof(GameObject))
+					else if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform))
 					{
-						f.SetValue(c, Make(f.Name, window.transform));
+						GameObject made = Make(f.Name, window.transform);
+						f.SetValue(c, f.FieldType == typeof(Transform) ? (object)made.transform : made);
 					}
 					else if (depth > 0 && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 					{

@@ -34,6 +34,12 @@ public class Scene : GhostGameWidget
 		}
 	}
 
+	public override void postInit()
+	{
+		base.postInit();
+		Game.current.setCameraPosition(0f, true);
+	}
+
 	public override void cleanup()
 	{
 		base.cleanup();
