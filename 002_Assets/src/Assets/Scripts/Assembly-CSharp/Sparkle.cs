@@ -37,7 +37,10 @@ public class Sparkle : GhostGameWidget
 			myParticleEmitter = ((ParticleEmitter)particleObject.GetComponent("EllipsoidParticleEmitter"));
 
 			// Save our proper alpha data
-			alpha = particleRenderer.sharedMaterial.GetColor("_TintColor").a;
+			if (particleRenderer != null)
+			{
+				alpha = particleRenderer.sharedMaterial.GetColor("_TintColor").a;
+			}
 		}
 	}
 	
