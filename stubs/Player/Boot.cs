@@ -58,11 +58,13 @@ public static class Boot
 	};
 
 	static GameObject atlas;
+	static GameObject font;
 
 	public static void Start()
 	{
 		int gui = LayerMask.NameToLayer("GUI");
 		atlas = Make("Atlas", null, "UIAtlas");
+		font = Make("Font", null, "UIFont");
 
 		GameObject gameManager = Make("Game Manager", null, "Main", "CameraGestures");
 		Set(gameManager.GetComponent("Main"), "appID", Environment.GetEnvironmentVariable("GAME_APP_ID") ?? "mobile");
@@ -72,10 +74,10 @@ public static class Boot
 		gameCamera.camera.orthographicSize = Screen.height / 2f;
 		gameCamera.camera.nearClipPlane = -5000f;
 		gameCamera.camera.farClipPlane = 5000f;
-		Make("MainScene", gameManager.transform).transform.localPosition = new Vector3(-640f, 400f, 0f);
+		Make("MainScene", gameManager.transform, "UIPanel").transform.localPosition = new Vector3(-640f, 400f, 0f);
 
 		GameObject uiManager = Make("UIManager", null, "UIRoot", "GUIController");
-		GameObject uiCamera = Make("Camera", uiManager.transform, "Camera", "UICamera");
+		GameObject uiCamera = Make("Camera", uiManager.transform, "Camera", "UICamera", "UIPanel");
 		Lens(uiCamera.camera, 1f, 1 << gui);
 		foreach (string[] window in windows)
 		{
@@ -119,6 +121,91 @@ public static class Boot
 		Button(Make("closeButton", map), map, "close_onMouseClick");
 		Transform inventory = uiCamera.transform.Find("inventory");
 		Button(inventory.Find("mapButton").gameObject, inventory, "map_onMouseClick");
+		inventory.Find("pendulumGraphic").parent = Make("pendulum", inventory).transform;
+		Transform bar = Make("bar", inventory).transform;
+		bar.localPosition = new Vector3(0f, -340f, 0f);
+		inventory.Find("inventoryBar").parent = bar;
+		inventory.Find("friendBar").parent = Make("friends", inventory).transform;
+		Transform templates = Make("templates", inventory).transform;
+		templates.gameObject.SetActive(false);
+		foreach (string[] template in new[] { new[] { "itemTemplate", "Gui_InventoryBarItemTemplate" }, new[] { "blueprintTemplate", "Gui_InventoryBarBlueprintTemplate" } })
+		{
+			GameObject go = inventory.Find(template[0]).gameObject;
+			go.transform.parent = templates;
+			Parts(go, go.AddComponent(template[1]), "itemImage", "blueprintImage", "quantityLabel", "hintButton", "mainButton");
+		}
+		templates.Find("itemTemplate").gameObject.AddComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
+		Transform blueprint = templates.Find("blueprintTemplate");
+		Button(blueprint.Find("mainButton").gameObject, blueprint, "Highlight");
+		Button(blueprint.Find("hintButton").gameObject, blueprint, "button_onClick");
+		blueprint.Find("mainButton").gameObject.AddComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
+		blueprint.Find("hintButton").gameObject.AddComponent<BoxCollider>().size = new Vector3(32f, 32f, 1f);
+		blueprint.Find("hintButton").localPosition = new Vector3(0f, 50f, 0f);
+		UICamera.genericEventHandler = Make("GenericEventHandler", uiManager.transform);
+		Transform speech = uiCamera.transform.Find("speech");
+		UnityEngine.Object.DestroyImmediate(speech.Find("currentLabel").gameObject);
+		Set(speech.GetComponent("Gui_SpeechSystem"), "currentLabel", null);
+		Dialogue(uiCamera.transform.Find("dialogue_box"), speech, "continuePressed");
+		Transform helpBox = uiCamera.transform.Find("help_box");
+		Dialogue(helpBox.Find("DialogueBox"), helpBox, "Close");
+		Transform rankedConfirm = uiCamera.transform.Find("hob_ranked_confirm");
+		Button(Make("playButton", rankedConfirm), rankedConfirm, "PlayWithCoinsClicked");
+		Transform unrankedConfirm = uiCamera.transform.Find("hob_unranked_confirm");
+		Button(Make("playButton", unrankedConfirm), unrankedConfirm, "PlayClicked");
+		foreach (string table in new[] { "hob_ranked_confirm/epicTable", "hob_ranked_confirm/rareTable", "hob_ranked_confirm/commonTable", "hob_ranked_confirm/starRankTable", "hob_ranked_complete/starRankTable" })
+		{
+			uiCamera.transform.Find(table).gameObject.AddComponent("UI_CenterChildren");
+		}
+		Make("Filler Sprite", uiCamera.transform.Find("hob_ranked_confirm/inProgressStar"), "UISprite");
+		Make("Filler Sprite", uiCamera.transform.Find("hob_ranked_complete/inProgressStar"), "UISprite");
+		Transform rhogBar = uiCamera.transform.Find("rhog_bar");
+		rhogBar.Find("BoostBarEffect").gameObject.AddComponent<ParticleSystem>();
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject slot = Make("item" + i, rhogBar, "UIRHogLabel");
+			Set(slot.GetComponent("UIRHogLabel"), "Label", Make("Label", slot.transform, "UILabel").GetComponent<UILabel>());
+			rhogBar.GetComponent<Gui_RHogBar>().registeredLabels.Add(slot.GetComponent<UIRHogLabel>());
+		}
+		GameObject currencyBar = uiCamera.transform.Find("currency_bar").gameObject;
+		TweenAlpha currencyFade = currencyBar.AddComponent<TweenAlpha>();
+		currencyFade.enabled = false;
+		currencyFade.to = 0f;
+		currencyBar.AddComponent("UI_HideInHOB");
+		Resources.assets["data/PreFabs/HintTrail"] = Make("HintTrail", null, "HideHintParticle");
+		Button(rhogBar.Find("ComboHintButton").gameObject, rhogBar, "comboButton_onMouseClick");
+		Button(rhogBar.Find("RadarHintButton").gameObject, rhogBar, "radarButton_onMouseClick");
+		Button(rhogBar.Find("GlassHintButton").gameObject, rhogBar, "hintButton_onMouseClick");
+		Button(rhogBar.Find("BombHintButton").gameObject, rhogBar, "bombButton_onMouseClick");
+		Transform tally = uiCamera.transform.Find("hob_tally");
+		Gui_HOBTallyScreen tallyScreen = tally.GetComponent<Gui_HOBTallyScreen>();
+		tallyScreen.containerTween = Tween(Make("container", tally), 0, null, null);
+		Tween(tally.Find("darkenerObject").gameObject, 0, null, null);
+		Tween(tally.Find("sceneCompleteObject").gameObject, 0, tally, "dismissSceneComplete");
+		Tween(tally.Find("sceneCompleteObject").gameObject, 1, tally, "bringInScore");
+		Tween(tally.Find("scoreObject").gameObject, 0, tally, "bringInTimeBonus");
+		Tween(tally.Find("timeObject").gameObject, 0, tally, "countTimeBonus");
+		Tween(tally.Find("skillObject").gameObject, 0, tally, "countSkillBonus");
+		Tween(tally.Find("starsObject").gameObject, 0, tally, "fillRankStars");
+		tallyScreen.RankStars = new HOBRankStar[5];
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject star = i == 0 ? tally.Find("RankStars").gameObject : Make("RankStars" + i, tally, "HOBRankStar");
+			Fill(star, 1);
+			HOBRankStar rankStar = star.GetComponent<HOBRankStar>();
+			Tween(rankStar.fullStar, 0, star.transform, "flourishComplete");
+			UnityEngine.Object.DestroyImmediate(rankStar.tallyScreen.gameObject);
+			rankStar.tallyScreen = tallyScreen;
+			tallyScreen.RankStars[i] = rankStar;
+		}
+		tallyScreen.rankUpFlourishParticle.AddComponent<Animation>();
+		tallyScreen.rankUpFlourishParticle.AddComponent("RankStarFlourishParticle");
+		Transform rankedComplete = uiCamera.transform.Find("hob_ranked_complete");
+		Button(Make("closeButton", rankedComplete), rankedComplete, "closeClicked");
+		HighScoreSlot scoreSlot = rankedComplete.GetComponent<Gui_HOBRankedCompleteWindow>().scoreSlots[0];
+		UnityEngine.Object.DestroyImmediate(scoreSlot.parentWindow.gameObject);
+		scoreSlot.parentWindow = rankedComplete.GetComponent<Gui_HOBRankedCompleteWindow>();
+		Transform unrankedComplete = uiCamera.transform.Find("hob_unranked_complete");
+		Button(Make("closeButton", unrankedComplete), unrankedComplete, "closeClicked");
 		foreach (Transform t in uiManager.GetComponentsInChildren<Transform>(true))
 		{
 			t.gameObject.layer = gui;
@@ -140,6 +227,40 @@ public static class Boot
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 		message.target = target.gameObject;
 		message.functionName = functionName;
+	}
+
+	static void Dialogue(Transform box, Transform target, string functionName)
+	{
+		box.Find("textLabel").GetComponent<UILabel>().font = font.GetComponent<UIFont>();
+		UISprite fill = box.Find("backgroundFill").GetComponent<UISprite>();
+		fill.atlas = atlas.GetComponent<UIAtlas>();
+		fill.spriteName = "dialogue_fill";
+		box.Find("portraitSprite").parent = Make("portraitFrame", box).transform;
+		Button(box.Find("ContinueButton").gameObject, target, functionName);
+	}
+
+	static void Parts(GameObject go, Component template, params string[] fields)
+	{
+		foreach (string field in fields)
+		{
+			FieldInfo f = template.GetType().GetField(field);
+			if (f != null)
+			{
+				GameObject part = Make(field, go.transform, f.FieldType == typeof(GameObject) ? new string[0] : new[] { f.FieldType.Name });
+				f.SetValue(template, f.FieldType == typeof(GameObject) ? (object)part : part.GetComponent(f.FieldType));
+			}
+		}
+	}
+
+	static UITweener Tween(GameObject target, int group, Transform receiver, string callWhenFinished)
+	{
+		TweenScale tween = target.AddComponent<TweenScale>();
+		tween.enabled = false;
+		tween.duration = 0.25f;
+		tween.tweenGroup = group;
+		tween.eventReceiver = receiver == null ? null : receiver.gameObject;
+		tween.callWhenFinished = callWhenFinished;
+		return tween;
 	}
 
 	static void Lens(Camera camera, float depth, int mask)

@@ -35,6 +35,11 @@ namespace UnityEngine
 		{
 			playing = false;
 		}
+
+		internal override string Describe()
+		{
+			return clip == null ? null : clip.name + (isPlaying ? " playing, volume " + volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) : " stopped");
+		}
 	}
 
 	public sealed class AudioListener : Behaviour

@@ -86,6 +86,10 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			if (type == null)
+			{
+				throw new ArgumentNullException("componentType");
+			}
 			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				if (GetComponent(required.type) == null)

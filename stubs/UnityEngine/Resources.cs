@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Resources and TextAsset: files under any folder named Resources in 001_Assets or 002_Assets; missing art is a blank placeholder of the asked type.
+// Stand-in for Unity's UnityEngine.Resources and TextAsset: files under any folder named Resources in 001_Assets or 002_Assets; the prefabs that the host holds (assets); missing art is a blank placeholder of the asked type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +9,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static Dictionary<string, string> files;
+		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
 
 		public static string Root
@@ -70,6 +71,11 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string file;
+			Object asset;
+			if (assets.TryGetValue(path, out asset) && systemTypeInstance.IsInstanceOfType(asset))
+			{
+				return asset;
+			}
 			if (Files().TryGetValue(path, out file) && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 			{
 				return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));

@@ -71,6 +71,12 @@ public abstract class GameTest : Engine
 {
 	protected static string Visit(string scene)
 	{
-		return Play("key C\nframes 30\ntype changescene " + scene + "\nkey Return\nframes 150");
+		string visit = "key C\nframes 30\ntype changescene " + scene + "\nkey Return\nframes 150";
+		string output = Play(visit);
+		if (!Game.current.currentScene.id.EndsWith(scene.Substring(scene.LastIndexOf('/') + 1)))
+		{
+			output += Play(visit);
+		}
+		return output;
 	}
 }

@@ -59,6 +59,7 @@ public class ComplexMovie : GhostGameWidget
 		}
         
 		currentStage = stageIndex;
+		nextStageTimer = stages[currentStage].frameDelay;
 		
 		if (stageToPlayTo < stageIndex)
 			stageToPlayTo = stageIndex;

@@ -209,7 +209,7 @@ public class Service_RHog : Service
                 	RHStack rhs = (RHStack)rHogItem;
                    	foreach(RHItem i in rhs.items)
                    	{
-                   		rhs.foundItems.Add(i);
+                   		if (!rhs.foundItems.Contains(i)) rhs.foundItems.Add(i);
                    	}
                     if (rhs.getToFindCount() == 0) 
                     {

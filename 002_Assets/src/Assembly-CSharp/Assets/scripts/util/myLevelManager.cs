@@ -177,6 +177,7 @@ public class myLevelManager : MonoBehaviour
 		if (!InitialLevelLoaded && myProfileManager.currentProfile != null && myProfileManager.currentProfile.IsLoaded && !DeltaDNA.Singleton<DeltaDNA.SDK>.Instance.IsUploading)
 		{
 			ABTesting.Initialize();
+			NotificationManager.SetDefualtNotifications();
 			InitialLevelLoaded = true;
 			LoaderProgress = 1f;
 			XmlFile sceneFile = new XmlFile("data/xml/" + myProfileManager.currentProfile.lastExplorationScene);

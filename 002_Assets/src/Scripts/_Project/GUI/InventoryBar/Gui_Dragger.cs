@@ -40,6 +40,10 @@ public class Gui_Dragger : Gui
 
 	public void drop()
 	{
+		if(item == null)
+		{
+			return;
+		}
 		GameObject slot = (GuiManager.current.getGui("inventory") as Gui_InventoryBar).GetItem(item.name);
 		if(slot != null)
 		{

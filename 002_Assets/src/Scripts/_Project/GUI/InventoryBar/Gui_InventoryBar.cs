@@ -331,7 +331,7 @@ public class Gui_InventoryBar : Gui
 						inventoryItems.Remove(go);
 						NGUITools.Destroy(go);
 						
-						if(item.Status == ItemStatus.NO_LONGER_NEEDED || item.Status == ItemStatus.LOCKED)
+						if(item.Status == ItemStatus.NO_LONGER_NEEDED || item.Status == ItemStatus.LOCKED || item.Status == ItemStatus.NOT_YET_FOUND)
 						{
 							if(reposition)
 							{
@@ -347,7 +347,7 @@ public class Gui_InventoryBar : Gui
 		}
 		
 		//If the item is useless anyway (no longer needed or locked), then we don't need to make a template
-		if(item.Status == ItemStatus.NO_LONGER_NEEDED || item.Status == ItemStatus.LOCKED)
+		if(item.Status == ItemStatus.NO_LONGER_NEEDED || item.Status == ItemStatus.LOCKED || item.Status == ItemStatus.NOT_YET_FOUND)
 		{
 			return;
 		}

@@ -22,6 +22,16 @@ public class Scene : GhostGameWidget
 			scripts.Add(new Script(scriptNode, this));
 		}
 		scripting.onRunScript += playScript;
+		List<string> music = GCTools.csvToStringList(node.getAttribute("music"));
+		if (music.Count > 0 && !MusicSound.areTracksPlaying(music))
+		{
+			MusicSound.playTracks(music.ConvertAll(SoundsManager.requestAudioClip), music);
+		}
+		List<string> ambient = GCTools.csvToStringList(node.getAttribute("ambient"));
+		if (ambient.Count > 0 && !AmbientSound.areClipsPlaying(ambient))
+		{
+			ambient.ForEach(clip => AmbientSound.play(SoundsManager.requestAudioClip(clip)));
+		}
 	}
 
 	public override void initAtlas(GCXmlNode node)

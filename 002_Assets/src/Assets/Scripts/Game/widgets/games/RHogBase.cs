@@ -384,6 +384,7 @@ public class RHogBase : GhostGameWidget
 			}
 		}
 
+		currentItems.Sort(new RHogItemAlphabetizer());
 		rhog.setRHogItems(currentItems, inst.id);
 		rhog.setFoundItems(foundItems);
 		rhog.activate();

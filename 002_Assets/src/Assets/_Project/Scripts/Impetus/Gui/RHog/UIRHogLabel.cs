@@ -78,7 +78,7 @@ public class UIRHogLabel : MonoBehaviour
 		labelMode = RHogLabelMode.SHOWING;
 		Label.alpha = 1;
 		
-		Label.text = ((RHItem)item).id;
+		Label.text = RHogBase.getObjectID(item);
 		
 		modeProgressTimer = 0;
 		updateText();

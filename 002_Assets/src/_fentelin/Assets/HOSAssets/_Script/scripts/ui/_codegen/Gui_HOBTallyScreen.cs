@@ -86,6 +86,7 @@ public class Gui_HOBTallyScreen : GuiWindow {
 			tw.eventReceiver = null;
 		}
 		GCTools.playTweens(darkenerObject, 0, true);
+		NGUITools.SetActive(sceneCompleteObject, true);
 		GCTools.playTweens(sceneCompleteObject, 0, true);
 	}
 	
