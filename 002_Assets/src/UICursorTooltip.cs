@@ -117,7 +117,8 @@ public class UICursorTooltip : MonoBehaviour {
 	}
 
 	void SetText(string tooltipText) {
-		mTarget = 0f;
+		if (!string.IsNullOrEmpty(tooltipText)) text.text = tooltipText;
+		mTarget = string.IsNullOrEmpty(tooltipText) ? 0f : 1f;
 	}
 
 	public static void ShowText(string tooltipText) {

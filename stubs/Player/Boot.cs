@@ -50,6 +50,7 @@ public static class Boot
 		new[] { "quest_complete_window", "Gui_QuestCompleteWindow" },
 		new[] { "quest_info", "Gui_QuestInfoWindow" },
 		new[] { "quest_icons", "Gui_QuestIconBar" },
+		new[] { "end_of_episodes", "Gui_EndOfEpisodes" },
 		new[] { "facebook_blocker", "Gui_ActivityBlocker" },
 		new[] { "purchase_loader", "Gui_ActivityBlocker" },
 		new[] { "confirm_profile", "Gui_ConfirmProfileWindow" },
@@ -65,7 +66,9 @@ public static class Boot
 		int gui = LayerMask.NameToLayer("GUI");
 		atlas = Make("Atlas", null, "UIAtlas");
 		font = Make("Font", null, "UIFont");
+		Puzzles.Prefabs();
 
+		Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Application.persistentDataPath;
 		GameObject gameManager = Make("Game Manager", null, "Main", "CameraGestures");
 		Set(gameManager.GetComponent("Main"), "appID", Environment.GetEnvironmentVariable("GAME_APP_ID") ?? "mobile");
 		GameObject gameCamera = Make("Camera", gameManager.transform, "Camera", "UICamera");
@@ -113,6 +116,14 @@ public static class Boot
 		Set(locked.GetComponent("Gui_VariableLock"), "LockedText", "Locked");
 		Set(locked.GetComponent("UIAutoHideByVariable"), "lockedVar", "unlocked");
 		Set(locked.GetComponent("UIAutoHideByVariable"), "ObjectsToHide", new[] { Make("badge", locked.transform, "UISprite") });
+		locked.GetComponent<BoxCollider>().size = new Vector3(120f, 40f, 1f);
+		UIButtonTooltip lockedTip = locked.AddComponent<UIButtonTooltip>();
+		lockedTip.TooltipText = "Opens the study";
+		lockedTip.LockedTooltipText = "Locked until the study is found";
+		Transform iosRate = uiCamera.transform.Find("ios_rate");
+		Set(iosRate.GetComponent("Gui_IosRate"), "rateURL", "store/rate_the_manor");
+		Button(Make("rateButton", iosRate), iosRate, "rate_onMouseClick");
+		Button(Make("laterButton", iosRate), iosRate, "later_onMouseClick");
 		Transform map = uiCamera.transform.Find("map");
 		foreach (string place in new[] { "hub", "garden" })
 		{
@@ -206,6 +217,85 @@ public static class Boot
 		scoreSlot.parentWindow = rankedComplete.GetComponent<Gui_HOBRankedCompleteWindow>();
 		Transform unrankedComplete = uiCamera.transform.Find("hob_unranked_complete");
 		Button(Make("closeButton", unrankedComplete), unrankedComplete, "closeClicked");
+		Shop(uiCamera.transform.Find("shop"), "tools", "closeMenu", new[] { "shop_item_template", "Gui_ItemTemplate" }, new[] { "shop_bundle_template", "Gui_BundleItemTemplate" });
+		Shop(uiCamera.transform.Find("storage"), "tools", "closeMenu", new[] { "shop_item_template", "Gui_StorageItemTemplate" });
+		Shop(uiCamera.transform.Find("currency_store_window"), "coins,diamonds", "close_clicked", new[] { "shop_item_template", "Gui_PremiumItemTemplate" });
+		Shop(uiCamera.transform.Find("energy_menu"), "energy", "closeMenu", new[] { "shop_item_template", "Gui_ItemTemplate" });
+		Transform promo = uiCamera.transform.Find("promo_window");
+		Button(promo.Find("premiumCard/buyButton").gameObject, promo.Find("premiumCard"), "Purchase");
+		Button(Make("closeButton", promo), promo, "CancelClicked");
+		Transform collections = uiCamera.transform.Find("collections_window");
+		Gui_Collections collectionsWindow = collections.GetComponent<Gui_Collections>();
+		Transform collectionsHolder = Make("templates", collections).transform;
+		collectionsHolder.gameObject.SetActive(false);
+		collectionsWindow.PageGrid.PageTemplate.AddComponent<UIGrid>();
+		collectionsWindow.PageGrid.PageTemplate.transform.parent = collectionsHolder;
+		collectionsWindow.PageGrid.PageGrid.transform.parent = collectionsWindow.PageGrid.dragPanel.transform;
+		collectionsWindow.CollectionItemTemplate.transform.parent = collectionsHolder;
+		Parts(collectionsWindow.CollectionItemTemplate, collectionsWindow.CollectionItemTemplate.AddComponent<UICollectionItemTemplate>(), "nameLabel", "exhibitImage", "rankLabel");
+		Button(Make("closeButton", collections), collections, "close_clicked");
+		Transform exhibit = uiCamera.transform.Find("single_exhibit");
+		Gui_CollectionShop exhibitShop = exhibit.GetComponent<Gui_CollectionShop>();
+		exhibitShop.unlockImage.transform.parent = Make("unlockPanel", exhibit).transform;
+		Transform exhibitHolder = Make("templates", exhibit).transform;
+		exhibitHolder.gameObject.SetActive(false);
+		exhibitShop.itemTemplate.transform.parent = exhibitHolder;
+		Gui_CollectionsTemplate material = exhibitShop.itemTemplate.AddComponent<Gui_CollectionsTemplate>();
+		Parts(exhibitShop.itemTemplate, material, "nameLabel", "quantityLabel", "itemImage", "buyButton", "giftButton", "CompletedLabel");
+		Parts(Make("completed", exhibitShop.itemTemplate.transform), material, "checkMark");
+		Button(material.buyButton.gameObject, exhibitShop.itemTemplate.transform, "Purchase");
+		Make("Label", material.buyButton.transform, "UILabel");
+		Button(material.giftButton.gameObject, exhibitShop.itemTemplate.transform, "Publish");
+		Button(exhibitShop.completeButton.gameObject, exhibit, "completeClicked");
+		Button(exhibitShop.closeButton.gameObject, exhibit, "closeMenu");
+		Button(exhibitShop.lockedCloseButton.gameObject, exhibit, "closeMenu");
+		Button(exhibitShop.collectButton.gameObject, exhibit, "CollectClicked");
+		Transform confirmPurchase = uiCamera.transform.Find("confirm_purchase");
+		TweenAlpha confirmFade = confirmPurchase.gameObject.AddComponent<TweenAlpha>();
+		confirmFade.enabled = false;
+		confirmFade.duration = 0.25f;
+		Button(Make("purchaseButton", confirmPurchase), confirmPurchase, "PurchaseClicked");
+		Button(Make("cancelButton", confirmPurchase), confirmPurchase, "CancelClicked");
+		Transform inventoryButtons = uiCamera.transform.Find("inventory");
+		Button(Make("shopButton", inventoryButtons), inventoryButtons, "store_onMouseClick");
+		Button(Make("storageButton", inventoryButtons), inventoryButtons, "storage_onMouseClick");
+		Button(Make("collectionsButton", inventoryButtons), inventoryButtons, "collections_onMouseClick");
+		UICheckCollectionFullStatus fullStatus = inventoryButtons.Find("collectionsButton").gameObject.AddComponent<UICheckCollectionFullStatus>();
+		fullStatus.objectToSetActive = Make("fullBadge", inventoryButtons.Find("collectionsButton"), "UISprite");
+		Transform exitMemory = uiCamera.transform.Find("exit_memory_window");
+		Button(Make("exitButton", exitMemory), exitMemory, "exitPressed");
+		Button(Make("cancelButton", exitMemory), exitMemory, "Close");
+		Button(inventoryButtons.Find("exitMemoryButton").gameObject, inventoryButtons, "exitMemory_onMouseClick");
+		Transform questInfo = uiCamera.transform.Find("quest_info");
+		Button(Make("closeButton", questInfo), questInfo, "close_onMouseClick");
+		GameObject task = questInfo.GetComponent<Gui_QuestInfoWindow>().taskTemplate;
+		task.transform.parent = Make("templates", questInfo).transform;
+		task.transform.parent.gameObject.SetActive(false);
+		Parts(task, task.AddComponent<Gui_QuestTaskItemTemplate>(), "descLabel", "hintLabel", "itemImage", "priceLabel", "quantityLabel", "goNowButton", "skipButton", "checkImage");
+		Button(task.transform.Find("goNowButton").gameObject, task.transform, "gonow_onMouseClick");
+		Button(task.transform.Find("skipButton").gameObject, task.transform, "skip_onMouseClick");
+		Transform questComplete = uiCamera.transform.Find("quest_complete_window");
+		Button(Make("collectButton", questComplete), questComplete, "collect_onMouseClick");
+		GameObject reward = questComplete.GetComponent<Gui_QuestCompleteWindow>().rewardsPanel.itemTemplate;
+		reward.transform.parent = Make("templates", questComplete).transform;
+		reward.transform.parent.gameObject.SetActive(false);
+		Parts(reward, reward.AddComponent<Gui_RewardTemplate>(), "nameLabel", "quantityLabel", "itemImage");
+		uiCamera.transform.Find("quest_icons").GetComponent<Gui_QuestIconBar>().iconTemplate.AddComponent<UISprite>();
+		Transform episodeConfirm = uiCamera.transform.Find("ep_confirm");
+		Button(episodeConfirm.Find("playButton").gameObject, episodeConfirm, "PlayClicked");
+		Button(episodeConfirm.Find("resumeButton").gameObject, episodeConfirm, "Resume");
+		Button(episodeConfirm.Find("closeButton").gameObject, episodeConfirm, "Close");
+		Transform episodeRewards = uiCamera.transform.Find("episode_rewards");
+		Button(Make("closeButton", episodeRewards), episodeRewards, "CloseClicked");
+		Transform endOfEpisodes = uiCamera.transform.Find("end_of_episodes");
+		Button(Make("closeButton", endOfEpisodes), endOfEpisodes, "CloseClicked");
+		Transform upsell = uiCamera.transform.Find("facebook_upsell");
+		Button(Make("connectButton", upsell), upsell, "connect_onMouseClick");
+		Button(Make("closeButton", upsell), upsell, "close_onMouseClick");
+		Transform confirmProfile = uiCamera.transform.Find("confirm_profile");
+		Button(Make("localButton", confirmProfile), confirmProfile, "local_onMouseClick");
+		Button(Make("serverButton", confirmProfile), confirmProfile, "server_onMouseClick");
+		Fill(Make("error_screen", uiCamera.transform, "ErrorScreen"), 1);
 		foreach (Transform t in uiManager.GetComponentsInChildren<Transform>(true))
 		{
 			t.gameObject.layer = gui;
@@ -227,6 +317,47 @@ public static class Boot
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 		message.target = target.gameObject;
 		message.functionName = functionName;
+	}
+
+	static void Shop(Transform window, string tabs, string closeFunction, params string[][] templates)
+	{
+		Gui_ShopWindow shop = window.GetComponent<Gui_ShopWindow>();
+		Transform holder = Make("templates", window).transform;
+		holder.gameObject.SetActive(false);
+		string[] names = tabs.Split(',');
+		Array.Resize(ref shop.Tabs, names.Length);
+		for (int i = 0; i < names.Length; i++)
+		{
+			if (shop.Tabs[i] == null)
+			{
+				shop.Tabs[i] = Make(names[i], window, "UIPageGrid").GetComponent<UIPageGrid>();
+				Fill(shop.Tabs[i].gameObject, 1);
+			}
+			shop.Tabs[i].name = names[i];
+			shop.Tabs[i].PageTemplate.AddComponent<UIGrid>();
+			shop.Tabs[i].PageTemplate.transform.parent = holder;
+			shop.Tabs[i].PageGrid.transform.parent = shop.Tabs[i].dragPanel.transform;
+			Set(Make(names[i] + "Tab", window, "Gui_OpenTab").GetComponent<Gui_OpenTab>(), "target", shop);
+			window.Find(names[i] + "Tab").GetComponent<Gui_OpenTab>().tabName = names[i];
+		}
+		shop.templates = new Gui_ShopWindow.ItemTemplate[templates.Length];
+		for (int i = 0; i < templates.Length; i++)
+		{
+			GameObject prefab = Make(templates[i][0], holder);
+			Component template = prefab.AddComponent(templates[i][1]);
+			Parts(prefab, template, "nameLabel", "quantityLabel", "itemImage", "buyButton", "giftButton", "useButton", "costLabel", "saleCostLabel", "saleCostObject", "saleBadgeObject", "saleBadgeLabel", "promoTimer", "promoBadge", "promoLabel");
+			foreach (string button in new[] { "buyButton", "giftButton", "useButton" })
+			{
+				Transform part = prefab.transform.Find(button);
+				if (part != null)
+				{
+					Button(part.gameObject, prefab.transform, "Purchase");
+					Make("Label", part, "UILabel");
+				}
+			}
+			shop.templates[i] = new Gui_ShopWindow.ItemTemplate { id = templates[i][0], prefab = prefab };
+		}
+		Button(Make("closeButton", window), window, closeFunction);
 	}
 
 	static void Dialogue(Transform box, Transform target, string functionName)

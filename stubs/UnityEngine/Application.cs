@@ -8,7 +8,7 @@ namespace UnityEngine
 		public static string absoluteURL = "";
 		public static string loadedLevelName = "";
 		public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
-		public static string persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "persistentData", System.Environment.ProcessId.ToString());
+		public static string persistentDataPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "Pendulum");
 
 		public static void LoadLevel(string name)
 		{

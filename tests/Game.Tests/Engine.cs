@@ -49,6 +49,7 @@ public class Game_Booted
 	public Game_Booted()
 	{
 		Environment.SetEnvironmentVariable("GAME_APP_ID", "mobiletest");
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Directory.CreateTempSubdirectory("saves").FullName);
 		StringWriter output = new StringWriter();
 		TextWriter previous = Console.Out;
 		Console.SetOut(output);

@@ -9,6 +9,24 @@ public class Service_Quests : Service
 
 	public Service_Quests()
 	{
+		Service.get<Service_Variables>().varChanged += variableChanged;
+	}
+
+	public override void activate()
+	{
+		base.activate();
+		QuestManager.UnlockNewQuests();
+	}
+
+	private void variableChanged(string varName, int value)
+	{
+		foreach (QuestData quest in QuestManager.GetSetVariableCompleteQuests(varName))
+		{
+			if (quest.ServerNotifiedActive && QuestManager.CanComplete(quest.ID))
+			{
+				AddCompletedQuest(quest);
+			}
+		}
 	}
 
     public void AddCompletedQuest(QuestData quest)

@@ -138,6 +138,7 @@ public class myLevelManager : MonoBehaviour
 			{
 				new EpisodeManager();
 				new QuestManager();
+				Service.get<Service_Quests>();
 				myBundleManager.ParseXML();
 				Collection.InitializeCollections();
 			}

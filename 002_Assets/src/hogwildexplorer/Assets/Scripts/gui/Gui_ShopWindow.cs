@@ -49,8 +49,8 @@ public class Gui_ShopWindow : GuiWindow, ItemWindow
 
     public override void LocalStart()
     {
-        base.LocalStart();
         PopulateItems();
+        base.LocalStart();
     }
 
     public virtual void PopulateItems()

@@ -884,7 +884,7 @@ public class Widget : MonoBehaviour
 				foreach (Widget child in children)
 				{
 					//children must be clickable to trigger mouse down. Mouse location must be within child bounds
-					if (child.isClickable && child.isPointWithinBounds(mouseLoc))
+					if (child.isClickable && child.isPointWithinBounds(getLocalMouseLocation(mouseLoc)))
 					{
 						//give it local mouse location so children of the child may check their hitbox
 						returnValue = child.mouseDown(getLocalMouseLocation(mouseLoc));

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using MiniJSON;
+using Parse;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests : GameTest
+{
+	static Dictionary<string, object> Child(object state, string name)
+	{
+		return (Dictionary<string, object>)((Dictionary<string, object>)((Dictionary<string, object>)state)["childData"])[name];
+	}
+
+	[Fact]
+	public void TheJournalSavesTheProfileAndSceneStateThatTheNextStartLoadsAndOnlineParseKeepsTheWidgetsCompressed()
+	{
+		Visit("episode_0/save");
+		Play("click 200 600\nframes 5");
+		Assert.Contains("The journal is written up", Play("click 1000 400\nframes 5"));
+
+		myProfile next = new myProfile();
+		next.LoadCurrentProfile(next.ChooseProfile());
+		Assert.Equal("episode_0/scene_save", next.scene);
+		Assert.Equal(1, next.getVar("save_lantern_lit"));
+		Dictionary<string, object> scenes = (Dictionary<string, object>)Json.Deserialize((string)next.UserObject["widget"]);
+		Assert.Equal(true, ((Dictionary<string, object>)Child(scenes["episode_0/scene_save"], "lantern")["rawData"])["HasBeenActivated"]);
+
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Main.CanSave = true;
+		Main.SetSaveData();
+		Play("frames 10");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Main.CanSave = false;
+		Assert.IsType<byte[]>(ParseWrapper.User["widget"]);
+		Assert.Equal(myProfileManager.currentProfile.UserObject["widget"], ParseWrapper.GetUserDict()["widget"]);
+		ParseWrapper.LogOut();
+	}
+
+	[Fact]
+	public void TheUpsellSignsInToFacebookWhileTheBlockerWaitsAndParseLinksTheSavedUser()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Main.CanSave = true;
+		Main.SetSaveData();
+		Play("frames 10");
+		Assert.False(ParseFacebookUtils.IsLinked(ParseWrapper.User));
+
+		Gui_UpsellFacebook.instance.Open();
+		string output = Play("tap UIManager/Camera/facebook_upsell/connectButton\nframes 30");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Main.CanSave = false;
+		Assert.Contains("Linked Successfully with Facebook", output);
+		Assert.True(ParseFacebookUtils.IsLinked(ParseWrapper.User));
+		Assert.False(Gui_UpsellFacebook.instance.gameObject.activeSelf);
+		Assert.False(GuiManager.current.getGui("facebook_blocker").gameObject.activeSelf);
+		FB.Logout();
+		ParseWrapper.LogOut();
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using Xunit;
+
+public class WindowTests : GameTest
+{
+	[Fact]
+	public void ActionsOpenAndCloseWindowsAndPopupsAndTheCursorAndTooltipsFollowThePointer()
+	{
+		Visit("episode_0/windows");
+		GameObject note = GuiManager.current.getGui("note").gameObject;
+		Play("click 200 600\nframes 5");
+		Assert.True(note.activeSelf);
+		Play("click 500 600\nframes 5");
+		Assert.False(note.activeSelf);
+		string output = Play("click 1100 600\nframes 5");
+		Assert.Contains("Can't find target gui 'no_such_window'", output);
+		Assert.Contains("target gui 'cursor' does not implement the GuiWindow interface", output);
+
+		Play("click 800 600\nframes 30");
+		Assert.True(GuiManager.current.getGui("ios_rate").gameObject.activeSelf);
+		Assert.Equal(0.5f, UIDarkener.Instance.GetComponent<UIPanel>().alpha, 2);
+		Assert.Contains("OpenURL store/rate_the_manor", Play("tap UIManager/Camera/ios_rate/rateButton\nframes 30"));
+		Assert.False(GuiManager.current.getGui("ios_rate").gameObject.activeSelf);
+		Assert.Equal(0f, UIDarkener.Instance.GetComponent<UIPanel>().alpha, 2);
+		Assert.Equal(BundleVersionBindings.BundleVersion, myProfileManager.currentProfile.getUserProperty("ios_app_version_rated"));
+
+		Play("click 200 300\nframes 5");
+		Assert.True(Game.current.currentScene.getWidgetByPath("sea_chart").visible);
+		Assert.True(Game.current.currentScene.getWidgetByPath("star_chart").visible);
+		output = Play("click 500 300\nframes 5");
+		Assert.Contains("OpenURL manual/case_notes.html", output);
+		Assert.Equal(2, output.Split("OpenURL").Length);
+
+		UILabel tip = GameObject.Find("UIManager/Camera/tooltip/text").GetComponent<UILabel>();
+		Play("drag 640 750 800 300\nframes 40");
+		Assert.Equal("magnify", Gui_Cursor.instance.cursorID);
+		Assert.Equal("An old clock, stopped at midnight", tip.text);
+		Play("drag 800 300 1100 300\nframes 40");
+		Assert.Equal("hand", Gui_Cursor.instance.cursorID);
+		Assert.Equal("A dusty globe", tip.text);
+		Assert.True(tip.alpha > 0.9f);
+		Play("drag 1100 300 640 750\nframes 40");
+		Assert.True(tip.alpha < 0.1f);
+		Play("key C\nframes 30\ntype setvar unlocked 0\nkey Return\nframes 5\nclick 1200 740\nframes 40");
+		Assert.Equal("Locked until the study is found", tip.text);
+	}
+}
