@@ -15,6 +15,8 @@ public static class FB
 	public static List<FBRequest> SentRequests = new List<FBRequest>();
 
 	static int lastId;
+	static readonly List<Action> dialogs = new List<Action>();
+	static FBPlugin plugin;
 
 	public static string AppId { get; private set; } = "";
 	public static bool IsInitialized { get; private set; }
@@ -74,16 +76,17 @@ public static class FB
 		FBRequest request = new FBRequest { Id = NextId(), From = Local(), To = recipients.ToList(), Message = message, Data = data, Title = title };
 		if (request.To.Count == 0)
 		{
-			Answer(callback, new Dictionary<string, object> { ["cancelled"] = true });
+			Later(() => Answer(callback, new Dictionary<string, object> { ["cancelled"] = true }));
 			return;
 		}
 		SentRequests.Add(request);
-		Answer(callback, new Dictionary<string, object> { ["request"] = request.Id, ["to"] = request.To });
+		Later(() => Answer(callback, new Dictionary<string, object> { ["request"] = request.Id, ["to"] = request.To }));
 	}
 
 	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, FacebookDelegate callback = null)
 	{
-		Answer(callback, new Dictionary<string, object> { ["post_id"] = (string.IsNullOrEmpty(toId) ? UserId : toId) + "_" + NextId() });
+		string post = (string.IsNullOrEmpty(toId) ? UserId : toId) + "_" + NextId();
+		Later(() => Answer(callback, new Dictionary<string, object> { ["post_id"] = post }));
 	}
 
 	public static class Canvas
@@ -92,6 +95,21 @@ public static class FB
 		{
 			Answer(callback, new Dictionary<string, object> { ["error_code"] = 1383010, ["error_message"] = "User canceled the order." });
 		}
+	}
+
+	static void Later(Action answer)
+	{
+		if (plugin == null)
+			plugin = new GameObject("UnityFacebookSDKPlugin").AddComponent<FBPlugin>();
+		dialogs.Add(answer);
+	}
+
+	internal static void AnswerDialogs()
+	{
+		Action[] answers = dialogs.ToArray();
+		dialogs.Clear();
+		foreach (Action answer in answers)
+			answer();
 	}
 
 	static void Answer(FacebookDelegate callback, Dictionary<string, object> answer)

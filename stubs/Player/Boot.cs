@@ -69,6 +69,7 @@ public static class Boot
 		Puzzles.Prefabs();
 
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Application.persistentDataPath;
+		Friends.Read();
 		GameObject gameManager = Make("Game Manager", null, "Main", "CameraGestures");
 		Set(gameManager.GetComponent("Main"), "appID", Environment.GetEnvironmentVariable("GAME_APP_ID") ?? "mobile");
 		GameObject gameCamera = Make("Camera", gameManager.transform, "Camera", "UICamera");
@@ -292,6 +293,26 @@ public static class Boot
 		Transform upsell = uiCamera.transform.Find("facebook_upsell");
 		Button(Make("connectButton", upsell), upsell, "connect_onMouseClick");
 		Button(Make("closeButton", upsell), upsell, "close_onMouseClick");
+		Transform gifting = uiCamera.transform.Find("gifting_window");
+		GameObject gift = gifting.GetComponent<Gui_GiftingWindow>().giftTemplate;
+		gift.transform.parent = Make("templates", gifting).transform;
+		gift.transform.parent.gameObject.SetActive(false);
+		Parts(gift, gift.AddComponent<Gui_GiftingTemplate>(), "giftLabel", "giftImage");
+		Button(Make("sendButton", gift.transform), gift.transform, "sendButton_onMouseClick");
+		Button(gifting.Find("closeButton").gameObject, gifting, "close_onMouseClick");
+		Tween(gifting.gameObject, 0, null, "");
+		Transform inbox = uiCamera.transform.Find("inbox");
+		GameObject message = inbox.GetComponent<Gui_InboxWindow>().messageTemplate;
+		message.transform.parent = Make("templates", inbox).transform;
+		message.transform.parent.gameObject.SetActive(false);
+		Parts(message, message.AddComponent<Gui_InboxItemTemplate>(), "description", "buttonLabel", "portraitImage", "iconImage");
+		Button(Make("acceptButton", message.transform), message.transform, "acceptPressed");
+		Button(Make("cancelButton", message.transform), message.transform, "cancelPressed");
+		Button(Make("closeButton", inbox), inbox, "close_onMouseClick");
+		GameObject friend = uiCamera.transform.Find("inventory").GetComponent<Gui_InventoryBar>().friendTemplate;
+		friend.transform.parent = uiCamera.transform.Find("inventory/templates");
+		Parts(friend, friend.AddComponent<Gui_FriendBarItemTemplate>(), "friendPortrait", "friendName", "levelLabel", "failLabel");
+		Button(friend, friend.transform, "button_onClick");
 		Transform confirmProfile = uiCamera.transform.Find("confirm_profile");
 		Button(Make("localButton", confirmProfile), confirmProfile, "local_onMouseClick");
 		Button(Make("serverButton", confirmProfile), confirmProfile, "server_onMouseClick");

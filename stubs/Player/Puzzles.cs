@@ -7,6 +7,14 @@ public static class Puzzles
 	public static void Prefabs()
 	{
 		Circuit();
+		Vault();
+		Asset("Sparks").AddComponent<ParticleSystem>();
+		Asset("atlases/puzzles").AddComponent<UIAtlas>();
+		GameObject rotors = Asset("Rotors");
+		foreach (string rotor in new[] { "rotor_a", "rotor_b" })
+		{
+			Make(rotor, rotors.transform, new Vector3(rotor == "rotor_a" ? -200f : 200f, 0f, 0f), "MeshRenderer").renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+		}
 	}
 
 	static void Circuit()
@@ -34,6 +42,32 @@ public static class Puzzles
 			rotate.duration = 0.5f;
 			rotate.puzzle = puzzle;
 			puzzle.buttons[i] = button.GetComponent<UIButton>();
+		}
+	}
+
+	static void Vault()
+	{
+		GameObject go = Make("VaultPuzzleGameObject", Asset("VaultPuzzle").transform, Vector3.zero, "UIPanel", "VaultPuzzle");
+		go.GetComponent<VaultPuzzle>().ScriptID = "vault_open";
+		string[] solution = { "moon", "star" };
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject quad = Make("quad" + i, go.transform, new Vector3(-200f + 400f * i, 0f, 0f), "BoxCollider", "VaultQuadButton");
+			quad.GetComponent<BoxCollider>().size = new Vector3(150f, 150f, 1f);
+			VaultQuadButton button = quad.GetComponent<VaultQuadButton>();
+			button.SelectionSprite = Make("selection", quad.transform, Vector3.zero, "UISprite").GetComponent<UISprite>();
+			button.SolutionSpriteName = solution[i];
+			string[] picks = { "sun", "moon", "star" };
+			for (int j = 0; j < 3; j++)
+			{
+				GameObject pick = Make("pick_" + picks[j], quad.transform, new Vector3(-100f + 100f * j, -150f, 0f), "UISprite", "BoxCollider", "VaultSelectionButton", "TweenScale");
+				pick.GetComponent<UISprite>().spriteName = picks[j];
+				pick.GetComponent<BoxCollider>().size = new Vector3(80f, 80f, 1f);
+				pick.GetComponent<TweenScale>().duration = 0.25f;
+				pick.GetComponent<TweenScale>().enabled = false;
+				pick.GetComponent<VaultSelectionButton>().selectionSprite = pick.GetComponent<UISprite>();
+				pick.GetComponent<VaultSelectionButton>().mainButton = button;
+			}
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.LayerMask: Unity's built-in layers, and the project's own layers numbered from 8 as they are first asked for.
+// Stand-in for Unity's UnityEngine.LayerMask: Unity's built-in layers, and the project's own layers numbered from 8 as they are first asked for; Nothing and Everything name masks, not layers.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,7 +29,7 @@ namespace UnityEngine
 
 		public static int NameToLayer(string layerName)
 		{
-			if (string.IsNullOrEmpty(layerName))
+			if (string.IsNullOrEmpty(layerName) || layerName == "Nothing" || layerName == "Everything")
 			{
 				return -1;
 			}

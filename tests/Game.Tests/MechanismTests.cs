@@ -79,4 +79,129 @@ public class MechanismTests : GameTest
 		Assert.Equal(360f - 86.7f, At("valves.gauge_goal").transform.localEulerAngles.z, 1);
 		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_gears"));
 	}
+	[Fact]
+	public void SlidersMoveAlongTheirLinesAndTheBoltOpensOnlyOnceUnlockedAndPushedHome()
+	{
+		Enter("mech_sliding");
+		SlideClickItem bolt = (SlideClickItem)At("bolt");
+		Play("drag 150 650 550 650\nframes 30");
+		Assert.Equal(0f, bolt.positionOnLine);
+		Assert.Contains("The latch lifts", Play("click 150 250\nframes 5"));
+		Assert.DoesNotContain("The bolt slides open", Play("drag 150 650 350 650\nframes 30"));
+		Assert.Equal(0.5f, bolt.positionOnLine, 2);
+		Assert.Equal(0.5f, ((SlidableItem)At("bolt_shadow")).positionOnLine, 2);
+		Assert.Equal(Puzzle.Status.UNSTARTED, Status("mech_sliding"));
+
+		string output = Play("drag 350 650 550 650\nframes 30");
+		Assert.Contains("The bolt slides open", output);
+		Assert.Contains("The sliding puzzle is complete", output);
+		Assert.Equal("500,100", bolt.location.ToString());
+		Assert.Equal("500,250", At("bolt_shadow").location.ToString());
+		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_sliding"));
+
+		Play("drag 750 650 750 450\nframes 30\ndrag 750 250 950 350\nframes 5");
+		Assert.Equal("700,300", At("drawer").location.ToString());
+		Assert.Equal("200,150", At("drawer").size.ToString());
+		Assert.Equal("900,400", At("key").location.ToString());
+	}
+	[Fact]
+	public void PiecesSnapToTheirLinkedNeighboursAndTheFrameIsWholeWhenAllAreJoined()
+	{
+		Enter("mech_pieces");
+		Play("drag 350 550 900 550\nframes 5\ndrag 950 250 760 340\nframes 5");
+		Assert.Equal("300,200", At("tray.corner").location.ToString());
+		Assert.Equal("700,400", At("tray.foot").location.ToString());
+
+		Play("drag 750 450 550 450\nframes 5");
+		Assert.Equal("500,300", At("tray.side").location.ToString());
+		Assert.Equal("500,400", At("tray.foot").location.ToString());
+		Assert.Equal(Puzzle.Status.UNSTARTED, Status("mech_pieces"));
+
+		Assert.DoesNotContain("The frame is whole again", Play("drag 550 450 358 455\nframes 5\ndrag 350 450 900 450\nframes 5"));
+		Assert.Equal("300,300", At("tray.side").location.ToString());
+		Assert.Equal("300,400", At("tray.foot").location.ToString());
+		Assert.Equal(3, ((PieceableItem)At("tray.side")).getConnectionTree().Count);
+
+		string output = Play("drag 750 650 455 545\nframes 5");
+		Assert.Contains("The frame is whole again", output);
+		Assert.Contains("The pieces puzzle is complete", output);
+		Assert.Equal("400,200", At("tray.top").location.ToString());
+		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_pieces"));
+	}
+	[Fact]
+	public void DialsTurnBySnapsAndEachWorkspaceWinsOnlyWhenAllItsDialsPointRight()
+	{
+		Enter("mech_dials");
+		string output = Play("drag 540 690 460 610\nframes 5\nclick 150 650\nframes 5\nclick 50 650\nframes 5");
+		Assert.DoesNotContain("The dial lock opens", output);
+		Assert.Equal(-180f, At("lock.dial_b").getRotation(), 1);
+		Assert.Single(Play("click 250 750\nframes 5\nclick 350 750\nframes 5").Split('\n'), line => line == "The dial lock opens");
+		Assert.True(((DialWorkspace)At("lock")).hasWon);
+		Assert.Equal(-90f, At("lock.dial_b").getRotation(), 1);
+
+		Assert.DoesNotContain("The watch shows the right time", Play("drag 940 640 860 560\nframes 5"));
+		Assert.Equal(-315f, At("watch.hour").getRotation(), 1);
+		Assert.Single(Play("drag 840 560 760 640\nframes 5").Split('\n'), line => line == "The watch shows the right time");
+		Assert.Equal(-270f, At("watch.hour").getRotation(), 1);
+
+		Assert.Contains("The circuit is open", Play("drag 390 240 357 180\nframes 5"));
+		Assert.Equal(Puzzle.Status.UNSTARTED, Status("mech_dials"));
+		output = Play("drag 305 180 255 195\nframes 5");
+		Assert.Contains("The circuit is closed", output);
+		Assert.Contains("The dials puzzle is complete", output);
+		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_dials"));
+
+		Play("click 750 250\nframes 5\nclick 750 250\nframes 5\nclick 750 250\nframes 5\nclick 750 250\nframes 5");
+		Assert.Equal(1, myProfileManager.currentProfile.getVar("mech_dial_counter"));
+		Play("click 900 250\nframes 5");
+		Assert.Equal(3, myProfileManager.currentProfile.getVar("mech_dial_counter"));
+	}
+	[Fact]
+	public void TrailRunsAlongLinkedPointsAndTheDrawnPathLightsSparksLampGlowAndPlaysTheDoor()
+	{
+		Enter("mech_trail");
+		Trail trail = (Trail)At("path.trail");
+		ParticleSystem sparks = At("sparks").GetComponentsInChildren<ParticleSystem>(true)[0];
+		Play("click 150 650\nframes 20\nclick 450 650\nframes 20");
+		Assert.Same(At("path.b"), trail.currentLine);
+		Assert.Equal("400,100", trail.location.ToString());
+		Assert.DoesNotContain("The path is drawn", Play("click 150 350\nframes 20"));
+		Assert.Same(At("path.d"), trail.currentLine);
+		Assert.Empty(((TrailPoint)At("path.a")).connectedLinks);
+		Assert.False(sparks.isPlaying);
+		Assert.Equal(0f, ((FadingWidget)At("glow")).alphaVal);
+
+		string output = Play("click 150 650\nframes 20\nclick 450 650\nframes 20\nclick 450 350\nframes 60");
+		Assert.Contains("The path is drawn", output);
+		Assert.Contains("The trail puzzle is complete", output);
+		Assert.Contains("The door swings open", output);
+		Assert.Equal("400,400", trail.location.ToString());
+		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_trail"));
+		Assert.True(sparks.isPlaying);
+		Assert.True(GameObject.Find("lamp_prefab").activeSelf);
+		Assert.Equal(1f, ((FadingWidget)At("glow")).alphaVal);
+		Assert.Equal("door_2", At("door").GetComponentInChildren<UISprite>().spriteName);
+	}
+	[Fact]
+	public void GearsOnTheirAxlesTurnWithTheMotorAndTheTrainWinsWhenEveryAxleIsFilled()
+	{
+		Enter("mech_geartrain");
+		Assert.Contains("The gear does not mesh there", Play("drag 350 300 300 550\nframes 5"));
+		Gear big = (Gear)At("gears.big");
+		Gear small = (Gear)At("gears.small");
+		Assert.Same(small, ((Peg)At("gears.peg_2")).occupant);
+		Assert.DoesNotContain("The whole gear train turns", Play("drag 150 300 300 550\nframes 5"));
+		Assert.Same(big, ((Peg)At("gears.peg_2")).occupant);
+		Assert.Equal("300,450", small.location.ToString());
+		float turned = big.getRotation();
+		Play("frames 1");
+		Assert.NotEqual(turned, big.getRotation());
+		Assert.Equal(Puzzle.Status.UNSTARTED, Status("mech_geartrain"));
+
+		string output = Play("drag 350 300 450 550\nframes 30");
+		Assert.Single(output.Split('\n'), line => line == "The whole gear train turns");
+		Assert.Contains("The gear train puzzle is complete", output);
+		Assert.True(small.isWon && big.isWon && ((Gear)At("gears.motor")).isWon);
+		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_geartrain"));
+	}
 }

@@ -81,15 +81,12 @@ public class ClickToRotate : GhostGameWidget
 		
 		if(myTarget != null)
 		{
-			originalTexture = (Texture2D) renderer.material.mainTexture;
+			originalTexture = (Texture2D) graphic.mainTexture;
 			
 			winningRotation = new Vector3();
 
 			// Choose a random rotation to start us off
 			myTarget.transform.Rotate(Axis, RotationAmount * Random.Range(0, sides-1), Space.Self);
-			
-			if(clickTexture != null)
-				renderer.material = renderer.material;
 			
 			if(baseTexture != null)
 				myTarget.renderer.material.mainTexture = baseTexture;
@@ -135,7 +132,7 @@ public class ClickToRotate : GhostGameWidget
 			}
 			
 			if(clickTexture != null)
-				renderer.material.mainTexture = clickTexture;
+				setTexture(clickTexture);
 			
 		}
 		
@@ -156,7 +153,7 @@ public class ClickToRotate : GhostGameWidget
 				else
 				{
 					if(clickTexture != null)
-						renderer.sharedMaterial.mainTexture = originalTexture;
+						setTexture(originalTexture);
 					
 					myTarget.transform.localRotation = desiredRotation;
 					rotating = false;

@@ -177,6 +177,31 @@ public class Main : MonoBehaviour
 		{
 			myProfileManager.currentProfile.locale = info["locale"].ToString();
 		}
+		if (info.ContainsKey("id"))
+		{
+			NeighbourItem.SetSelfUserID(info["id"].ToString());
+		}
+		Dictionary<string, object> friends = info.ContainsKey("friends") ? info["friends"] as Dictionary<string, object> : null;
+		if (friends != null && friends.ContainsKey("data"))
+		{
+			List<string> users = new List<string> { NeighbourItem.Self.ID };
+			foreach (object friend in (List<object>)friends["data"])
+			{
+				Dictionary<string, object> data = (Dictionary<string, object>)friend;
+				NeighbourItem neighbour = myProfileManager.currentProfile.GetNeighbour(data["id"].ToString());
+				if (neighbour != null)
+				{
+					neighbour.UpdateNeighbour(data);
+				}
+				else
+				{
+					neighbour = new NeighbourItem(data);
+					myProfileManager.currentProfile.neighbours[neighbour.ID] = neighbour;
+				}
+				users.Add(neighbour.ID);
+			}
+			myLevelManager.instance.StartCoroutine(ParseWrapper.getUserInfo(users));
+		}
 	}
 
 	public void setUserCurrency(string json)

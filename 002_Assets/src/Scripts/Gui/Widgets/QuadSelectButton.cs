@@ -5,6 +5,8 @@ public class QuadSelectButton : GhostGameWidget
 {
 	private enum QSB_State {IN, MOVING_OUT, SELECTED, MOVING_IN};
 
+	public int value;
+
 	internal void resetMe()
 	{
 	}

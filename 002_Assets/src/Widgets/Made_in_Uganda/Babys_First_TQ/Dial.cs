@@ -237,7 +237,7 @@ public class Dial : GhostGameWidget
 
 	public bool CheckWin()
 	{
-		return winningAngle == Rotation;
+		return Mathf.Round( winningAngle - Rotation ) % 360 == 0;
 	}
 
 	public override void localUpdate( float deltaTime )

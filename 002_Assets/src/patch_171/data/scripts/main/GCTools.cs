@@ -320,6 +320,10 @@ public static class GCTools
 
 	public static void playTweens(GameObject target, int group, bool forward, bool includeChildren, GameObject eventReceiver, string callWhenFinished, bool resetOnPlay)
 	{
+		if (forward)
+		{
+			NGUITools.SetActive(target, true);
+		}
 		List<UITweener> tweens = findTweens(target, group, includeChildren);
 		UITweener lastToFinish = null;
 		foreach (UITweener tween in tweens)

@@ -36,7 +36,7 @@ public class LinkedButton : GhostGameWidget
 		winningState = GCTools.stringToBool(node.getAttribute("winning_state", "true"));
 		victoryScript = node.getAttribute("victory_script", String.Empty);
 		
-		this.up = (Texture2D)this.material.mainTexture;
+		this.up = (Texture2D)this.graphic.mainTexture;
 		this.down = (Texture2D)TextureManager.loadTexture("data/images/" + node.getAttribute("texture_down"));
 		
 		pressedSound = node.getAttribute("pressed_sound", String.Empty);
@@ -57,8 +57,6 @@ public class LinkedButton : GhostGameWidget
 			}
 		}
 		
-		this.renderer.material = this.renderer.material;
-		this.setMaterial(this.renderer.material);
 		SetPressed(mouseState);
 	}
 	
