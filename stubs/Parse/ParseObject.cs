@@ -50,6 +50,8 @@ namespace Parse
 
 		public Task SaveAsync()
 		{
+			if (ObjectId != null && !Server.ContainsKey(ObjectId))
+				return Task.FromException(new ParseException(ParseException.ErrorCode.ObjectNotFound, "Object not found for update."));
 			foreach (ParseObject child in values.Values.OfType<ParseObject>().ToList())
 				child.SaveAsync();
 			DateTime now = DateTime.UtcNow;

@@ -367,6 +367,10 @@ public static class Boot
 			GameObject prefab = Make(templates[i][0], holder);
 			Component template = prefab.AddComponent(templates[i][1]);
 			Parts(prefab, template, "nameLabel", "quantityLabel", "itemImage", "buyButton", "giftButton", "useButton", "costLabel", "saleCostLabel", "saleCostObject", "saleBadgeObject", "saleBadgeLabel", "promoTimer", "promoBadge", "promoLabel");
+			foreach (CurrencyLabel price in prefab.GetComponentsInChildren<CurrencyLabel>(true))
+			{
+				Fill(price.gameObject, 1);
+			}
 			foreach (string button in new[] { "buyButton", "giftButton", "useButton" })
 			{
 				Transform part = prefab.transform.Find(button);

@@ -8,6 +8,7 @@ public static class Puzzles
 	{
 		Circuit();
 		Vault();
+		Portal();
 		Asset("Sparks").AddComponent<ParticleSystem>();
 		Asset("atlases/puzzles").AddComponent<UIAtlas>();
 		GameObject rotors = Asset("Rotors");
@@ -69,6 +70,36 @@ public static class Puzzles
 				pick.GetComponent<VaultSelectionButton>().mainButton = button;
 			}
 		}
+	}
+
+	static void Portal()
+	{
+		GameObject root = new GameObject("Portal", true);
+		Resources.assets["data/Portal"] = root;
+		Animation animation = root.AddComponent<Animation>();
+		animation.AddClip(Clip("PortalGrow", 0f, 1f, 1f), "PortalGrow");
+		animation.AddClip(Clip("PortalBurst", 1f, 2f, 0.5f), "PortalBurst");
+		AnimationEvent hide = new AnimationEvent();
+		hide.functionName = "SetInactive";
+		hide.time = 0.02f;
+		animation["PortalGrow"].clip.AddEvent(hide);
+		root.AddComponent<SetGameobjectActive>();
+		Make("polySurface1", root.transform, Vector3.zero, "MeshRenderer");
+		Resources.assets["Materials/Portal_Distortion"] = new Material(Shader.Find("Diffuse"));
+	}
+
+	static AnimationClip Clip(string name, float from, float to, float length)
+	{
+		AnimationClip clip = new AnimationClip();
+		clip.name = name;
+		foreach (string axis in new[] { "x", "y", "z" })
+		{
+			AnimationCurve curve = new AnimationCurve();
+			curve.AddKey(new Keyframe(0f, from, 0f, 0f));
+			curve.AddKey(new Keyframe(length, to, 0f, 0f));
+			clip.SetCurve("", typeof(Transform), "localScale." + axis, curve);
+		}
+		return clip;
 	}
 
 	static GameObject Asset(string name)

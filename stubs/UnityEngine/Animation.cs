@@ -41,6 +41,14 @@ namespace UnityEngine
 			return state;
 		}
 
+		internal void CopyClips(Animation source)
+		{
+			foreach (AnimationState state in source.states.Values)
+			{
+				AddClip(state.clip, state.name);
+			}
+		}
+
 		public bool isPlaying
 		{
 			get { return current != null; }

@@ -625,6 +625,10 @@ namespace UnityEngine
 			{
 				((Behaviour)target).enabledValue = ((Behaviour)source).enabledValue;
 			}
+			if (target is Animation)
+			{
+				((Animation)target).CopyClips((Animation)source);
+			}
 		}
 
 		static object Remap(object value, Dictionary<Object, Object> map)

@@ -122,4 +122,26 @@ public class QuestTests : GameTest
 		Play("frames 120");
 		Assert.False(Service.get<Service_RewardScreen>().isActive);
 	}
+
+	[Fact]
+	public void TheCongratsBoxRollsTheLastRoundsTallyAgainAndTheCoinStoreShowsItsPrices()
+	{
+		Visit("episode_1/quest_congrats");
+		Play("click 200 600\nframes 200\nclick 100 700\nclick 300 700\nframes 400");
+		Assert.Contains("The round is won", Play("tap UIManager/Camera/hob_unranked_complete/closeButton\nframes 60"));
+		if (Window("promo_window").gameObject.activeInHierarchy)
+		{
+			Play("tap UIManager/Camera/promo_window/closeButton");
+		}
+		Assert.Contains("A ribbon is pinned on", Play("click 200 200\nframes 400"));
+		Assert.Equal(myProfileManager.currentProfile.puzzles.getByName("q_hob_round").InstanceScore.ToString("#,##0"), Text("hob_tally/scoreLabel"));
+		Assert.True(Window("hob_unranked_complete").gameObject.activeInHierarchy);
+		Assert.Contains("The congratulations are over", Play("tap UIManager/Camera/hob_unranked_complete/closeButton\nframes 200"));
+		Assert.False(Service.get<Service_CongratsBox>().isActive);
+		Assert.Equal("episode_1/scene_quest_congrats", Game.current.currentScene.id);
+
+		Play("click 500 600\nframes 30");
+		Assert.Equal(new[] { "1.00", "USD", "$" }, Window("currency_store_window").Find("coins/dragPanel/PageGrid/PageTemplate(Clone)/000100001_shop_coins_small/costLabel").GetComponentsInChildren<UILabel>(true).Select(label => label.text));
+		Play("tap UIManager/Camera/currency_store_window/closeButton\nframes 30");
+	}
 }

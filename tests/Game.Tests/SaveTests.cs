@@ -56,4 +56,54 @@ public class SaveTests : GameTest
 		FB.Logout();
 		ParseWrapper.LogOut();
 	}
+
+	[Fact]
+	public void AServerProfileNewerAtTheFirstOnlineSaveIsOfferedAndTheLocalOneChosenIsSavedOverIt()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Main.CanSave = true;
+		myProfileManager.currentProfile.SaveProfile();
+		Main.SetSaveData();
+		Play("frames 10");
+		ParseWrapper.LogOut();
+		ParseUser server = ParseUser.LogInAsync(Main.UserID, Main.UserID).Result;
+		server["lastSave"] = 4102444800L;
+		server["ncurrency"] = 9999;
+		server.SaveAsync();
+		ParseUser.LogOut();
+		Main.SetSaveData();
+		Play("frames 10");
+		Assert.True(Gui_ConfirmProfileWindow.instance.gameObject.activeSelf);
+		Assert.Equal("9999", Gui_ConfirmProfileWindow.instance.serverCoinsLabel.text);
+
+		string output = Play("tap UIManager/Camera/confirm_profile/localButton\nframes 30");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Main.CanSave = false;
+		Assert.Contains("Saved User", output);
+		Assert.False(Gui_ConfirmProfileWindow.instance.gameObject.activeSelf);
+		Assert.Equal(myProfileManager.currentProfile.UserObject["lastSave"], ParseWrapper.User["lastSave"]);
+		ParseWrapper.LogOut();
+	}
+
+	[Fact]
+	public void ASaveOfAParseUserDeletedOnTheServerInvalidatesTheSessionOnTheErrorScreen()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Main.CanSave = true;
+		myProfileManager.currentProfile.SaveProfile();
+		Main.SetSaveData();
+		Play("frames 10");
+		ParseWrapper.User.DeleteAsync();
+		Main.SetSaveData();
+		Play("frames 10");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Main.CanSave = false;
+		Assert.Contains("Session invalidated: Parse returned an exception while saving: ObjectNotFound", log.ToString());
+		Assert.True(ErrorScreen.instance.gameObject.activeSelf);
+		Assert.StartsWith("Parse returned an exception while saving: ObjectNotFound: Object not found for update.", ErrorScreen.instance.errorLabel.text);
+		Assert.False(Main.SavingEnabled);
+		Main.SavingEnabled = true;
+		ErrorScreen.instance.gameObject.SetActive(false);
+		ParseWrapper.LogOut();
+	}
 }
