@@ -11,7 +11,7 @@ public static class Boot
 		new[] { "darkener", "UIDarkener", "UIPanel" },
 		new[] { "tooltip", "UICursorTooltip" },
 		new[] { "gameplay", "Gui_Gameplay" },
-		new[] { "cursor", "Gui_Cursor", "UISprite" },
+		new[] { "cursor", "Gui_Cursor", "UISprite", "UICursorAnimation" },
 		new[] { "dragger", "Gui_Dragger" },
 		new[] { "subscene_panel", "Gui_SubScene" },
 		new[] { "scene_loader", "Gui_SceneLoading", "UIPanel" },
@@ -105,6 +105,11 @@ public static class Boot
 		Transform subscenePanel = uiCamera.transform.Find("subscene_panel");
 		subscenePanel.Find("topLeft").localPosition = new Vector3(-400f, 250f, 0f);
 		subscenePanel.Find("bottomRight").localPosition = new Vector3(400f, -250f, 0f);
+		Component frame = Make("frame", subscenePanel, "UISprite", "UIFrame").GetComponent("UIFrame");
+		Set(frame, "sourceCamera", uiCamera.camera);
+		Set(frame, "TopLeft", subscenePanel.Find("topLeft"));
+		Set(frame, "BottomRight", subscenePanel.Find("bottomRight"));
+		Set(frame, "Padding", new Vector4(10f, 10f, 10f, 10f));
 		UIButtonMessage close = subscenePanel.Find("closeButton").gameObject.AddComponent<UIButtonMessage>();
 		close.target = subscenePanel.gameObject;
 		close.functionName = "close_onMouseClick";
@@ -137,6 +142,7 @@ public static class Boot
 		Transform bar = Make("bar", inventory).transform;
 		bar.localPosition = new Vector3(0f, -340f, 0f);
 		inventory.Find("inventoryBar").parent = bar;
+		bar.Find("inventoryBar").gameObject.AddComponent("ResizeClippingWindow");
 		inventory.Find("friendBar").parent = Make("friends", inventory).transform;
 		Transform templates = Make("templates", inventory).transform;
 		templates.gameObject.SetActive(false);

@@ -44,4 +44,15 @@ public class WindowTests : GameTest
 		Play("key C\nframes 30\ntype setvar unlocked 0\nkey Return\nframes 5\nclick 1200 740\nframes 40");
 		Assert.Equal("Locked until the study is found", tip.text);
 	}
+
+	[Fact]
+	public void TheSubsceneFrameFitsTheViewportAndTheBarClipsToTheScreen()
+	{
+		Visit("episode_0/subscenes");
+		Play("click 200 600\nframes 5");
+		Transform frame = GameObject.Find("UIManager/Camera/subscene_panel/frame").transform;
+		Assert.Equal(new Vector3(820f, 520f, 1f), frame.localScale);
+		Play("click 440 450\nframes 5");
+		Assert.Equal(Screen.width - 20f, GameObject.Find("UIManager/Camera/inventory/bar/inventoryBar").GetComponent<UIPanel>().clipRange.z);
+	}
 }
