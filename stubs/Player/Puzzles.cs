@@ -8,6 +8,7 @@ public static class Puzzles
 	{
 		Circuit();
 		Vault();
+		RatMaze();
 		Portal();
 		Asset("Sparks").AddComponent<ParticleSystem>();
 		Asset("atlases/puzzles").AddComponent<UIAtlas>();
@@ -70,6 +71,76 @@ public static class Puzzles
 				pick.GetComponent<VaultSelectionButton>().mainButton = button;
 			}
 		}
+	}
+
+	static void RatMaze()
+	{
+		GameObject root = Asset("RatMaze");
+		RatMazeControlPoint start = Point(root, "start", new Vector3(-400f, 0f, 0f));
+		RatMazeControlPoint gate = Point(root, "gate", new Vector3(0f, 0f, 0f));
+		RatMazeControlPoint lever = Point(root, "lever", new Vector3(0f, 200f, 0f));
+		RatMazeControlPoint cheese = Point(root, "cheese", new Vector3(400f, 0f, 0f));
+		gate.IsGate = true;
+		gate.GateObject = Make("door", gate.transform, new Vector3(200f, 0f, 0f), "UISprite", "TweenRotation");
+		TweenRotation swing = gate.GateObject.GetComponent<TweenRotation>();
+		swing.to = new Vector3(0f, 0f, 90f);
+		swing.duration = 0.5f;
+		swing.enabled = false;
+		start.closedTargets = new[] { Target(RatMazeDirection.RIGHT, gate) };
+		gate.closedTargets = new[] { Target(RatMazeDirection.LEFT, start), Target(RatMazeDirection.UP, lever) };
+		gate.openTargets = new[] { Target(RatMazeDirection.LEFT, start), Target(RatMazeDirection.UP, lever), Target(RatMazeDirection.RIGHT, cheese) };
+		lever.closedTargets = new[] { Target(RatMazeDirection.DOWN, gate) };
+		cheese.closedTargets = new[] { Target(RatMazeDirection.LEFT, gate) };
+		RatMazeButton button = Make("switch", lever.transform, Vector3.zero, "UISprite", "BoxCollider", "RatMazeButton").GetComponent<RatMazeButton>();
+		button.ControlPoint = gate;
+		button.OffSprite = "switch_off";
+		button.OnSprite = "switch_on";
+		button.GetComponent<UISprite>().spriteName = "switch_off";
+		RatMazeButton goal = Make("plate", cheese.transform, Vector3.zero, "BoxCollider", "RatMazeButton").GetComponent<RatMazeButton>();
+		goal.EndScript = "ratmaze_won";
+		foreach (RatMazeButton pad in new[] { button, goal })
+		{
+			pad.OnTriggerSounds = new AudioClip[0];
+			pad.GetComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
+			pad.GetComponent<BoxCollider>().isTrigger = true;
+		}
+		GameObject ratObject = Make("rat", root.transform, start.transform.localPosition, "BoxCollider", "Rigidbody", "RatMazeRat");
+		ratObject.GetComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
+		RatMazeRat rat = ratObject.GetComponent<RatMazeRat>();
+		rat.TargetControlPoint = start;
+		rat.MoveSpeed = 400f;
+		Make("body", ratObject.transform, Vector3.zero, "UISprite", "UISpriteAnimation");
+		string[] arrows = { "up", "down", "left", "right" };
+		Vector3[] offsets = { new Vector3(0f, 60f, 0f), new Vector3(0f, -60f, 0f), new Vector3(-60f, 0f, 0f), new Vector3(60f, 0f, 0f) };
+		UIButton[] buttons = new UIButton[4];
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject arrow = Make(arrows[i], ratObject.transform, offsets[i], "UISprite", "BoxCollider", "UIButton", "UIButtonMessage");
+			arrow.GetComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
+			arrow.GetComponent<UIButtonMessage>().target = ratObject;
+			arrow.GetComponent<UIButtonMessage>().functionName = char.ToUpper(arrows[i][0]) + arrows[i].Substring(1) + "ArrowClicked";
+			buttons[i] = arrow.GetComponent<UIButton>();
+		}
+		rat.UpArrowButton = buttons[0];
+		rat.DownArrowButton = buttons[1];
+		rat.LeftArrowButton = buttons[2];
+		rat.RightArrowButton = buttons[3];
+	}
+
+	static RatMazeControlPoint Point(GameObject root, string name, Vector3 position)
+	{
+		RatMazeControlPoint point = Make(name, root.transform, position, "RatMazeControlPoint").GetComponent<RatMazeControlPoint>();
+		point.openTargets = new RatMazeTargetControlPoint[0];
+		point.closedTargets = new RatMazeTargetControlPoint[0];
+		return point;
+	}
+
+	static RatMazeTargetControlPoint Target(RatMazeDirection direction, RatMazeControlPoint point)
+	{
+		RatMazeTargetControlPoint target = new RatMazeTargetControlPoint();
+		target.Direction = direction;
+		target.ControlPoint = point;
+		return target;
 	}
 
 	static void Portal()

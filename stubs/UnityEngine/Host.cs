@@ -282,6 +282,8 @@ namespace UnityEngine
 				}
 			}
 			CallEach(running, "FixedUpdate");
+			Physics.Simulate();
+			Physics.SendMouseEvents();
 			CallEach(running, "Update");
 			RunInvocations();
 			RunCoroutines();
@@ -656,6 +658,16 @@ namespace UnityEngine
 				foreach (object item in list)
 				{
 					copy.Add(Remap(item, map));
+				}
+				return copy;
+			}
+			Type type = value == null ? null : value.GetType();
+			if (type != null && type.IsClass && type.IsSerializable && type.Assembly != typeof(object).Assembly && !(value is Delegate))
+			{
+				object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+				{
+					f.SetValue(copy, Remap(f.GetValue(value), map));
 				}
 				return copy;
 			}

@@ -1,5 +1,6 @@
-// Stand-ins for Unity's physics (Collider, BoxCollider, SphereCollider, MeshCollider, Rigidbody, Physics, RaycastHit): rays hit the box and sphere colliders of active objects; nothing moves by itself.
+// Stand-ins for Unity's physics (Collider, BoxCollider, SphereCollider, MeshCollider, Rigidbody, Physics, RaycastHit): rays hit the box and sphere colliders of active objects; nothing moves by itself; a trigger that starts to overlap another collider, one of them with a Rigidbody, gets OnTriggerEnter; the collider under the mouse gets OnMouseDown/OnMouseDrag/OnMouseUp, as Unity sends them.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -12,6 +13,11 @@ namespace UnityEngine
 		{
 			distance = 0f;
 			return false;
+		}
+
+		public virtual Bounds bounds
+		{
+			get { return new Bounds(transform.position, Vector3.zero); }
 		}
 	}
 
@@ -53,6 +59,22 @@ namespace UnityEngine
 			distance = (transform.TransformPoint(local) - ray.origin).magnitude;
 			return true;
 		}
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 min = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
+				Vector3 max = -min;
+				for (int corner = 0; corner < 8; corner++)
+				{
+					Vector3 point = transform.TransformPoint(center + new Vector3(size.x * ((corner & 1) - 0.5f), size.y * (((corner >> 1) & 1) - 0.5f), size.z * (((corner >> 2) & 1) - 0.5f)));
+					min = new Vector3(Math.Min(min.x, point.x), Math.Min(min.y, point.y), Math.Min(min.z, point.z));
+					max = new Vector3(Math.Max(max.x, point.x), Math.Max(max.y, point.y), Math.Max(max.z, point.z));
+				}
+				return new Bounds((min + max) * 0.5f, max - min);
+			}
+		}
 	}
 
 	public sealed class SphereCollider : Collider
@@ -69,6 +91,15 @@ namespace UnityEngine
 			float squared = toCenter.sqrMagnitude - along * along;
 			distance = along - (float)Math.Sqrt(Math.Max(r * r - squared, 0f));
 			return squared <= r * r && along >= 0f;
+		}
+
+		public override Bounds bounds
+		{
+			get
+			{
+				float r = radius * Math.Max(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.y));
+				return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f);
+			}
 		}
 	}
 
@@ -90,9 +121,14 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		public const int DefaultRaycastLayers = ~(1 << 2);
+
+		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+		static GameObject mouseOver, mousePressed;
+
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
 		{
-			return Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity, -1);
+			return Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
@@ -110,6 +146,87 @@ namespace UnityEngine
 				}
 			}
 			return hitInfo.collider != null;
+		}
+	
+		internal static void Simulate()
+		{
+			Collider[] colliders = Array.FindAll(Object.FindObjectsOfType<Collider>(), c => c.enabled);
+			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+			for (int i = 0; i < colliders.Length; i++)
+			{
+				for (int j = i + 1; j < colliders.Length; j++)
+				{
+					Collider a = colliders[i];
+					Collider b = colliders[j];
+					if ((!a.isTrigger && !b.isTrigger) || (a.GetComponentInParent<Rigidbody>() == null && b.GetComponentInParent<Rigidbody>() == null) || !Overlap(a.bounds, b.bounds))
+					{
+						continue;
+					}
+					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
+					now.Add(pair);
+					if (!touching.Contains(pair))
+					{
+						a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+						b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+					}
+				}
+			}
+			touching = now;
+		}
+
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
+		}
+
+		internal static void SendMouseEvents()
+		{
+			List<Camera> cameras = new List<Camera>(Object.FindObjectsOfType<Camera>());
+			cameras.Sort((a, b) => b.depth.CompareTo(a.depth));
+			GameObject hit = null;
+			foreach (Camera camera in cameras)
+			{
+				Vector3 view = camera.ScreenToViewportPoint(Input.mousePosition);
+				RaycastHit hitInfo;
+				if (camera.enabled && view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f && Raycast(camera.ScreenPointToRay(Input.mousePosition), out hitInfo, camera.farClipPlane - camera.nearClipPlane, camera.cullingMask & DefaultRaycastLayers))
+				{
+					hit = hitInfo.collider.gameObject;
+					break;
+				}
+			}
+			if (mouseOver != hit)
+			{
+				Notify(mouseOver, "OnMouseExit");
+				mouseOver = hit;
+				Notify(hit, "OnMouseEnter");
+			}
+			Notify(hit, "OnMouseOver");
+			if (Input.GetMouseButtonDown(0))
+			{
+				mousePressed = hit;
+				Notify(hit, "OnMouseDown");
+			}
+			else if (Input.GetMouseButton(0))
+			{
+				Notify(mousePressed, "OnMouseDrag");
+			}
+			else if (Input.GetMouseButtonUp(0) && mousePressed != null)
+			{
+				Notify(mousePressed, "OnMouseUp");
+				if (mousePressed == hit)
+				{
+					Notify(hit, "OnMouseUpAsButton");
+				}
+				mousePressed = null;
+			}
+		}
+
+		static void Notify(GameObject go, string message)
+		{
+			if (go != null)
+			{
+				go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 	}
 }

@@ -34,6 +34,24 @@ public class PuzzleTests : GameTest
 	}
 
 	[Fact]
+	public void TheRatFollowsTheArrowsItsSwitchOpensTheGateAndTheCheeseEndsTheMaze()
+	{
+		LayerMask mask = Game.current.gameCamera.eventReceiverMask;
+		Visit("episode_0/pz_ratmaze");
+		RatMazeRat rat = GameObject.Find("ratmaze_prefab/rat").GetComponent<RatMazeRat>();
+		Play("send ratmaze_prefab/rat UpArrowClicked\nframes 30\nclick 300 400\nframes 40");
+		Assert.Equal("gate", rat.TargetControlPoint.name);
+		Assert.False(rat.RightArrowButton.gameObject.activeSelf);
+		Play("tap ratmaze_prefab/rat/up\nframes 40\ntap ratmaze_prefab/rat/down\nframes 40");
+		Assert.True(rat.TargetControlPoint.IsGateOpen);
+		Assert.Equal("switch_on", GameObject.Find("ratmaze_prefab/lever/switch").GetComponent<UISprite>().spriteName);
+		Assert.Contains("The rat reaches the cheese", Play("tap ratmaze_prefab/rat/right\nframes 40"));
+		Assert.Equal(Puzzle.Status.COMPLETED, Status("pz_ratmaze"));
+		Assert.False(rat.LeftArrowButton.gameObject.activeSelf);
+		Game.current.gameCamera.eventReceiverMask = mask;
+	}
+
+	[Fact]
 	public void TheJewelryBoxTurnsEachLockWithItsNeighbourAndOpensWhenAllAreUnlocked()
 	{
 		Visit("episode_0/pz_jewelry");
