@@ -1,4 +1,4 @@
-// Stand-ins for Unity's physics (Collider, BoxCollider, SphereCollider, MeshCollider, Rigidbody, Physics, RaycastHit): rays hit the box and sphere colliders of active objects; nothing moves by itself; a trigger that starts to overlap another collider, one of them with a Rigidbody, gets OnTriggerEnter; the collider under the mouse gets OnMouseDown/OnMouseDrag/OnMouseUp, as Unity sends them.
+// Stand-ins for Unity's physics (Collider, BoxCollider, SphereCollider, MeshCollider, Rigidbody, Physics, RaycastHit): rays hit the box and sphere colliders of active objects that they start outside of; nothing moves by itself; a trigger that starts to overlap another collider, one of them with a Rigidbody, gets OnTriggerEnter; the collider under the mouse gets OnMouseDown/OnMouseDrag/OnMouseUp, as Unity sends them.
 using System;
 using System.Collections.Generic;
 
@@ -51,11 +51,11 @@ namespace UnityEngine
 				near = Math.Max(near, Math.Min(a, b));
 				far = Math.Min(far, Math.Max(a, b));
 			}
-			if (near > far || far < 0f)
+			if (near > far || near < 0f)
 			{
 				return false;
 			}
-			Vector3 local = o + d * Math.Max(near, 0f) + center;
+			Vector3 local = o + d * near + center;
 			distance = (transform.TransformPoint(local) - ray.origin).magnitude;
 			return true;
 		}

@@ -105,6 +105,26 @@ public class MechanismTests : GameTest
 		Assert.Equal("900,400", At("key").location.ToString());
 	}
 	[Fact]
+	public void CratesSlideUntilTheyMeetAnotherTheRestartPutsThemBackAndTheSpecialOneLeavesByTheExit()
+	{
+		Enter("mech_crates");
+		Transform crate = GameObject.Find("crate").transform;
+		Transform barrel = GameObject.Find("barrel").transform;
+		Play("drag 400 428 900 428\nframes 10\ndrag 640 428 900 560\nframes 10");
+		Assert.Equal(new Vector3(-100f, -100f, 0f), crate.position);
+		Assert.Equal(new Vector3(0f, 50f, 0f), barrel.position);
+		Play("drag 240 428 640 428\nframes 10\nclick 240 737\nframes 10");
+		Assert.Equal(new Vector3(-300f, -100f, 0f), crate.position);
+		Assert.Equal(new Vector3(0f, -100f, 0f), barrel.position);
+		Assert.Equal(new Vector3(-500f, -100f, 0f), GameObject.Find("wall_left").transform.position);
+
+		string output = Play("drag 640 428 640 560\nframes 10\ndrag 400 428 900 428\nframes 10");
+		Assert.Contains("The crate slides out of the yard", output);
+		Assert.True(crate.GetComponent<SlidingCollisionItems>().isWon);
+		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_crates"));
+	}
+
+	[Fact]
 	public void PiecesSnapToTheirLinkedNeighboursAndTheFrameIsWholeWhenAllAreJoined()
 	{
 		Enter("mech_pieces");
