@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's FB: the sign-in service can't be had here; it signs in a local user and answers the Graph from the local user, friends and requests.
+// Stand-in for the Facebook SDK's FB: the sign-in service can't be had here; it signs in a local user and answers the Graph from the local user, friends and requests; the request and feed dialogs are logged and kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +13,7 @@ public static class FB
 	public static List<FBUser> Friends = new List<FBUser>();
 	public static List<FBRequest> IncomingRequests = new List<FBRequest>();
 	public static List<FBRequest> SentRequests = new List<FBRequest>();
+	public static List<FBRequest> Posts = new List<FBRequest>();
 
 	static int lastId;
 	static readonly List<Action> dialogs = new List<Action>();
@@ -80,13 +81,16 @@ public static class FB
 			return;
 		}
 		SentRequests.Add(request);
+		Debug.Log("Facebook request '" + title + "' to " + string.Join(",", request.To));
 		Later(() => Answer(callback, new Dictionary<string, object> { ["request"] = request.Id, ["to"] = request.To }));
 	}
 
 	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, FacebookDelegate callback = null)
 	{
-		string post = (string.IsNullOrEmpty(toId) ? UserId : toId) + "_" + NextId();
-		Later(() => Answer(callback, new Dictionary<string, object> { ["post_id"] = post }));
+		FBRequest post = new FBRequest { Id = (string.IsNullOrEmpty(toId) ? UserId : toId) + "_" + NextId(), From = Local(), To = { string.IsNullOrEmpty(toId) ? UserId : toId }, Message = linkDescription, Title = linkName };
+		Posts.Add(post);
+		Debug.Log("Facebook post '" + linkName + "' on " + post.To[0]);
+		Later(() => Answer(callback, new Dictionary<string, object> { ["post_id"] = post.Id }));
 	}
 
 	public static class Canvas

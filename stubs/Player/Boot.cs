@@ -219,11 +219,22 @@ public static class Boot
 		tallyScreen.rankUpFlourishParticle.AddComponent("RankStarFlourishParticle");
 		Transform rankedComplete = uiCamera.transform.Find("hob_ranked_complete");
 		Button(Make("closeButton", rankedComplete), rankedComplete, "closeClicked");
-		HighScoreSlot scoreSlot = rankedComplete.GetComponent<Gui_HOBRankedCompleteWindow>().scoreSlots[0];
+		Gui_HOBRankedCompleteWindow rankedWindow = rankedComplete.GetComponent<Gui_HOBRankedCompleteWindow>();
+		HighScoreSlot scoreSlot = rankedWindow.scoreSlots[0];
 		UnityEngine.Object.DestroyImmediate(scoreSlot.parentWindow.gameObject);
-		scoreSlot.parentWindow = rankedComplete.GetComponent<Gui_HOBRankedCompleteWindow>();
+		scoreSlot.parentWindow = rankedWindow;
+		Button(scoreSlot.shareButton.gameObject, scoreSlot.transform, "shareClicked");
+		Button(scoreSlot.addButton.gameObject, scoreSlot.transform, "addFriendClicked");
+		Array.Resize(ref rankedWindow.scoreSlots, 5);
+		for (int i = 1; i < 5; i++)
+		{
+			rankedWindow.scoreSlots[i] = UnityEngine.Object.Instantiate(scoreSlot);
+			rankedWindow.scoreSlots[i].transform.parent = scoreSlot.transform.parent;
+			rankedWindow.scoreSlots[i].name = "scoreSlots" + i;
+		}
 		Transform unrankedComplete = uiCamera.transform.Find("hob_unranked_complete");
 		Button(Make("closeButton", unrankedComplete), unrankedComplete, "closeClicked");
+		Button(unrankedComplete.GetComponent<Gui_HOBUnrankedCompleteWindow>().shareButton.gameObject, unrankedComplete, "shareClicked");
 		Shop(uiCamera.transform.Find("shop"), "tools", "closeMenu", new[] { "shop_item_template", "Gui_ItemTemplate" }, new[] { "shop_bundle_template", "Gui_BundleItemTemplate" });
 		Shop(uiCamera.transform.Find("storage"), "tools", "closeMenu", new[] { "shop_item_template", "Gui_StorageItemTemplate" });
 		Shop(uiCamera.transform.Find("currency_store_window"), "coins,diamonds", "close_clicked", new[] { "shop_item_template", "Gui_PremiumItemTemplate" });
