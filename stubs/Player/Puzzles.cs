@@ -11,6 +11,11 @@ public static class Puzzles
 		RatMaze();
 		Portal();
 		Asset("Sparks").AddComponent<ParticleSystem>();
+		GameObject sparkle = new GameObject("TargetSparkle", true);
+		Resources.assets["data/TargetSparkle"] = sparkle;
+		sparkle.AddComponent<ParticleRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+		sparkle.renderer.sharedMaterial.SetColor("_TintColor", new Color(1f, 1f, 1f, 0.5f));
+		sparkle.AddComponent<EllipsoidParticleEmitter>();
 		Asset("atlases/puzzles").AddComponent<UIAtlas>();
 		GameObject rotors = Asset("Rotors");
 		foreach (string rotor in new[] { "rotor_a", "rotor_b" })

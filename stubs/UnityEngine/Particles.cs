@@ -1,4 +1,4 @@
-// Stand-ins for Unity's particles (ParticleSystem and the legacy ParticleEmitter, ParticleRenderer, ParticleAnimator): they keep their playing state; nothing is drawn.
+// Stand-ins for Unity's particles (ParticleSystem and the legacy ParticleEmitter, EllipsoidParticleEmitter, ParticleRenderer, ParticleAnimator): they keep their playing state; nothing is drawn.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
@@ -23,7 +23,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class ParticleEmitter : Component
+	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
 		public int emitted;
@@ -32,6 +32,10 @@ namespace UnityEngine
 		{
 			emitted++;
 		}
+	}
+
+	public sealed class EllipsoidParticleEmitter : ParticleEmitter
+	{
 	}
 
 	public sealed class ParticleRenderer : Renderer

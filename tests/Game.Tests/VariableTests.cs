@@ -19,6 +19,7 @@ public class VariableTests : GameTest
 
 		output = Play("click 450 450\nframes 5\nclick 950 400\nframes 5");
 		Assert.Contains("The room is bright", output);
+		Assert.Equal("lamp_bright", Game.current.currentScene.getWidgetByPath("lamp").GetComponentInChildren<UISprite>().spriteName);
 		Assert.Contains("The safe opens", output);
 		Assert.Contains("fuses = 1", output);
 		Assert.Equal("Open", button.Find("Label").GetComponent<UILabel>().text);

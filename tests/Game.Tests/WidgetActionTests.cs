@@ -48,10 +48,12 @@ public class WidgetActionTests : GameTest
 		Assert.Equal(450f, vase.transform.localPosition.x);
 
 		Widget sparkle = scene.getWidgetByPath("sparkle");
-		Play("click 790 150");
-		Assert.True(sparkle.visible && sparkle.ActiveEnabled);
-		Play("click 910 150");
-		Assert.False(sparkle.visible || sparkle.ActiveEnabled);
+		Assert.Equal(0.5f, sparkle.alpha);
+		Play("click 790 150\nframes 2");
+		ParticleEmitter emitter = sparkle.GetComponentInChildren<ParticleEmitter>();
+		Assert.True(sparkle.visible && sparkle.ActiveEnabled && emitter.emit);
+		Play("click 910 150\nframes 2");
+		Assert.False(sparkle.visible || sparkle.ActiveEnabled || emitter.emit);
 
 		Assert.DoesNotContain("Error", Play("click 1030 150"));
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), vase.graphic.color);
