@@ -1,4 +1,4 @@
-// Stand-ins for Unity's physics (Collider, BoxCollider, SphereCollider, MeshCollider, Rigidbody, Physics, RaycastHit): rays hit the box and sphere colliders of active objects that they start outside of; nothing moves by itself; a trigger that starts to overlap another collider, one of them with a Rigidbody, gets OnTriggerEnter; the collider under the mouse gets OnMouseDown/OnMouseDrag/OnMouseUp, as Unity sends them.
+// Stand-ins for Unity's physics (Collider, BoxCollider, SphereCollider, MeshCollider, Rigidbody, Physics, RaycastHit): rays hit the box and sphere colliders of active objects that they start outside of; nothing moves by itself; a trigger that starts to overlap another collider, one of them with a Rigidbody, gets OnTriggerEnter; the collider under the mouse gets OnMouseOver/OnMouseExit/OnMouseDown/OnMouseDrag/OnMouseUp, as Unity sends them.
 using System;
 using System.Collections.Generic;
 
@@ -147,7 +147,7 @@ namespace UnityEngine
 			}
 			return hitInfo.collider != null;
 		}
-	
+
 		internal static void Simulate()
 		{
 			Collider[] colliders = Array.FindAll(Object.FindObjectsOfType<Collider>(), c => c.enabled);
@@ -198,7 +198,6 @@ namespace UnityEngine
 			{
 				Notify(mouseOver, "OnMouseExit");
 				mouseOver = hit;
-				Notify(hit, "OnMouseEnter");
 			}
 			Notify(hit, "OnMouseOver");
 			if (Input.GetMouseButtonDown(0))
@@ -213,10 +212,6 @@ namespace UnityEngine
 			else if (Input.GetMouseButtonUp(0) && mousePressed != null)
 			{
 				Notify(mousePressed, "OnMouseUp");
-				if (mousePressed == hit)
-				{
-					Notify(hit, "OnMouseUpAsButton");
-				}
 				mousePressed = null;
 			}
 		}
