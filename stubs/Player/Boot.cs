@@ -69,6 +69,10 @@ public static class Boot
 		Puzzles.Prefabs();
 
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Application.persistentDataPath;
+		if (Environment.GetEnvironmentVariable("GAME_ONLINE") == "1")
+		{
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		}
 		Friends.Read();
 		GameObject gameManager = Make("Game Manager", null, "Main", "CameraGestures");
 		Set(gameManager.GetComponent("Main"), "appID", Environment.GetEnvironmentVariable("GAME_APP_ID") ?? "mobile");
