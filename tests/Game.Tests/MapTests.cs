@@ -4,7 +4,7 @@ using Xunit;
 public class MapTests : GameTest
 {
 	[Fact]
-	public void TheMapOpensFromTheBarAndTravelsOnlyToPlacesThatWereSet()
+	public void TheMapOpensFromTheBarAndTravelsOnlyToPlacesThatWereSetAndBackToTheHub()
 	{
 		Visit("hub/hub");
 		Play("tap UIManager/Camera/inventory/mapButton\nframes 30");
@@ -18,5 +18,9 @@ public class MapTests : GameTest
 		Assert.NotNull(GameObject.Find("UIManager/Camera/map"));
 		Assert.Contains("Roses line the garden path", Play("tap UIManager/Camera/map/locations/garden\nframes 150"));
 		Assert.Equal("hub/scene_garden", Game.current.currentScene.id);
+
+		Play("tap UIManager/Camera/inventory/mapButton\nframes 30");
+		Assert.Contains("Back at the hub", Play("tap UIManager/Camera/map/locations/hub\nframes 150"));
+		Assert.Equal("hub/scene_hub", Game.current.currentScene.id);
 	}
 }

@@ -52,7 +52,7 @@ public class WindowTests : GameTest
 		Play("click 200 600\nframes 5");
 		Transform frame = GameObject.Find("UIManager/Camera/subscene_panel/frame").transform;
 		Assert.Equal(new Vector3(820f, 520f, 1f), frame.localScale);
-		Play("click 440 450\nframes 5");
+		Play("click 1030 160\nframes 5");
 		Assert.Equal(Screen.width - 20f, GameObject.Find("UIManager/Camera/inventory/bar/inventoryBar").GetComponent<UIPanel>().clipRange.z);
 	}
 }

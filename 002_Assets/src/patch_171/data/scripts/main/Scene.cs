@@ -52,6 +52,7 @@ public class Scene : GhostGameWidget
 
 	public override void cleanup()
 	{
+		closeCurrentSubscene();
 		base.cleanup();
 		scripting.onRunScript -= playScript;
 		foreach (Script script in scripts)
@@ -207,6 +208,28 @@ public class Scene : GhostGameWidget
 			Game.current.setCameraPosition(new Vector3(x, cameraTransform.localPosition.y, cameraTransform.localPosition.z), true);
 			panned = true;
 		}
+	}
+
+	public override bool mouseDown(Point2D mouseLoc)
+	{
+		return currentSubScene != null ? currentSubScene.mouseDown(mouseLoc) : base.mouseDown(mouseLoc);
+	}
+
+	public override void mouseMove(Point2D mouseLoc)
+	{
+		if (currentSubScene != null)
+		{
+			currentSubScene.mouseMove(mouseLoc);
+		}
+		else
+		{
+			base.mouseMove(mouseLoc);
+		}
+	}
+
+	public override bool dropItem(Point2D location, InventoryItem item)
+	{
+		return currentSubScene != null ? currentSubScene.dropItem(location, item) : base.dropItem(location, item);
 	}
 
 	public override void mouseUp(Point2D mouseLoc)
