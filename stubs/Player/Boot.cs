@@ -142,7 +142,12 @@ public static class Boot
 		Button(Make("closeButton", map), map, "close_onMouseClick");
 		Transform inventory = uiCamera.transform.Find("inventory");
 		Button(inventory.Find("mapButton").gameObject, inventory, "map_onMouseClick");
-		inventory.Find("pendulumGraphic").parent = Make("pendulum", inventory).transform;
+		GameObject pendulum = Make("pendulum", inventory, "BoxCollider");
+		pendulum.transform.localPosition = new Vector3(-580f, -340f, 0f);
+		pendulum.GetComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
+		inventory.Find("pendulumGraphic").parent = pendulum.transform;
+		Button(pendulum, inventory, "pendulum_onMousePress").trigger = UIButtonMessage.Trigger.OnPress;
+		Button(pendulum, inventory, "pendulum_onMouseRelease").trigger = UIButtonMessage.Trigger.OnRelease;
 		Transform bar = Make("bar", inventory).transform;
 		bar.localPosition = new Vector3(0f, -340f, 0f);
 		inventory.Find("inventoryBar").parent = bar;
@@ -354,11 +359,12 @@ public static class Boot
 		Set(levelManager, "parseInitScript", parseInit);
 	}
 
-	static void Button(GameObject button, Transform target, string functionName)
+	static UIButtonMessage Button(GameObject button, Transform target, string functionName)
 	{
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 		message.target = target.gameObject;
 		message.functionName = functionName;
+		return message;
 	}
 
 	static void Shop(Transform window, string tabs, string closeFunction, params string[][] templates)

@@ -80,6 +80,11 @@ namespace UnityEngine
 			return new List<AnimationState>(states.Values).GetEnumerator();
 		}
 
+		internal override string Describe()
+		{
+			return current == null ? null : "playing " + current.name;
+		}
+
 		internal void Advance(float deltaTime)
 		{
 			if (current == null || !enabled || !gameObject.activeInHierarchy)

@@ -18,10 +18,9 @@ public class ActivatorTests : GameTest
 		string swept = Play("drag 100 400 690 390\nframes 2");
 		Assert.Contains("The candle steadies", swept);
 		Assert.Contains("The lamp glows", swept);
-		Assert.DoesNotContain("The pendulum pulls", Play("click 500 650\nframes 2\nclick 700 100\nframes 2"));
-		Assert.Contains("The pendulum pulls toward the clock", Play("send UIManager/Camera/inventory pendulum_onMousePress\nclick 505 645\nframes 2"));
-
+		Assert.DoesNotContain("The pendulum pulls", Play("drag 700 100 505 645\nframes 2"));
 		Assert.Contains("The pendulum stops", Play("click 1100 200\nframes 2"));
+		Assert.Contains("The pendulum pulls toward the clock", Play("drag 60 60 505 645\nframes 2"));
 		timers = Play("frames 90");
 		Assert.DoesNotContain("The clock ticks", timers);
 		Assert.Contains("The tap drips", timers);

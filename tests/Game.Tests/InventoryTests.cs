@@ -41,6 +41,11 @@ public class InventoryTests : GameTest
 		Assert.Equal(ItemStatus.NO_LONGER_NEEDED, inventory.getItemByName("inv_letter").Status);
 		Assert.NotNull(Gui_InventoryBar.Instance.GetItem("inv_key").GetComponent<Gui_InventoryBarItemTemplate>());
 		Assert.Null(Gui_InventoryBar.Instance.GetItem("inv_letter"));
+
+		Enter("study");
+		Enter("attic");
+		Assert.DoesNotContain("found", Play("click 150 650\nframes 60\nclick 350 650\nframes 60"));
+		Assert.False(Game.current.currentScene.getChild("inv_candle").visible);
 	}
 
 	[Fact]

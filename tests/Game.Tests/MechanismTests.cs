@@ -11,9 +11,7 @@ public class MechanismTests : GameTest
 
 	static string Enter(string scene)
 	{
-		string output = Visit("episode_0/" + scene);
-		Main.instance.OnHoverDelegate(null, true);
-		return output;
+		return Visit("episode_0/" + scene);
 	}
 
 	static Puzzle.Status Status(string puzzle)
@@ -34,11 +32,13 @@ public class MechanismTests : GameTest
 		string second = solution[0] == "gem_red" ? "1000 500" : "800 500";
 		Assert.DoesNotContain("The safe opens", Play("drag " + second + " 800 700\nframes 5\ndrag " + first + " 1000 700\nframes 5"));
 		Assert.Equal(Puzzle.Status.UNSTARTED, Status("mech_pegs"));
+		Assert.Equal("light_amber", ((UISprite)At("safe.light_1").graphic).spriteName);
 		string output = Play("drag 800 700 1000 700\nframes 5");
 		Assert.Contains("The safe opens", output);
 		Assert.Single(output.Split('\n'), line => line == "The pegs puzzle is complete");
 		Assert.Equal(solution[0], ((Peg)At("safe.slot_1")).occupant.id);
 		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_pegs"));
+		Assert.Equal("light_green", ((UISprite)At("safe.light_2").graphic).spriteName);
 	}
 
 	[Fact]

@@ -99,6 +99,7 @@ public class PresentationTests : GameTest
 		output = Play("frames 60");
 		Assert.Contains("The film shows the second reel", output);
 		Assert.Contains("The film shows the last reel", output);
+		Assert.Equal("film_2", ((UISprite)Game.current.currentScene.getWidgetByPath("film").graphic).spriteName);
 		Assert.Contains("Couldn't cast 'screen'", Play("click 1100 50\nframes 2"));
 	}
 

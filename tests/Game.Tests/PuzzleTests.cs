@@ -121,13 +121,15 @@ public class PuzzleTests : GameTest
 	}
 
 	[Fact]
-	public void TheWireSlipsOffWrongPostsAndJoinsWhenBothEndsSitOnTheirOwn()
+	public void OnCheckTheWireSlipsOffWrongPostsAndJoinsWhenBothEndsSitOnTheirOwn()
 	{
 		Visit("episode_0/pz_wires");
-		Assert.Contains("The wire slips off its posts", Play("drag 250 300 250 550\nframes 10\ndrag 850 300 550 550\nframes 10"));
+		Assert.DoesNotContain("The wire slips", Play("drag 250 300 250 550\nframes 10\ndrag 850 300 550 550\nframes 10"));
+		Assert.Contains("The wire slips off its posts", Play("click 1175 100\nframes 10"));
 		Assert.Null(((Peg)Game.current.currentScene.getWidgetByPath("workspace.post_1")).occupant);
 		Assert.Equal(Puzzle.Status.UNSTARTED, Status("pz_wires"));
-		Assert.Contains("The wire runs from post to post", Play("drag 250 300 250 550\nframes 10\ndrag 850 300 850 550\nframes 20"));
+		Assert.DoesNotContain("The wire runs", Play("drag 250 300 250 550\nframes 10\ndrag 850 300 850 550\nframes 20"));
+		Assert.Contains("The wire runs from post to post", Play("click 1175 100\nframes 20"));
 		Assert.Equal("end_b", ((Peg)Game.current.currentScene.getWidgetByPath("workspace.post_3")).occupant.id);
 		Assert.Equal(Puzzle.Status.COMPLETED, Status("pz_wires"));
 	}

@@ -33,19 +33,9 @@ public class WidgetActionTests : GameTest
 		Assert.Equal(LayerMask.NameToLayer("Foreground"), scene.getWidgetByPath("clock").graphic.gameObject.layer);
 		Assert.False(scene.getWidgetByPath("lantern").gameObject.activeSelf);
 
-		AnimationCurve curve = new AnimationCurve();
-		curve.AddKey(new Keyframe(0f, 650f, 0f, 0f));
-		curve.AddKey(new Keyframe(1f, 750f, 0f, 0f));
-		AnimationClip swing = new AnimationClip();
-		swing.name = "swing";
-		swing.SetCurve("", typeof(Transform), "localPosition.x", curve);
-		Widget pendulum = scene.getWidgetByPath("pendulum");
-		pendulum.gameObject.AddComponent<Animation>().AddClip(swing, "swing");
-		Animation other = vase.gameObject.AddComponent<Animation>();
-		other["sway"].clip.SetCurve("", typeof(Transform), "localPosition.x", curve);
-		Play("click 670 150\nframes 40");
-		Assert.Equal(750f, pendulum.transform.localPosition.x);
-		Assert.Equal(450f, vase.transform.localPosition.x);
+		Transform portal = GameObject.Find("portal_prefab").transform;
+		Play("click 670 150\nframes 15");
+		Assert.InRange(portal.localScale.x, 0.4f, 0.6f);
 
 		Widget sparkle = scene.getWidgetByPath("sparkle");
 		Assert.Equal(0.5f, sparkle.alpha);

@@ -27,6 +27,7 @@ public class Main : MonoBehaviour
 	private static List<string> pendingOrders = new List<string>();
 	private Game game;
 	private bool pointerOver;
+	private bool pointerDown;
 	private float orderTimer;
 	private float defaultZoom;
 
@@ -57,7 +58,7 @@ public class Main : MonoBehaviour
 		{
 			game.keyDown(Input.inputString);
 		}
-		if (pointerOver)
+		if (pointerOver || pointerDown)
 		{
 			game.mouseMove();
 		}
@@ -84,6 +85,7 @@ public class Main : MonoBehaviour
 
 	private void OnPress(bool isPressed)
 	{
+		pointerDown = isPressed;
 		if (game == null)
 		{
 			return;
