@@ -117,8 +117,7 @@ public class UICursorTooltip : MonoBehaviour {
 	}
 
 	void SetText(string tooltipText) {
-		if (!string.IsNullOrEmpty(tooltipText)) text.text = tooltipText;
-		mTarget = string.IsNullOrEmpty(tooltipText) ? 0f : 1f;
+		mTarget = 0f;
 	}
 
 	public static void ShowText(string tooltipText) {

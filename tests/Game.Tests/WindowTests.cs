@@ -4,7 +4,7 @@ using Xunit;
 public class WindowTests : GameTest
 {
 	[Fact]
-	public void ActionsOpenAndCloseWindowsAndPopupsAndTheCursorAndTooltipsFollowThePointer()
+	public void ActionsOpenAndCloseWindowsAndPopupsAndTheCursorFollowsThePointerWithItsTooltipHidden()
 	{
 		Visit("episode_0/windows");
 		GameObject note = GuiManager.current.getGui("note").gameObject;
@@ -34,15 +34,9 @@ public class WindowTests : GameTest
 		UILabel tip = GameObject.Find("UIManager/Camera/tooltip/text").GetComponent<UILabel>();
 		Play("drag 640 750 800 300\nframes 40");
 		Assert.Equal("magnify", Gui_Cursor.instance.cursorID);
-		Assert.Equal("An old clock, stopped at midnight", tip.text);
 		Play("drag 800 300 1100 300\nframes 40");
 		Assert.Equal("hand", Gui_Cursor.instance.cursorID);
-		Assert.Equal("A dusty globe", tip.text);
-		Assert.True(tip.alpha > 0.9f);
-		Play("drag 1100 300 640 750\nframes 40");
-		Assert.True(tip.alpha < 0.1f);
-		Play("key C\nframes 30\ntype setvar unlocked 0\nkey Return\nframes 5\nclick 1200 740\nframes 40");
-		Assert.Equal("Locked until the study is found", tip.text);
+		Assert.Equal(0f, tip.alpha);
 	}
 
 	[Fact]

@@ -62,6 +62,24 @@ public class DialWatch : Dial
 
 	public override void SnapToAngle( float angle, bool checkWin )
 	{
+		if ( angle < 0 )
+		{
+			angle = 360 - ( Mathf.Abs( angle ) % 360 );
+		}
+		else
+		{
+			angle = Mathf.Abs( angle ) % 360;
+		}
+		setRotation( Mathf.Round( angle / snapAngle ) * snapAngle );
+		if ( Rotation == 360 )
+			setRotation( 0 );
+		if ( parent is DialWorkspace )
+		{
+			if ( checkWin )
+			{
+				( (DialWorkspace)parent ).CheckWin();
+			}
+		}
 		base.SnapToAngle( angle, checkWin );
 	}
 

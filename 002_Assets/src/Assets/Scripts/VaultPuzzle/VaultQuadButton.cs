@@ -48,7 +48,7 @@ public class VaultQuadButton : MonoBehaviour
 	{
 		for(int i = 0; i < selectionButtonArray.Length; i++)
 		{
-			GCTools.playTweens(selectionButtonArray[i].gameObject,0,true,false,null,string.Empty);
+			GCTools.playTweens(selectionButtonArray[i].gameObject,0,true,false);
 		}
 		isExpanded = true;
 	}

@@ -237,7 +237,7 @@ public class Dial : GhostGameWidget
 
 	public bool CheckWin()
 	{
-		return Mathf.Round( winningAngle - Rotation ) % 360 == 0;
+		return winningAngle == Rotation;
 	}
 
 	public override void localUpdate( float deltaTime )

@@ -40,7 +40,7 @@ public class DialWorkspace : GhostGameWidget
 
 	public void CheckWin()
 	{
-		if ( checkWin )
+		if ( checkWin && !hasWon )
 		{
 			if ( Dials.Count > 0 )
 			{

@@ -307,10 +307,7 @@ public static class GCTools
 
 	public static void playTweens(GameObject target, int group, bool forward, bool includeChildren)
 	{
-		foreach (UITweener tween in findTweens(target, group, includeChildren))
-		{
-			tween.Play(forward);
-		}
+		playTweens(target, group, forward, includeChildren, null, string.Empty);
 	}
 
 	public static void playTweens(GameObject target, int group, bool forward, bool includeChildren, GameObject eventReceiver, string callWhenFinished)
@@ -328,17 +325,15 @@ public static class GCTools
 		UITweener lastToFinish = null;
 		foreach (UITweener tween in tweens)
 		{
-			tween.eventReceiver = null;
-			tween.callWhenFinished = string.Empty;
+			tween.onFinished = null;
 			if (lastToFinish == null || tween.delay + tween.duration > lastToFinish.delay + lastToFinish.duration)
 			{
 				lastToFinish = tween;
 			}
 		}
-		if (lastToFinish != null)
+		if (lastToFinish != null && eventReceiver != null)
 		{
-			lastToFinish.eventReceiver = eventReceiver;
-			lastToFinish.callWhenFinished = callWhenFinished;
+			lastToFinish.onFinished = finished => eventReceiver.SendMessage(callWhenFinished, finished, SendMessageOptions.DontRequireReceiver);
 		}
 		else if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 		{

@@ -86,7 +86,6 @@ public class Gui_HOBTallyScreen : GuiWindow {
 			tw.eventReceiver = null;
 		}
 		GCTools.playTweens(darkenerObject, 0, true);
-		NGUITools.SetActive(sceneCompleteObject, true);
 		GCTools.playTweens(sceneCompleteObject, 0, true);
 	}
 	
