@@ -143,11 +143,14 @@ public static class Boot
 		Transform inventory = uiCamera.transform.Find("inventory");
 		Button(inventory.Find("mapButton").gameObject, inventory, "map_onMouseClick");
 		inventory.Find("pendulumGraphic").parent = Make("pendulum", inventory).transform;
-		Transform bar = Make("bar", inventory).transform;
+		Transform bar = Make("bar", inventory.Find("MainBar")).transform;
 		bar.localPosition = new Vector3(0f, -340f, 0f);
 		inventory.Find("inventoryBar").parent = bar;
 		bar.Find("inventoryBar").gameObject.AddComponent("ResizeClippingWindow");
-		inventory.Find("friendBar").parent = Make("friends", inventory).transform;
+		inventory.Find("friendBar").parent = Make("friends", inventory.Find("MainBar")).transform;
+		UICheckbox toggle = inventory.GetComponent<Gui_InventoryBar>().ToggleButton;
+		toggle.eventReceiver = inventory.gameObject;
+		toggle.functionName = "ToggleMainBar";
 		Transform templates = Make("templates", inventory).transform;
 		templates.gameObject.SetActive(false);
 		foreach (string[] template in new[] { new[] { "itemTemplate", "Gui_InventoryBarItemTemplate" }, new[] { "blueprintTemplate", "Gui_InventoryBarBlueprintTemplate" } })
@@ -156,7 +159,12 @@ public static class Boot
 			go.transform.parent = templates;
 			Parts(go, go.AddComponent(template[1]), "itemImage", "blueprintImage", "quantityLabel", "hintButton", "mainButton");
 		}
-		templates.Find("itemTemplate").gameObject.AddComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
+		GameObject itemButton = templates.Find("itemTemplate/mainButton").gameObject;
+		itemButton.AddComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
+		Button(itemButton, itemButton.transform.parent, "Highlight");
+		UIForwardEvents press = itemButton.AddComponent<UIForwardEvents>();
+		press.target = itemButton.transform.parent.gameObject;
+		press.onPress = true;
 		Transform blueprint = templates.Find("blueprintTemplate");
 		Button(blueprint.Find("mainButton").gameObject, blueprint, "Highlight");
 		Button(blueprint.Find("hintButton").gameObject, blueprint, "button_onClick");
@@ -224,6 +232,7 @@ public static class Boot
 		Transform rankedComplete = uiCamera.transform.Find("hob_ranked_complete");
 		Button(Make("closeButton", rankedComplete), rankedComplete, "closeClicked");
 		Gui_HOBRankedCompleteWindow rankedWindow = rankedComplete.GetComponent<Gui_HOBRankedCompleteWindow>();
+		Button(rankedWindow.replayButton.gameObject, rankedComplete, "ReplayClicked");
 		HighScoreSlot scoreSlot = rankedWindow.scoreSlots[0];
 		UnityEngine.Object.DestroyImmediate(scoreSlot.parentWindow.gameObject);
 		scoreSlot.parentWindow = rankedWindow;
@@ -243,9 +252,15 @@ public static class Boot
 		Shop(uiCamera.transform.Find("storage"), "tools", "closeMenu", new[] { "shop_item_template", "Gui_StorageItemTemplate" });
 		Shop(uiCamera.transform.Find("currency_store_window"), "coins,diamonds", "close_clicked", new[] { "shop_item_template", "Gui_PremiumItemTemplate" });
 		Shop(uiCamera.transform.Find("energy_menu"), "energy", "closeMenu", new[] { "shop_item_template", "Gui_ItemTemplate" });
+		foreach (string hintShop in new[] { "hintshop", "hobshop" })
+		{
+			Button(Make("closeButton", uiCamera.transform.Find(hintShop)), uiCamera.transform.Find(hintShop), "closeMenu");
+		}
 		Transform promo = uiCamera.transform.Find("promo_window");
 		Button(promo.Find("premiumCard/buyButton").gameObject, promo.Find("premiumCard"), "Purchase");
 		Button(Make("closeButton", promo), promo, "CancelClicked");
+		Fill(promo.Find("premiumCard/costLabel").gameObject, 1);
+		Fill(promo.Find("premiumCard/saleCostLabel").gameObject, 1);
 		Transform collections = uiCamera.transform.Find("collections_window");
 		Gui_Collections collectionsWindow = collections.GetComponent<Gui_Collections>();
 		Transform collectionsHolder = Make("templates", collections).transform;
@@ -305,6 +320,7 @@ public static class Boot
 		uiCamera.transform.Find("quest_icons").GetComponent<Gui_QuestIconBar>().iconTemplate.AddComponent<UISprite>();
 		Transform episodeConfirm = uiCamera.transform.Find("ep_confirm");
 		Button(episodeConfirm.Find("playButton").gameObject, episodeConfirm, "PlayClicked");
+		Button(episodeConfirm.Find("playCurrencyButton").gameObject, episodeConfirm, "PlayDiamondsClicked");
 		Button(episodeConfirm.Find("resumeButton").gameObject, episodeConfirm, "Resume");
 		Button(episodeConfirm.Find("closeButton").gameObject, episodeConfirm, "Close");
 		Transform episodeRewards = uiCamera.transform.Find("episode_rewards");
@@ -343,10 +359,13 @@ public static class Boot
 			t.gameObject.layer = gui;
 		}
 
-		GameObject loader = new GameObject("Boot");
-		Component bootLoader = loader.AddComponent("myBootLoader");
-		Set(bootLoader, "guiManagerPrefab", gameManager);
-		Set(bootLoader, "GUIManager", uiManager);
+		Host.LevelLoader = level =>
+		{
+			Component bootLoader = new GameObject("Boot").AddComponent("myBootLoader");
+			Set(bootLoader, "guiManagerPrefab", gameManager);
+			Set(bootLoader, "GUIManager", uiManager);
+		};
+		Host.LevelLoader("boot");
 		GameObject parse = new GameObject("Parse");
 		parse.SetActive(false);
 		Component parseInit = parse.AddComponent("Parse.ParseInitializeBehaviour");
@@ -381,6 +400,8 @@ public static class Boot
 			shop.Tabs[i].PageGrid.transform.parent = shop.Tabs[i].dragPanel.transform;
 			Set(Make(names[i] + "Tab", window, "Gui_OpenTab").GetComponent<Gui_OpenTab>(), "target", shop);
 			window.Find(names[i] + "Tab").GetComponent<Gui_OpenTab>().tabName = names[i];
+			Button(shop.Tabs[i].RightButton.gameObject, shop.Tabs[i].transform, "nextPage");
+			Button(shop.Tabs[i].LeftButton.gameObject, shop.Tabs[i].transform, "prevPage");
 		}
 		shop.templates = new Gui_ShopWindow.ItemTemplate[templates.Length];
 		for (int i = 0; i < templates.Length; i++)

@@ -531,6 +531,7 @@ namespace UnityEngine
 			{
 				LevelLoader(name);
 			}
+			CallEach(Running(), "OnLevelWasLoaded");
 		}
 
 		internal static Object Copy(Object original, Vector3? position, Quaternion? rotation)

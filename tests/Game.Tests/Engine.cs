@@ -31,7 +31,7 @@ public abstract class Engine : IDisposable
 	{
 		foreach (GameObject go in Host.Roots())
 		{
-			if (!before.Contains(go))
+			if (!before.Exists(b => b.name == go.name))
 			{
 				UnityEngine.Object.DestroyImmediate(go);
 			}

@@ -87,6 +87,7 @@ public class InventoryTests : GameTest
 		Assert.DoesNotContain("The vice is tight", Play("frames 30\ndrag " + At("inv_wrench") + " 500 600\nframes 5"));
 		Play("click 150 250");
 		Assert.False(scene.getChild("door").ActiveEnabled);
+		Play("tap UIManager/Camera/inventory/ToggleButton\nframes 30");
 		Assert.Contains("The vice is tight", Play("drag " + At("inv_wrench") + " 500 600\nframes 5"));
 		Assert.Contains("The workshop door is stuck", Play("click 1150 200\nclick 1000 500"));
 		Assert.Contains("The oil is wiped up", Play("click 450 250"));

@@ -37,6 +37,25 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
+	public void ALoadedSlotGoesOnInItsSceneWithItsCoinsOnTheUiBuiltAgain()
+	{
+		Visit("episode_0/study");
+		string coins = myProfileManager.currentProfile.NCurrency.ToString("#,##0");
+		Play("key C\nframes 30\ntype saveas h_slot\nkey Return\nframes 60\nkey C\nframes 30\ntype givecoins 300\nkey Return\nframes 60");
+		Visit("episode_0/porch");
+		Play("key C\nframes 30\ntype load h_slot\nkey Return\nframes 150");
+		Assert.Equal("episode_0/scene_study", Game.current.currentScene.id);
+		Assert.Equal(coins, GameObject.Find("UIManager/Camera/currency_bar/coinsLabel").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void AServerProfileNeverSavedDoesNotWinOverAPlayedOneOfAnotherUser()
+	{
+		Dictionary<string, object> played = new Dictionary<string, object> { { "userid", "0000000001" }, { "lastSave", 5L } };
+		Assert.Same(played, myProfileManager.currentProfile.CheckValidProfile(played, new Dictionary<string, object>(), "device"));
+	}
+
+	[Fact]
 	public void TheUpsellSignsInToFacebookWhileTheBlockerWaitsAndParseLinksTheSavedUser()
 	{
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -53,6 +53,6 @@ public class WindowTests : GameTest
 		Transform frame = GameObject.Find("UIManager/Camera/subscene_panel/frame").transform;
 		Assert.Equal(new Vector3(820f, 520f, 1f), frame.localScale);
 		Play("click 440 450\nframes 5");
-		Assert.Equal(Screen.width - 20f, GameObject.Find("UIManager/Camera/inventory/bar/inventoryBar").GetComponent<UIPanel>().clipRange.z);
+		Assert.Equal(Screen.width - 20f, GameObject.Find("UIManager/Camera/inventory/MainBar/bar/inventoryBar").GetComponent<UIPanel>().clipRange.z);
 	}
 }

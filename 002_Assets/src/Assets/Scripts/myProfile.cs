@@ -141,7 +141,7 @@ public class myProfile
 
 	public Dictionary<string, object> CheckValidProfile(Dictionary<string, object> local, Dictionary<string, object> server, string userID)
 	{
-		if (server == null)
+		if (server == null || !server.ContainsKey("lastSave"))
 		{
 			return local;
 		}

@@ -77,6 +77,15 @@ public class Main : MonoBehaviour
 		}
 	}
 
+	private void OnLevelWasLoaded(int level)
+	{
+		Service.notifySceneChange();
+		game.currentScene.cleanup();
+		game.currentScene.delTree();
+		game = null;
+		GuiManager.current = null;
+	}
+
 	private void OnHover(bool isOver)
 	{
 		pointerOver = isOver;
