@@ -1,4 +1,4 @@
-// Stand-in for Android Native's AndroidInAppPurchaseManager: there is no Play Store here; it connects, lists the products it is handed, and a purchase ends cancelled unless a test has paid for it with SetPurchase.
+// Stand-in for Android Native's AndroidInAppPurchaseManager: there is no Play Store here; it connects, lists the SKUs it is handed without details (no store gives any), and a purchase ends cancelled unless a test has paid for it with SetPurchase.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +8,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	private static int orders;
 
 	public bool IsConnected;
-	public List<GoogleProductTemplate> products = new List<GoogleProductTemplate>();
+	public List<string> products = new List<string>();
 	public List<GooglePurchaseTemplate> purchases = new List<GooglePurchaseTemplate>();
 
 	public event Action<BillingResult> OnBillingConnectFinished;
@@ -21,15 +21,14 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 		paid.Add(SKU);
 	}
 
-	public void addProduct(GoogleProductTemplate product)
+	public void addProduct(string SKU)
 	{
-		products.RemoveAll(p => p.SKU == product.SKU);
-		products.Add(product);
+		products.Add(SKU);
 	}
 
 	public GoogleProductTemplate GetProductDetails(string SKU)
 	{
-		return products.Find(p => p.SKU == SKU);
+		return null;
 	}
 
 	public void loadStore()

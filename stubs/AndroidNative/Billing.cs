@@ -1,8 +1,6 @@
 // Stand-in for Android Native's Google Play billing types: a product's details, a purchase, and the result of a billing request.
 public class GoogleProductTemplate
 {
-	public string SKU;
-	public string title;
 	public string price;
 	public string priceCurrencyCode;
 }

@@ -399,6 +399,7 @@ public static class Boot
 				{
 					Button(part.gameObject, prefab.transform, "Purchase");
 					Make("Label", part, "UILabel");
+					part.gameObject.AddComponent<BoxCollider>().size = new Vector3(120f, 40f, 1f);
 				}
 			}
 			shop.templates[i] = new Gui_ShopWindow.ItemTemplate { id = templates[i][0], prefab = prefab };

@@ -77,9 +77,13 @@ public static class Program
 				break;
 			case "tap":
 				GameObject target = Find(words[1]);
-				target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-				target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				Collider hit = target.GetComponent<Collider>();
+				if (hit == null || hit.enabled)
+				{
+					target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+					target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				}
 				Host.Frame();
 				break;
 			case "key":

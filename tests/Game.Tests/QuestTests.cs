@@ -20,8 +20,9 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
-	public void AQuestShowsItsTasksASkipCostsDiamondsAndLitLanternsFinishItForItsReward()
+	public void AQuestShowsItsTasksTheFeatherFetchedLastFinishesItASkipCostsDiamondsAndTheNextQuestsFinishWhenTheirItemRoundFindsRankEpisodeAndExhibitArePlayed()
 	{
+		string collect = "tap UIManager/Camera/quest_complete_window/collectButton\nframes 60\n";
 		Visit("episode_0/quest_lanterns");
 		Play("key C\nframes 30\ntype givediamonds 10\nkey Return\nframes 90");
 		ulong diamonds = myProfileManager.currentProfile.PCurrency;
@@ -32,17 +33,14 @@ public class QuestTests : GameTest
 		Assert.Equal("0/1", Text("quest_info/taskGrid/taskTemplate(Clone)/quantityLabel"));
 		Assert.NotNull(GameObject.Find("UIManager/Camera/quest_icons/iconGrid/q_lanterns"));
 
-		Play("tap UIManager/Camera/quest_info/taskGrid/taskTemplate(Clone)/skipButton\nframes 10\ntap UIManager/Camera/confirm_purchase/purchaseButton\nframes 30");
-		Assert.Equal(diamonds - 5, myProfileManager.currentProfile.PCurrency);
-		Assert.NotNull(GameObject.Find("UIManager/Camera/quest_info/taskGrid/taskTemplate(Clone)/checkImage"));
-		Assert.False(QuestManager.CanComplete("q_lanterns"));
-
 		Play("tap UIManager/Camera/quest_info/closeButton\nframes 30\nclick 500 600\nclick 800 600\nframes 60");
+		Assert.False(QuestManager.CanComplete("q_lanterns"));
+		Play("click 200 300\nframes 60");
 		Assert.Equal("q_lanterns_name", Text("quest_complete_window/questLabel"));
 		Assert.Equal("+120", Text("quest_complete_window/rewardsPanel/grid/credits/quantityLabel"));
 		Assert.Equal("+1", Text("quest_complete_window/rewardsPanel/grid/q_medal/quantityLabel"));
 
-		Play("tap UIManager/Camera/quest_complete_window/collectButton\nframes 60");
+		Play(collect);
 		Assert.True(QuestManager.IsComplete("q_lanterns"));
 		Assert.Equal(coins + 120, myProfileManager.currentProfile.NCurrency);
 		Assert.Equal((coins + 120).ToString("#,##0"), Text("currency_bar/coinsLabel"));
@@ -50,7 +48,45 @@ public class QuestTests : GameTest
 		Assert.Equal("q_bells_name", Text("quest_info/titleLabel"));
 		Assert.Null(GameObject.Find("UIManager/Camera/quest_icons/iconGrid/q_lanterns"));
 		Assert.NotNull(GameObject.Find("UIManager/Camera/quest_icons/iconGrid/q_bells"));
-		Play("tap UIManager/Camera/quest_info/closeButton\nframes 30");
+
+		Play("tap UIManager/Camera/quest_info/taskGrid/taskTemplate(Clone)/skipButton\nframes 10\ntap UIManager/Camera/confirm_purchase/purchaseButton\nframes 60");
+		Assert.Equal(diamonds - 5, myProfileManager.currentProfile.PCurrency);
+		Assert.Equal("q_bells_name", Text("quest_complete_window/questLabel"));
+		Play(collect + "tap UIManager/Camera/quest_info/closeButton\nframes 30");
+		Assert.True(QuestManager.IsComplete("q_bells"));
+
+		Play("key C\nframes 30\ntype givecoins 25\nkey Return\nframes 60\ntap UIManager/Camera/inventory/shopButton\nframes 30\ntap UIManager/Camera/shop/tools/dragPanel/PageGrid/PageTemplate(Clone)/1_shop_compass/buyButton\nframes 30\ntap UIManager/Camera/confirm_purchase/purchaseButton\nframes 30\ntap UIManager/Camera/shop/closeButton\nframes 60");
+		Assert.Equal("q_compass_name", Text("quest_complete_window/questLabel"));
+		Play(collect + "tap UIManager/Camera/inventory/collectionsButton\nframes 30\ntap UIManager/Camera/collections_window/PageGrid/dragPanel/PageGrid/PageTemplate(Clone)/0_q_exhibit\nframes 30\ntap UIManager/Camera/single_exhibit/completeButton\nframes 60");
+		Assert.Equal("q_upgrade_name", Text("quest_complete_window/questLabel"));
+		Play(collect + "tap UIManager/Camera/single_exhibit/closeButton\nframes 30\ntap UIManager/Camera/collections_window/closeButton\nframes 30");
+
+		Visit("episode_1/quest_memory");
+		Play("click 200 600\nframes 30");
+		Assert.Equal("episode_1", Text("end_of_episodes/memoryName"));
+		Play("tap UIManager/Camera/end_of_episodes/closeButton\nframes 30");
+		Visit("episode_1/quest_rewards");
+		Play("click 200 600\nframes 30\ntap UIManager/Camera/episode_rewards/closeButton\nframes 60");
+		Assert.Equal("q_memory_name", Text("quest_complete_window/questLabel"));
+		Play(collect);
+		foreach (string window in new[] { "ios_rate/laterButton", "promo_window/closeButton" })
+		{
+			if (Window(window.Split('/')[0]).gameObject.activeInHierarchy)
+			{
+				Play("tap UIManager/Camera/" + window + "\nframes 30");
+			}
+		}
+
+		Visit("episode_0/hob");
+		Play("click 250 400\nframes 60\ntap UIManager/Camera/hob_ranked_confirm/playButton\nframes 200\nclick 100 700\nclick 300 700\nclick 500 700\nframes 5\nkey C\nframes 30\ntype r\nkey Return\nframes 400\ntap UIManager/Camera/hob_ranked_complete/closeButton\nframes 200");
+		foreach (string quest in new[] { "q_visit", "q_finds", "q_rank" })
+		{
+			Assert.Equal(quest + "_name", Text("quest_complete_window/questLabel"));
+			Play(collect);
+		}
+		Puzzle parlor = myProfileManager.currentProfile.puzzles.getByName("hob_parlor");
+		parlor.SetRanking(0);
+		parlor.InitializeScore(0);
 	}
 
 	[Fact]

@@ -48,6 +48,10 @@ public class ShopTests : GameTest
 		AndroidInAppPurchaseManager.SetPurchase("shop_diamond_chest");
 		Play(chest);
 		Assert.Equal(diamonds + 550, profile.PCurrency);
+		AndroidInAppPurchaseManager.SetPurchase("shop_coins_small");
+		Play("tap UIManager/Camera/currency_store_window/coinsTab\nframes 5\ntap UIManager/Camera/currency_store_window/coins/dragPanel/PageGrid/PageTemplate(Clone)/000100001_shop_coins_small/buyButton\nframes 30");
+		Assert.Equal(110UL, profile.NCurrency);
+		Assert.Equal(diamonds + 550, profile.PCurrency);
 		Play("tap UIManager/Camera/currency_store_window/closeButton\ntap UIManager/Camera/shop/closeButton\nframes 30");
 	}
 
@@ -79,7 +83,7 @@ public class ShopTests : GameTest
 		string buy = "tap UIManager/Camera/energy_menu/energy/dragPanel/PageGrid/PageTemplate(Clone)/0_shop_energy_tea/buyButton\nframes 30\ntap UIManager/Camera/confirm_purchase/purchaseButton\nframes 30\n";
 		InventoryItem tea = profile.getItem("shop_energy_tea");
 		int before = tea.Quantity;
-		Play(buy + buy);
+		Play(buy + buy + buy);
 		Assert.Equal(2, tea.Quantity);
 		Assert.Equal("2/2", Window("energy_menu").Find("energy/dragPanel/PageGrid/PageTemplate(Clone)/0_shop_energy_tea/quantityLabel").GetComponent<UILabel>().text);
 		Assert.False(Window("energy_menu").Find("energy/dragPanel/PageGrid/PageTemplate(Clone)/0_shop_energy_tea/buyButton").GetComponent<UIButton>().isEnabled);
@@ -130,8 +134,12 @@ public class ShopTests : GameTest
 		Play("tap UIManager/Camera/single_exhibit/collectButton\nframes 5");
 		Assert.Equal(coins + 100, profile.NCurrency);
 		Assert.False(Window("inventory").Find("collectionsButton/fullBadge").gameObject.activeSelf);
+		profile.GrantPCurrency(100);
+		string upgrade = "tap UIManager/Camera/single_exhibit/completeButton\nframes 30\ntap UIManager/Camera/confirm_purchase/purchaseButton\nframes 30\n";
+		Assert.DoesNotContain("Exception", Play(upgrade + upgrade + upgrade + upgrade));
+		Assert.Equal(5, workbench.Level);
 		Play("tap UIManager/Camera/single_exhibit/closeButton\nframes 30\ntap UIManager/Camera/collections_window/closeButton\nframes 30");
-		Assert.Equal("1", card.Find("rankLabel").GetComponent<UILabel>().text);
+		Assert.Equal("5", card.Find("rankLabel").GetComponent<UILabel>().text);
 		Assert.False(Window("collections_window").gameObject.activeInHierarchy);
 		AndroidNotificationBuilder reminder = SA_Singleton<AndroidNotificationManager>.instance.notifications.Find(n => !reminders.Contains(n.Id));
 		Assert.InRange(reminder.Time, 3600 - 600, 3600);

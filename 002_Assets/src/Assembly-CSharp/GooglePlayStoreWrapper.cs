@@ -9,11 +9,7 @@ public class GooglePlayStoreWrapper
 		store.OnProductPurchased += OnProductPurchased;
 		foreach (Inventory.PremiumPurchase purchase in new Inventory().premiumpurchases)
 		{
-			GoogleProductTemplate product = new GoogleProductTemplate();
-			product.SKU = purchase.appStoreID;
-			product.price = "$" + (purchase.credits * purchase.conversion).ToString("#,##0.00");
-			product.priceCurrencyCode = "USD";
-			store.addProduct(product);
+			store.addProduct(purchase.appStoreID);
 		}
 		store.loadStore();
 	}

@@ -580,6 +580,7 @@ public class myProfile
 		}
 		c.Level++;
 		c.lastCollectionTime = Main.ServerTimestamp;
+		Service.get<Service_Quests>().CompleteQuests(QuestManager.GetCollectionCompleteQuests(collectionID));
 		if (!string.IsNullOrEmpty(requirements.build_drop_list))
 		{
 			Service.get<Service_Loot>().Loot(requirements.build_drop_list);
@@ -597,6 +598,7 @@ public class myProfile
 	public void CompleteEpisode(string episodeID, bool save)
 	{
 		setVar("_" + episodeID + "_complete", 1);
+		((Gui_EndOfEpisodes)GuiManager.current.getGui("end_of_episodes")).SetMemory(episodeID);
 		if (lastScene.StartsWith(episodeID + "/"))
 		{
 			lastScene = string.Empty;

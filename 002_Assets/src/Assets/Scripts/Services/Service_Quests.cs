@@ -20,7 +20,12 @@ public class Service_Quests : Service
 
 	private void variableChanged(string varName, int value)
 	{
-		foreach (QuestData quest in QuestManager.GetSetVariableCompleteQuests(varName))
+		CompleteQuests(QuestManager.GetSetVariableCompleteQuests(varName));
+	}
+
+	public void CompleteQuests(List<QuestData> quests)
+	{
+		foreach (QuestData quest in quests)
 		{
 			if (quest.ServerNotifiedActive && QuestManager.CanComplete(quest.ID))
 			{

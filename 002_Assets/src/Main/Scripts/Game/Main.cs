@@ -232,21 +232,28 @@ public class Main : MonoBehaviour
 
 	public static void SetItem(InventoryItem item)
 	{
+		QuestManager.CollectedItem(item.name);
+		SetItemForQuestClientSide(item);
 		SetSaveData();
 	}
 
 	public static void SetItemForQuestClientSide(InventoryItem item)
 	{
-		SetItem(item);
+		Service.get<Service_Quests>().CompleteQuests(QuestManager.GetItemCollectionCompleteQuests(item.name));
 	}
 
 	public static void SetHOB(string puzzleID)
 	{
+		QuestManager.VisitedHob(puzzleID);
+		Service.get<Service_Quests>().CompleteQuests(QuestManager.GetVisitHobCompleteQuests(puzzleID));
 		SetSaveData();
 	}
 
 	public static void FinishHOB(string puzzleID, long score, int foundItems)
 	{
+		QuestManager.AddHobCollectionItems(puzzleID, foundItems);
+		QuestManager.RankedUpInHob(puzzleID);
+		Service.get<Service_Quests>().CompleteQuests(QuestManager.GetHobCompleteQuests(puzzleID));
 		ParseWrapper.postScore((int)score, puzzleID);
 	}
 
@@ -257,6 +264,7 @@ public class Main : MonoBehaviour
 
 	public static void SaveEpisodeFinish(string episodeID)
 	{
+		Service.get<Service_Quests>().CompleteQuests(QuestManager.GetEpisodeCompleteQuests(episodeID));
 		SetSaveData();
 	}
 
@@ -270,7 +278,14 @@ public class Main : MonoBehaviour
 	{
 		if (pendingOrders.Remove(orderID))
 		{
-			myProfileManager.currentProfile.GrantPCurrency((ulong)purchase.totalQuantity);
+			if (purchase.item_link_id == "coins")
+			{
+				myProfileManager.currentProfile.GrantNCurrency((ulong)purchase.totalQuantity, true);
+			}
+			else
+			{
+				myProfileManager.currentProfile.GrantPCurrency((ulong)purchase.totalQuantity);
+			}
 			SetSaveData();
 		}
 	}
