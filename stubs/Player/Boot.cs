@@ -142,18 +142,13 @@ public static class Boot
 		Button(Make("closeButton", map), map, "close_onMouseClick");
 		Transform inventory = uiCamera.transform.Find("inventory");
 		Button(inventory.Find("mapButton").gameObject, inventory, "map_onMouseClick");
-<<<<<<< HEAD
 		GameObject pendulum = Make("pendulum", inventory, "BoxCollider");
 		pendulum.transform.localPosition = new Vector3(-580f, -340f, 0f);
 		pendulum.GetComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
 		inventory.Find("pendulumGraphic").parent = pendulum.transform;
 		Button(pendulum, inventory, "pendulum_onMousePress").trigger = UIButtonMessage.Trigger.OnPress;
 		Button(pendulum, inventory, "pendulum_onMouseRelease").trigger = UIButtonMessage.Trigger.OnRelease;
-		Transform bar = Make("bar", inventory).transform;
-=======
-		inventory.Find("pendulumGraphic").parent = Make("pendulum", inventory).transform;
 		Transform bar = Make("bar", inventory.Find("MainBar")).transform;
->>>>>>> issue-24
 		bar.localPosition = new Vector3(0f, -340f, 0f);
 		inventory.Find("inventoryBar").parent = bar;
 		bar.Find("inventoryBar").gameObject.AddComponent("ResizeClippingWindow");
