@@ -7,14 +7,10 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	private static List<string> paid = new List<string>();
 	private static int orders;
 
-	public bool IsConnected;
 	public List<GoogleProductTemplate> products = new List<GoogleProductTemplate>();
-	public List<GooglePurchaseTemplate> purchases = new List<GooglePurchaseTemplate>();
 
 	public event Action<BillingResult> OnBillingConnectFinished;
-	public event Action<BillingResult> OnRetrieveProductsFinished;
 	public event Action<BillingResult> OnProductPurchased;
-	public event Action<BillingResult> OnProductConsumed;
 
 	public static void SetPurchase(string SKU)
 	{
@@ -34,32 +30,26 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 	public void loadStore()
 	{
-		IsConnected = true;
-		Raise(OnBillingConnectFinished, new BillingResult(BillingResult.OK, "Setup successful.", null));
+		Raise(OnBillingConnectFinished, new BillingResult(BillingResult.OK, null));
 	}
 
 	public void retrieveProductDetails()
 	{
-		Raise(OnRetrieveProductsFinished, new BillingResult(BillingResult.OK, "Inventory refresh done.", null));
 	}
 
 	public void purchase(string SKU)
 	{
 		if (!paid.Remove(SKU))
 		{
-			Raise(OnProductPurchased, new BillingResult(BillingResult.USER_CANCELED, "User canceled.", null));
+			Raise(OnProductPurchased, new BillingResult(BillingResult.USER_CANCELED, null));
 			return;
 		}
 		GooglePurchaseTemplate bought = new GooglePurchaseTemplate { SKU = SKU, orderId = "order." + ++orders };
-		purchases.Add(bought);
-		Raise(OnProductPurchased, new BillingResult(BillingResult.OK, "Purchase successful.", bought));
+		Raise(OnProductPurchased, new BillingResult(BillingResult.OK, bought));
 	}
 
 	public void consume(string SKU)
 	{
-		GooglePurchaseTemplate bought = purchases.Find(p => p.SKU == SKU);
-		purchases.Remove(bought);
-		Raise(OnProductConsumed, new BillingResult(bought == null ? BillingResult.ITEM_NOT_OWNED : BillingResult.OK, bought == null ? "Item not owned." : "Consumed.", bought));
 	}
 
 	private static void Raise(Action<BillingResult> handler, BillingResult result)

@@ -2,7 +2,6 @@
 public class GoogleProductTemplate
 {
 	public string SKU;
-	public string title;
 	public string price;
 	public string priceCurrencyCode;
 }
@@ -17,26 +16,18 @@ public class BillingResult
 {
 	public const int OK = 0;
 	public const int USER_CANCELED = 1;
-	public const int ITEM_NOT_OWNED = 8;
 
 	public int response;
-	public string message;
 	public GooglePurchaseTemplate purchase;
 
-	public BillingResult(int response, string message, GooglePurchaseTemplate purchase)
+	public BillingResult(int response, GooglePurchaseTemplate purchase)
 	{
 		this.response = response;
-		this.message = message;
 		this.purchase = purchase;
 	}
 
 	public bool isSuccess
 	{
 		get { return response == OK; }
-	}
-
-	public bool isFailure
-	{
-		get { return response != OK; }
 	}
 }

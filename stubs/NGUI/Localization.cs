@@ -28,7 +28,6 @@ public class Localization : MonoBehaviour
 
 	public string currentLanguage
 	{
-		get { return mLanguage; }
 		set
 		{
 			if (mLanguage == value)

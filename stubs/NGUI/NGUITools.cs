@@ -179,11 +179,6 @@ public static class NGUITools
 
 	public static void MarkParentAsChanged(GameObject go)
 	{
-		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>())
-		{
-			w.panel = null;
-			w.MarkAsChanged();
-		}
 	}
 
 	public static AudioSource PlaySound(AudioClip clip)

@@ -44,18 +44,4 @@ public class SpringPosition : MonoBehaviour
 			}
 		}
 	}
-
-	public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
-	{
-		SpringPosition sp = go.GetComponent<SpringPosition>();
-		if (sp == null)
-		{
-			sp = go.AddComponent<SpringPosition>();
-		}
-		sp.target = pos;
-		sp.strength = strength;
-		sp.onFinished = null;
-		sp.enabled = true;
-		return sp;
-	}
 }

@@ -8,27 +8,15 @@ public class UIAtlas : MonoBehaviour
 	{
 		public string name = "Unity Bug";
 		public Rect outer = new Rect(0f, 0f, 1f, 1f);
-		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 		public float paddingLeft;
 		public float paddingRight;
 		public float paddingTop;
 		public float paddingBottom;
-
-		public bool hasPadding
-		{
-			get { return paddingLeft != 0f || paddingRight != 0f || paddingTop != 0f || paddingBottom != 0f; }
-		}
 	}
 
 	public List<Sprite> spriteList = new List<Sprite>();
-	public Material spriteMaterial;
 
 	List<Sprite> mKnown = new List<Sprite>();
-
-	public Texture texture
-	{
-		get { return spriteMaterial != null ? spriteMaterial.mainTexture : null; }
-	}
 
 	public Sprite GetSprite(string name)
 	{
@@ -47,7 +35,6 @@ public class UIAtlas : MonoBehaviour
 			found = new Sprite();
 			found.name = name;
 			found.outer = new Rect(0f, 0f, 0f, 0f);
-			found.inner = found.outer;
 			mKnown.Add(found);
 		}
 		return found;

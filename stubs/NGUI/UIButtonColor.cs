@@ -18,11 +18,6 @@ public class UIButtonColor : MonoBehaviour
 			Init();
 			return mColor;
 		}
-		set
-		{
-			Init();
-			mColor = value;
-		}
 	}
 
 	protected void Init()

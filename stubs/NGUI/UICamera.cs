@@ -27,10 +27,6 @@ public class UICamera : MonoBehaviour
 	public static GameObject fallThrough;
 	public static GameObject genericEventHandler;
 	public static RaycastHit lastHit;
-	public static Vector2 lastTouchPosition;
-	public static Camera currentCamera;
-	public static MouseOrTouch currentTouch;
-	public static int currentTouchID = -1;
 
 	public LayerMask eventReceiverMask = -1;
 	public bool useMouse = true;
@@ -49,16 +45,6 @@ public class UICamera : MonoBehaviour
 			}
 			return mCam;
 		}
-	}
-
-	public static List<UICamera> list
-	{
-		get { return mList; }
-	}
-
-	public static GameObject hoveredObject
-	{
-		get { return mHover; }
 	}
 
 	public static bool IsHighlighted(GameObject go)
@@ -115,7 +101,6 @@ public class UICamera : MonoBehaviour
 			float dist = cam.rangeDistance > 0f ? cam.rangeDistance : c.farClipPlane - c.nearClipPlane;
 			if (Physics.Raycast(c.ScreenPointToRay(inPos), out hit, dist, c.cullingMask & cam.eventReceiverMask.value))
 			{
-				currentCamera = c;
 				return true;
 			}
 		}
@@ -140,9 +125,7 @@ public class UICamera : MonoBehaviour
 			return;
 		}
 		mLastFrame = Time.frameCount;
-		currentCamera = cachedCamera;
 		ProcessMouse();
-		currentTouch = null;
 	}
 
 	static GameObject Under(Vector3 pos)
@@ -191,9 +174,6 @@ public class UICamera : MonoBehaviour
 		MouseOrTouch touch = mMouse;
 		touch.delta = pos - touch.pos;
 		touch.pos = pos;
-		lastTouchPosition = pos;
-		currentTouch = touch;
-		currentTouchID = -1;
 		bool down = Input.GetMouseButtonDown(0);
 		bool up = Input.GetMouseButtonUp(0);
 		bool held = Input.GetMouseButton(0);

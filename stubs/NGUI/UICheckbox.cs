@@ -5,8 +5,6 @@ public class UICheckbox : MonoBehaviour
 {
 	public delegate void OnStateChange(bool state);
 
-	public static UICheckbox current;
-
 	public UISprite checkSprite;
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
@@ -89,7 +87,6 @@ public class UICheckbox : MonoBehaviour
 		{
 			checkSprite.alpha = state ? 1f : 0f;
 		}
-		current = this;
 		if (onStateChange != null)
 		{
 			onStateChange(mChecked);
@@ -98,7 +95,6 @@ public class UICheckbox : MonoBehaviour
 		{
 			eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 		}
-		current = null;
 	}
 
 	internal override string Describe()

@@ -6,13 +6,10 @@ public class UIFont : MonoBehaviour
 {
 	public enum SymbolStyle
 	{
-		None,
-		Uncolored,
-		Colored,
+		Uncolored = 1,
 	}
 
 	public int size = 16;
-	public Material material;
 
 	public static string StripSymbols(string text)
 	{

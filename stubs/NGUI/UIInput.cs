@@ -5,8 +5,6 @@ public class UIInput : MonoBehaviour
 {
 	public delegate void OnSubmit(string inputString);
 
-	public static UIInput current;
-
 	public UILabel label;
 	public int maxChars;
 	public string caratChar = "|";
@@ -16,19 +14,6 @@ public class UIInput : MonoBehaviour
 
 	string mText = "";
 	string mShown;
-
-	public string text
-	{
-		get
-		{
-			return mText;
-		}
-		set
-		{
-			mText = value ?? "";
-			UpdateLabel();
-		}
-	}
 
 	public bool selected
 	{
@@ -120,7 +105,6 @@ public class UIInput : MonoBehaviour
 
 	void Submit()
 	{
-		current = this;
 		if (onSubmit != null)
 		{
 			onSubmit(mText);
@@ -130,7 +114,6 @@ public class UIInput : MonoBehaviour
 		{
 			receiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
 		}
-		current = null;
 		selected = false;
 	}
 }

@@ -4,13 +4,6 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	public enum Effect
-	{
-		None,
-		Shadow,
-		Outline,
-	}
-
 	[SerializeField]
 	UIFont mFont;
 	[SerializeField]
@@ -28,9 +21,6 @@ public class UILabel : UIWidget
 	[SerializeField]
 	UIFont.SymbolStyle mSymbols = UIFont.SymbolStyle.Uncolored;
 	string mProcessedText;
-
-	public Effect effectStyle = Effect.None;
-	public Color effectColor = Color.black;
 
 	public UIFont font
 	{
@@ -66,56 +56,19 @@ public class UILabel : UIWidget
 		}
 	}
 
-	public int maxLineCount
-	{
-		get { return mMaxLineCount; }
-		set
-		{
-			mMaxLineCount = value;
-			Changed();
-		}
-	}
-
-	public bool multiLine
-	{
-		get { return mMultiline; }
-		set
-		{
-			mMultiline = value;
-			Changed();
-		}
-	}
-
 	public bool supportEncoding
 	{
 		get { return mEncoding; }
-		set
-		{
-			mEncoding = value;
-			Changed();
-		}
 	}
 
 	public UIFont.SymbolStyle symbolStyle
 	{
 		get { return mSymbols; }
-		set { mSymbols = value; }
-	}
-
-	public bool password
-	{
-		get { return mPassword; }
-		set
-		{
-			mPassword = value;
-			Changed();
-		}
 	}
 
 	void Changed()
 	{
 		mProcessedText = null;
-		mChanged = true;
 	}
 
 	float CharWidth
@@ -180,12 +133,6 @@ public class UILabel : UIWidget
 			Vector2 size = mFont != null ? mFont.CalculatePrintedSize(processedText, mEncoding, mSymbols) : UIFont.Measure(processedText, mEncoding);
 			return new Vector2(System.Math.Max(size.x, 0.5f), size.y);
 		}
-	}
-
-	public override Material material
-	{
-		get { return mMat != null ? mMat : (mFont != null ? mFont.material : null); }
-		set { base.material = value; }
 	}
 
 	public override void MakePixelPerfect()

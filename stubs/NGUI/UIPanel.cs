@@ -4,24 +4,12 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
-	public enum Clipping
-	{
-		None,
-		HardClip,
-		AlphaClip,
-		SoftClip,
-	}
-
 	[SerializeField]
 	float mAlpha = 1f;
 	[SerializeField]
 	bool mSortByDepth;
 
-	public Clipping clipping = Clipping.None;
 	public Vector4 clipRange = new Vector4(0f, 0f, 0f, 0f);
-	public Vector2 clipSoftness = new Vector2(40f, 40f);
-	public bool depthPass;
-	public bool widgetsAreStatic;
 
 	public float alpha
 	{
@@ -33,14 +21,6 @@ public class UIPanel : MonoBehaviour
 	{
 		get { return mSortByDepth; }
 		set { mSortByDepth = value; }
-	}
-
-	public void Refresh()
-	{
-		foreach (UIWidget w in GetComponentsInChildren<UIWidget>())
-		{
-			w.MarkAsChanged();
-		}
 	}
 
 	internal override string Describe()

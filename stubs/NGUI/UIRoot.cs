@@ -20,23 +20,6 @@ public class UIRoot : MonoBehaviour
 		}
 	}
 
-	public float pixelSizeAdjustment
-	{
-		get { return GetPixelSizeAdjustment(Screen.height); }
-	}
-
-	public float GetPixelSizeAdjustment(int height)
-	{
-		height = System.Math.Max(2, height);
-		return (float)activeHeight / height;
-	}
-
-	public static float GetPixelSizeAdjustment(GameObject go)
-	{
-		UIRoot root = NGUITools.FindInParents<UIRoot>(go);
-		return root != null ? root.pixelSizeAdjustment : 1f;
-	}
-
 	void Start()
 	{
 		Update();

@@ -6,12 +6,9 @@ public class UISlider : MonoBehaviour
 	public enum Direction
 	{
 		Horizontal,
-		Vertical,
 	}
 
 	public delegate void OnValueChange(float val);
-
-	public static UISlider current;
 
 	public Transform foreground;
 	public Direction direction = Direction.Horizontal;
@@ -26,7 +23,6 @@ public class UISlider : MonoBehaviour
 
 	public float sliderValue
 	{
-		get { return mValue; }
 		set
 		{
 			float v = Mathf.Clamp01(value);
@@ -36,7 +32,6 @@ public class UISlider : MonoBehaviour
 			}
 			mValue = v;
 			UpdateForeground();
-			current = this;
 			if (onValueChange != null)
 			{
 				onValueChange(mValue);
@@ -45,7 +40,6 @@ public class UISlider : MonoBehaviour
 			{
 				eventReceiver.SendMessage(functionName, mValue, SendMessageOptions.DontRequireReceiver);
 			}
-			current = null;
 		}
 	}
 

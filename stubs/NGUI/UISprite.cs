@@ -7,17 +7,7 @@ public class UISprite : UIWidget
 	{
 		Simple,
 		Sliced,
-		Tiled,
-		Filled,
-	}
-
-	public enum FillDirection
-	{
-		Horizontal,
-		Vertical,
-		Radial90,
-		Radial180,
-		Radial360,
+		Filled = 3,
 	}
 
 	[SerializeField]
@@ -27,93 +17,35 @@ public class UISprite : UIWidget
 	[SerializeField]
 	Type mType = Type.Simple;
 	[SerializeField]
-	FillDirection mFillDirection = FillDirection.Radial360;
-	[SerializeField]
 	float mFillAmount = 1f;
-	[SerializeField]
-	bool mInvert;
-	[SerializeField]
-	bool mFillCenter = true;
 
 	public UIAtlas atlas
 	{
 		get { return mAtlas; }
-		set
-		{
-			mAtlas = value;
-			mChanged = true;
-		}
+		set { mAtlas = value; }
 	}
 
 	public string spriteName
 	{
 		get { return mSpriteName; }
-		set
-		{
-			mSpriteName = value;
-			mChanged = true;
-		}
+		set { mSpriteName = value; }
 	}
 
 	public Type type
 	{
 		get { return mType; }
-		set
-		{
-			mType = value;
-			mChanged = true;
-		}
-	}
-
-	public FillDirection fillDirection
-	{
-		get { return mFillDirection; }
-		set
-		{
-			mFillDirection = value;
-			mChanged = true;
-		}
+		set { mType = value; }
 	}
 
 	public float fillAmount
 	{
 		get { return mFillAmount; }
-		set
-		{
-			mFillAmount = Mathf.Clamp01(value);
-			mChanged = true;
-		}
-	}
-
-	public bool invert
-	{
-		get { return mInvert; }
-		set
-		{
-			mInvert = value;
-			mChanged = true;
-		}
-	}
-
-	public bool fillCenter
-	{
-		get { return mFillCenter; }
-		set
-		{
-			mFillCenter = value;
-			mChanged = true;
-		}
+		set { mFillAmount = Mathf.Clamp01(value); }
 	}
 
 	public UIAtlas.Sprite GetAtlasSprite()
 	{
 		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
-	}
-
-	public override Material material
-	{
-		get { return mAtlas != null ? mAtlas.spriteMaterial : mMat; }
-		set { base.material = value; }
 	}
 
 	public override void MakePixelPerfect()

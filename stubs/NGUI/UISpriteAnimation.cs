@@ -17,39 +17,14 @@ public class UISpriteAnimation : MonoBehaviour
 	protected bool mActive = true;
 	protected List<string> mSpriteNames = new List<string>();
 
-	public int frames
-	{
-		get { return mSpriteNames.Count; }
-	}
-
-	public int framesPerSecond
-	{
-		get { return mFPS; }
-		set { mFPS = value; }
-	}
-
 	public string namePrefix
 	{
 		get { return mPrefix; }
-		set
-		{
-			if (mPrefix != value)
-			{
-				mPrefix = value;
-				RebuildSpriteList();
-			}
-		}
 	}
 
 	public bool loop
 	{
 		get { return mLoop; }
-		set { mLoop = value; }
-	}
-
-	public bool isPlaying
-	{
-		get { return mActive; }
 	}
 
 	void Start()

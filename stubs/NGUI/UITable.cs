@@ -8,7 +8,6 @@ public class UITable : MonoBehaviour
 	public enum Direction
 	{
 		Down,
-		Up,
 	}
 
 	public delegate void OnReposition();

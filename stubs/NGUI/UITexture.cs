@@ -5,7 +5,7 @@ public class UITexture : UIWidget
 {
 	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 
-	public override Material material
+	public Material material
 	{
 		get
 		{
@@ -16,17 +16,11 @@ public class UITexture : UIWidget
 			}
 			return mMat;
 		}
-		set { base.material = value; }
 	}
 
 	public Shader shader
 	{
-		get { return material.shader; }
-		set
-		{
-			material.shader = value;
-			mChanged = true;
-		}
+		set { }
 	}
 
 	public override void MakePixelPerfect()

@@ -51,16 +51,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-	}
-
-	public bool direction
-	{
-		get { return mAmountPerDelta >= 0f; }
-	}
-
 	float Now
 	{
 		get { return ignoreTimeScale ? Time.realtimeSinceStartup : Time.time; }

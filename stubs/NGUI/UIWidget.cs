@@ -26,20 +26,11 @@ public abstract class UIWidget : MonoBehaviour
 	protected Material mMat;
 	[SerializeField]
 	protected Texture mTex;
-	protected UIPanel mPanel;
-	protected bool mChanged = true;
 
 	public Color color
 	{
 		get { return mColor; }
-		set
-		{
-			if (mColor != value)
-			{
-				mColor = value;
-				mChanged = true;
-			}
-		}
+		set { mColor = value; }
 	}
 
 	public float alpha
@@ -53,45 +44,16 @@ public abstract class UIWidget : MonoBehaviour
 		}
 	}
 
-	public float finalAlpha
-	{
-		get { return panel == null ? mColor.a : mColor.a * panel.alpha; }
-	}
-
 	public Pivot pivot
 	{
 		get { return mPivot; }
-		set
-		{
-			if (mPivot != value)
-			{
-				mPivot = value;
-				mChanged = true;
-			}
-		}
+		set { mPivot = value; }
 	}
 
 	public int depth
 	{
 		get { return mDepth; }
-		set
-		{
-			if (mDepth != value)
-			{
-				mDepth = value;
-				mChanged = true;
-			}
-		}
-	}
-
-	public virtual Material material
-	{
-		get { return mMat; }
-		set
-		{
-			mMat = value;
-			mChanged = true;
-		}
+		set { mDepth = value; }
 	}
 
 	public virtual Texture mainTexture
@@ -104,21 +66,7 @@ public abstract class UIWidget : MonoBehaviour
 			{
 				mMat.mainTexture = value;
 			}
-			mChanged = true;
 		}
-	}
-
-	public UIPanel panel
-	{
-		get
-		{
-			if (mPanel == null)
-			{
-				mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
-			}
-			return mPanel;
-		}
-		set { mPanel = value; }
 	}
 
 	public virtual Vector2 relativeSize
@@ -149,16 +97,6 @@ public abstract class UIWidget : MonoBehaviour
 		}
 	}
 
-	public bool isChanged
-	{
-		get { return mChanged; }
-	}
-
-	public void MarkAsChanged()
-	{
-		mChanged = true;
-	}
-
 	public virtual void MakePixelPerfect()
 	{
 		Vector3 pos = transform.localPosition;
@@ -169,17 +107,7 @@ public abstract class UIWidget : MonoBehaviour
 		transform.localScale = new Vector3(Mathf.Round(scale.x), Mathf.Round(scale.y), 1f);
 	}
 
-	protected virtual void OnEnable()
-	{
-		mChanged = true;
-	}
-
 	public void Update()
 	{
-		if (mPanel == null)
-		{
-			mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
-		}
-		mChanged = false;
 	}
 }

@@ -70,11 +70,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void Stop()
-		{
-			current = null;
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return new List<AnimationState>(states.Values).GetEnumerator();

@@ -6,7 +6,6 @@ namespace UnityEngine
 		public static bool isEditor = false;
 		public static bool isPlaying = true;
 		public static string absoluteURL = "";
-		public static string loadedLevelName = "";
 		public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
 		public static string persistentDataPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "Pendulum");
 

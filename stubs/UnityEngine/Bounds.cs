@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Vector3 size
 		{
 			get { return m_Extents * 2f; }
-			set { m_Extents = value * 0.5f; }
 		}
 
 		public Vector3 min

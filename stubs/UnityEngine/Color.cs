@@ -52,47 +52,6 @@ namespace UnityEngine
 			get { return new Color(1f, 1f, 1f, 1f); }
 		}
 
-		public static Color operator +(Color x, Color y)
-		{
-			return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-		}
-
-		public static Color operator -(Color x, Color y)
-		{
-			return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-		}
-
-		public static Color operator *(Color x, Color y)
-		{
-			return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-		}
-
-		public static Color operator *(Color x, float d)
-		{
-			return new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-		}
-
-		public static Color operator *(float d, Color x)
-		{
-			return new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-		}
-
-		public static Color operator /(Color x, float d)
-		{
-			return new Color(x.r / d, x.g / d, x.b / d, x.a / d);
-		}
-
-		public static bool operator ==(Color x, Color y)
-		{
-			float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-			return dr * dr + dg * dg + db * db + da * da < 1e-10f;
-		}
-
-		public static bool operator !=(Color x, Color y)
-		{
-			return !(x == y);
-		}
-
 		public bool Equals(Color other)
 		{
 			return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
@@ -106,11 +65,6 @@ namespace UnityEngine
 		public override int GetHashCode()
 		{
 			return HashCode.Combine(r, g, b, a);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 }

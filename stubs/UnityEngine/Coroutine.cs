@@ -7,10 +7,8 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 		internal object waitingFor;
-		internal float resumeAt;
 
 		internal Coroutine()
 		{

@@ -9,44 +9,31 @@ namespace UnityEngine
 
 	public enum Space
 	{
-		World,
-		Self
+		Self = 1
 	}
 
 	public enum PrimitiveType
 	{
-		Sphere,
-		Capsule,
-		Cylinder,
-		Cube,
-		Plane,
-		Quad
+		Cube = 3
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Backspace = 8,
-		Tab = 9,
 		Return = 13,
-		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow
+		C = 99,
+		W = 119
 	}
 
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork
+		ReachableViaLocalAreaNetwork = 2
 	}
 
 	public enum ThreadPriority
 	{
-		Low,
-		BelowNormal,
+		BelowNormal = 1,
 		Normal,
 		High
 	}
@@ -54,14 +41,12 @@ namespace UnityEngine
 	public enum FilterMode
 	{
 		Point,
-		Bilinear,
-		Trilinear
+		Bilinear
 	}
 
 	public enum TextureWrapMode
 	{
-		Repeat,
-		Clamp
+		Clamp = 1
 	}
 
 	public enum TextureFormat
@@ -72,16 +57,12 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		SolidColor = 2,
 		Depth = 3,
 		Nothing = 4
 	}
 
 	public enum FullScreenMovieControlMode
 	{
-		Full,
-		Minimal,
-		CancelOnInput,
-		Hidden
+		Hidden = 3
 	}
 }

@@ -314,12 +314,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine c = new Coroutine();
 			c.owner = owner;
 			c.routine = routine;
-			c.methodName = methodName;
 			coroutines.Add(c);
 			Resume(c);
 			return c;
@@ -345,11 +344,7 @@ namespace UnityEngine
 			}
 			object current = c.routine.Current;
 			c.waitingFor = current;
-			if (current is WaitForSeconds)
-			{
-				c.resumeAt = Time.time + ((WaitForSeconds)current).seconds;
-			}
-			else if (current is IEnumerator)
+			if (current is IEnumerator)
 			{
 				c.waitingFor = StartCoroutine(c.owner, (IEnumerator)current);
 			}
@@ -358,10 +353,6 @@ namespace UnityEngine
 		static bool Ready(Coroutine c)
 		{
 			object waiting = c.waitingFor;
-			if (waiting is WaitForSeconds)
-			{
-				return Time.time >= c.resumeAt;
-			}
 			if (waiting is Coroutine)
 			{
 				return ((Coroutine)waiting).done;
@@ -415,11 +406,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			invocations.RemoveAll(i => i.target == target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invocations.Exists(i => i.target == target && i.method == method);
 		}
 
 		static void RunInvocations()
@@ -526,7 +512,6 @@ namespace UnityEngine
 					DestroyNow(go);
 				}
 			}
-			Application.loadedLevelName = name;
 			if (LevelLoader != null)
 			{
 				LevelLoader(name);

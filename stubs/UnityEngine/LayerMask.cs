@@ -15,11 +15,6 @@ namespace UnityEngine
 			set { mask = value; }
 		}
 
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.mask;
-		}
-
 		public static implicit operator LayerMask(int intVal)
 		{
 			LayerMask mask = new LayerMask();

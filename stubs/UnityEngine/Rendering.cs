@@ -20,12 +20,10 @@ namespace UnityEngine
 		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-		public Shader shader;
 		public Color color = Color.white;
 
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 			name = shader == null ? "" : shader.name;
 		}
 
@@ -132,7 +130,6 @@ namespace UnityEngine
 
 	public sealed class MeshFilter : Component
 	{
-		public Mesh mesh;
 	}
 
 	public class Renderer : Component

@@ -58,11 +58,6 @@ namespace UnityEngine
 			return files;
 		}
 
-		public static void Rescan()
-		{
-			files = null;
-		}
-
 		public static Object Load(string path)
 		{
 			return Load(path, typeof(Object));

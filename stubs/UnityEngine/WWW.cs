@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public sealed class WWW : IDisposable
 	{
-		public string url;
 		public byte[] bytes = new byte[0];
 		public string error;
 		public bool isDone = true;
@@ -18,7 +17,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			if (url.StartsWith("file://"))
 			{
 				try

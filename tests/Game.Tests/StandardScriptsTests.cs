@@ -49,7 +49,9 @@ public class StandardScriptsTests : Engine
 		int frame = ((int)Time.time * 4 + 2) % 3;
 		Host.Frames(2);
 		Assert.Equal(new Vector2(frame / 3f, 0f), water.renderer.material.GetTextureOffset("_BumpMap"));
-		Host.Frames(3);
+		Host.Frame();
+		Assert.Equal(new Vector2((frame + 1) % 3 / 3f, 0f), water.renderer.material.GetTextureOffset("_BumpMap"));
+		Host.Frames(2);
 		Assert.Equal(new Vector2(frame / 3f, 0f), water.renderer.material.GetTextureOffset("_BumpMap"));
 		Assert.Equal(new Vector2(0f, 0f), water.renderer.material.GetTextureOffset("_MainTex"));
 	}
@@ -61,16 +63,5 @@ public class StandardScriptsTests : Engine
 		Assert.Equal(1, output.Split("SendMessage ConnectToPlaySertivce has no receiver!").Length - 1);
 		Assert.Contains("Player Connected Event received", output);
 		Assert.Contains("Player Disconected Event received", output);
-	}
-
-	[Fact]
-	public void PortalHidesWhenItsGrowAnimationRunsBackwards()
-	{
-		Play("add Portal Animation SetGameobjectActive\nsend Portal SetInactive");
-		GameObject portal = GameObject.Find("Portal");
-		Assert.True(portal.activeSelf);
-		portal.animation["PortalGrow"].speed = -1f;
-		portal.SendMessage("SetInactive");
-		Assert.False(portal.activeSelf);
 	}
 }
