@@ -8,7 +8,6 @@ public class Localization : MonoBehaviour
 	static int mSearched = -1;
 
 	public string startingLanguage = "English";
-	public TextAsset[] languages;
 
 	Dictionary<string, string> mDictionary = new Dictionary<string, string>();
 	string mLanguage;
@@ -35,17 +34,7 @@ public class Localization : MonoBehaviour
 				return;
 			}
 			TextAsset asset = null;
-			if (languages != null)
-			{
-				foreach (TextAsset a in languages)
-				{
-					if (a != null && a.name == value)
-					{
-						asset = a;
-					}
-				}
-			}
-			if (asset == null && !string.IsNullOrEmpty(value))
+			if (!string.IsNullOrEmpty(value))
 			{
 				asset = Resources.Load(value, typeof(TextAsset)) as TextAsset;
 			}

@@ -1,17 +1,11 @@
-// Stand-in for NGUI's UICheckbox: the library can't be had here; a click toggles it, radio siblings uncheck, and its receiver is told.
+// Stand-in for NGUI's UICheckbox: the library can't be had here; a click toggles it and its receiver is told.
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
-	public delegate void OnStateChange(bool state);
-
-	public UISprite checkSprite;
 	public bool startsChecked = true;
-	public Transform radioButtonRoot;
-	public bool optionCanBeNone;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
-	public OnStateChange onStateChange;
 
 	bool mChecked = true;
 	bool mStarted;
@@ -19,22 +13,12 @@ public class UICheckbox : MonoBehaviour
 	public bool isChecked
 	{
 		get { return mChecked; }
-		set
-		{
-			if (radioButtonRoot == null || value || optionCanBeNone || !mStarted)
-			{
-				Set(value);
-			}
-		}
+		set { Set(value); }
 	}
 
 	void Awake()
 	{
 		mChecked = startsChecked;
-		if (checkSprite != null)
-		{
-			checkSprite.alpha = startsChecked ? 1f : 0f;
-		}
 	}
 
 	void Start()
@@ -62,35 +46,13 @@ public class UICheckbox : MonoBehaviour
 		{
 			mChecked = state;
 			startsChecked = state;
-			if (checkSprite != null)
-			{
-				checkSprite.alpha = state ? 1f : 0f;
-			}
 			return;
 		}
 		if (mChecked == state)
 		{
 			return;
 		}
-		if (radioButtonRoot != null && state)
-		{
-			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
-			{
-				if (cb != this && cb.radioButtonRoot == radioButtonRoot)
-				{
-					cb.Set(false);
-				}
-			}
-		}
 		mChecked = state;
-		if (checkSprite != null)
-		{
-			checkSprite.alpha = state ? 1f : 0f;
-		}
-		if (onStateChange != null)
-		{
-			onStateChange(mChecked);
-		}
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 		{
 			eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);

@@ -1,20 +1,11 @@
-// Stand-in for NGUI's UIGrid: the library can't be had here; it lays its children out in cells, by name when sorted.
+// Stand-in for NGUI's UIGrid: the library can't be had here; it lays its children out in a row of cells.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	public bool repositionNow;
-	public bool sorted;
 	public bool hideInactive = true;
 
 	bool mStarted;
@@ -49,21 +40,10 @@ public class UIGrid : MonoBehaviour
 				children.Add(child);
 			}
 		}
-		if (sorted)
-		{
-			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
 		int x = 0;
-		int y = 0;
 		foreach (Transform t in children)
 		{
-			float depth = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, depth) : new Vector3(cellWidth * y, -cellHeight * x, depth);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			t.localPosition = new Vector3(cellWidth * x++, 0f, t.localPosition.z);
 		}
 	}
 }

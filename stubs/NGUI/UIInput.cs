@@ -3,14 +3,10 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	public delegate void OnSubmit(string inputString);
-
 	public UILabel label;
-	public int maxChars;
 	public string caratChar = "|";
 	public GameObject eventReceiver;
 	public string functionName = "OnSubmit";
-	public OnSubmit onSubmit;
 
 	string mText = "";
 	string mShown;
@@ -95,7 +91,7 @@ public class UIInput : MonoBehaviour
 				Submit();
 				return;
 			}
-			else if (c >= ' ' && (maxChars <= 0 || mText.Length < maxChars))
+			else if (c >= ' ')
 			{
 				mText += c;
 			}
@@ -105,10 +101,6 @@ public class UIInput : MonoBehaviour
 
 	void Submit()
 	{
-		if (onSubmit != null)
-		{
-			onSubmit(mText);
-		}
 		GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
 		if (!string.IsNullOrEmpty(functionName))
 		{

@@ -11,13 +11,7 @@ public class UILabel : UIWidget
 	[SerializeField]
 	int mLineWidth;
 	[SerializeField]
-	int mMaxLineCount;
-	[SerializeField]
-	bool mMultiline = true;
-	[SerializeField]
 	bool mEncoding = true;
-	[SerializeField]
-	bool mPassword;
 	[SerializeField]
 	UIFont.SymbolStyle mSymbols = UIFont.SymbolStyle.Uncolored;
 	string mProcessedText;
@@ -82,7 +76,7 @@ public class UILabel : UIWidget
 		{
 			if (mProcessedText == null)
 			{
-				mProcessedText = Wrap(mPassword ? new string('*', mText.Length) : mText);
+				mProcessedText = Wrap(mText);
 			}
 			return mProcessedText;
 		}
@@ -114,14 +108,6 @@ public class UILabel : UIWidget
 				}
 			}
 			lines.Add(line);
-		}
-		if (!mMultiline)
-		{
-			lines.RemoveRange(1, lines.Count - 1);
-		}
-		if (mMaxLineCount > 0 && lines.Count > mMaxLineCount)
-		{
-			lines.RemoveRange(mMaxLineCount, lines.Count - mMaxLineCount);
 		}
 		return string.Join("\n", lines);
 	}

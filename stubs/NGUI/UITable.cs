@@ -1,24 +1,13 @@
-// Stand-in for NGUI's UITable: the library can't be had here; it lays its children out in rows and columns sized to their widgets.
+// Stand-in for NGUI's UITable: the library can't be had here; it lays its children out in a row sized to their widgets.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	public enum Direction
-	{
-		Down,
-	}
-
-	public delegate void OnReposition();
-
-	public int columns;
-	public Direction direction = Direction.Down;
 	public Vector2 padding = new Vector2(0f, 0f);
-	public bool sorted;
 	public bool hideInactive = true;
 	public bool repositionNow;
-	public OnReposition onReposition;
 
 	bool mStarted;
 
@@ -49,10 +38,6 @@ public class UITable : MonoBehaviour
 					list.Add(child);
 				}
 			}
-			if (sorted)
-			{
-				list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-			}
 			return list;
 		}
 	}
@@ -65,7 +50,7 @@ public class UITable : MonoBehaviour
 			return;
 		}
 		List<Transform> list = children;
-		int cols = columns > 0 ? columns : Math.Max(list.Count, 1);
+		int cols = Math.Max(list.Count, 1);
 		int rows = (list.Count + cols - 1) / cols;
 		Bounds[] bounds = new Bounds[list.Count];
 		float[] widths = new float[cols];
@@ -96,12 +81,8 @@ public class UITable : MonoBehaviour
 			Vector3 scale = list[i].localScale;
 			Vector3 pos = list[i].localPosition;
 			pos.x = x - bounds[i].min.x * scale.x;
-			pos.y = direction == Direction.Down ? -y - bounds[i].max.y * scale.y : y - bounds[i].min.y * scale.y;
+			pos.y = -y - bounds[i].max.y * scale.y;
 			list[i].localPosition = pos;
-		}
-		if (onReposition != null)
-		{
-			onReposition();
 		}
 	}
 }

@@ -1,12 +1,11 @@
 // Stand-ins for Unity's legacy animation (Animation, AnimationState, AnimationClip, AnimationCurve, Keyframe, AnimationEvent): clips play over frames, set the curves' properties and send their events.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
 {
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		AnimationState current;
@@ -68,11 +67,6 @@ namespace UnityEngine
 			}
 			Host.Animate(this);
 			return true;
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return new List<AnimationState>(states.Values).GetEnumerator();
 		}
 
 		internal void Advance(float deltaTime)

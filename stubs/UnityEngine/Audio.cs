@@ -1,15 +1,13 @@
-// Stand-ins for Unity's audio (AudioClip, AudioSource, AudioListener): a source plays its clip for the clip's length; no sound is made.
+// Stand-ins for Unity's audio (AudioClip, AudioSource, AudioListener): a source plays only a looping clip, as a clip here has no length; no sound is made.
 namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		public float length;
 	}
 
 	public sealed class AudioSource : Behaviour
 	{
 		bool playing;
-		float startedAt;
 
 		public AudioClip clip;
 		public float volume = 1f;
@@ -17,13 +15,12 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get { return playing && clip != null && (loop || Time.time - startedAt < clip.length); }
+			get { return playing && clip != null && loop; }
 		}
 
 		public void Play()
 		{
 			playing = true;
-			startedAt = Time.time;
 		}
 
 		public void Pause()

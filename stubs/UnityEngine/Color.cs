@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Color: the engine can't be had here.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

@@ -25,7 +25,6 @@ namespace UnityEngine
 		}
 
 		public static float Step = 1f / 30f;
-		public static Action<string> LevelLoader;
 
 		internal static void Register(GameObject go)
 		{
@@ -511,10 +510,6 @@ namespace UnityEngine
 				{
 					DestroyNow(go);
 				}
-			}
-			if (LevelLoader != null)
-			{
-				LevelLoader(name);
 			}
 		}
 

@@ -1,8 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object: the engine can't be had here.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {

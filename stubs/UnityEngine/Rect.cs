@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Rect: the engine can't be had here.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Rect
