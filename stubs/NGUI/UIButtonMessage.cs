@@ -6,25 +6,13 @@ public class UIButtonMessage : MonoBehaviour
 	public enum Trigger
 	{
 		OnClick,
-		OnMouseOver,
-		OnMouseOut,
-		OnPress,
+		OnPress = 3,
 		OnRelease,
-		OnDoubleClick,
 	}
 
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren;
-
-	void OnHover(bool isOver)
-	{
-		if (enabled && (isOver && trigger == Trigger.OnMouseOver || !isOver && trigger == Trigger.OnMouseOut))
-		{
-			Send();
-		}
-	}
 
 	void OnPress(bool isPressed)
 	{
@@ -42,14 +30,6 @@ public class UIButtonMessage : MonoBehaviour
 		}
 	}
 
-	void OnDoubleClick()
-	{
-		if (enabled && trigger == Trigger.OnDoubleClick)
-		{
-			Send();
-		}
-	}
-
 	void Send()
 	{
 		if (string.IsNullOrEmpty(functionName))
@@ -57,13 +37,6 @@ public class UIButtonMessage : MonoBehaviour
 			return;
 		}
 		GameObject receiver = target != null ? target : gameObject;
-		if (includeChildren)
-		{
-			receiver.BroadcastMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
-		else
-		{
-			receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
+		receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }

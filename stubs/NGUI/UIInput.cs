@@ -3,32 +3,13 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	public delegate void OnSubmit(string inputString);
-
-	public static UIInput current;
-
 	public UILabel label;
-	public int maxChars;
 	public string caratChar = "|";
 	public GameObject eventReceiver;
 	public string functionName = "OnSubmit";
-	public OnSubmit onSubmit;
 
 	string mText = "";
 	string mShown;
-
-	public string text
-	{
-		get
-		{
-			return mText;
-		}
-		set
-		{
-			mText = value ?? "";
-			UpdateLabel();
-		}
-	}
 
 	public bool selected
 	{
@@ -110,7 +91,7 @@ public class UIInput : MonoBehaviour
 				Submit();
 				return;
 			}
-			else if (c >= ' ' && (maxChars <= 0 || mText.Length < maxChars))
+			else if (c >= ' ')
 			{
 				mText += c;
 			}
@@ -120,17 +101,11 @@ public class UIInput : MonoBehaviour
 
 	void Submit()
 	{
-		current = this;
-		if (onSubmit != null)
-		{
-			onSubmit(mText);
-		}
 		GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
 		if (!string.IsNullOrEmpty(functionName))
 		{
 			receiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
 		}
-		current = null;
 		selected = false;
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Rect: the engine can't be had here.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Rect
@@ -93,11 +91,6 @@ namespace UnityEngine
 		public override int GetHashCode()
 		{
 			return x.GetHashCode() ^ y.GetHashCode() << 2 ^ width.GetHashCode() >> 2 ^ height.GetHashCode();
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 		}
 	}
 }
