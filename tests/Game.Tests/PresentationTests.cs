@@ -35,6 +35,7 @@ public class PresentationTests : GameTest
 	public void HelpBoxesPointAtTheirTargetsOneAfterAnother()
 	{
 		Visit("episode_0/parlour");
+		myProfileManager.currentProfile.setVar("unlocked", 0);
 		Gui_HelpBox help = GuiManager.current.helpBox;
 		Play("click 800 400\nframes 10");
 		Assert.True(myProfileManager.currentProfile.TutorialMode);
