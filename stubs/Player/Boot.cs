@@ -142,6 +142,7 @@ public static class Boot
 		Button(Make("closeButton", map), map, "close_onMouseClick");
 		Transform inventory = uiCamera.transform.Find("inventory");
 		Button(inventory.Find("mapButton").gameObject, inventory, "map_onMouseClick");
+		Button(inventory.Find("episodehintButton").gameObject, inventory, "episodehintbutton_onMouseClick");
 		GameObject pendulum = Make("pendulum", inventory, "BoxCollider");
 		pendulum.transform.localPosition = new Vector3(-580f, -340f, 0f);
 		pendulum.GetComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
@@ -259,7 +260,7 @@ public static class Boot
 		Shop(uiCamera.transform.Find("energy_menu"), "energy", "closeMenu", new[] { "shop_item_template", "Gui_ItemTemplate" });
 		foreach (string hintShop in new[] { "hintshop", "hobshop" })
 		{
-			Button(Make("closeButton", uiCamera.transform.Find(hintShop)), uiCamera.transform.Find(hintShop), "closeMenu");
+			Shop(uiCamera.transform.Find(hintShop), "hints", "closeMenu", new[] { "shop_item_template", "Gui_ItemTemplate" });
 		}
 		Transform promo = uiCamera.transform.Find("promo_window");
 		Button(promo.Find("premiumCard/buyButton").gameObject, promo.Find("premiumCard"), "Purchase");

@@ -21,6 +21,11 @@ namespace UnityEngine
 				p.isPlaying = false;
 			}
 		}
+
+		internal override string Describe()
+		{
+			return isPlaying ? "playing" : null;
+		}
 	}
 
 	public class ParticleEmitter : Component

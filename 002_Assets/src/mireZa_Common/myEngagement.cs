@@ -474,7 +474,7 @@ public class InventoryItem
         if (ItemClass != null && Quantity > 0)
         {
 			if ( ItemClass.Activate() ) {
-				Quantity++;
+				Quantity--;
 				myProfileManager.currentProfile.SaveProfile();
 				return true;
 			}
