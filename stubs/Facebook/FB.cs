@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's FB: the sign-in service can't be had here; it signs in a local user and answers the Graph from the local user, friends and requests; the request and feed dialogs are logged and kept.
+// Stand-in for the Facebook SDK's FB: the sign-in service can't be had here; it signs in a local user and answers the Graph from the local user, friends and requests (or, while Offline is set, with an error); the request and feed dialogs are logged and kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,7 @@ public static class FB
 	public static List<FBRequest> IncomingRequests = new List<FBRequest>();
 	public static List<FBRequest> SentRequests = new List<FBRequest>();
 	public static List<FBRequest> Posts = new List<FBRequest>();
+	public static bool Offline;
 
 	static int lastId;
 	static readonly List<Action> dialogs = new List<Action>();
@@ -136,6 +137,8 @@ public static class FB
 	{
 		if (!IsLoggedIn)
 			return Failure("An active access token must be used to query information about the current user.");
+		if (Offline)
+			return Failure("The Internet connection appears to be offline.");
 		int mark = query.IndexOf('?');
 		string path = (mark < 0 ? query : query.Substring(0, mark)).Trim('/');
 		string fields = null;

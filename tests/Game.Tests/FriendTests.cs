@@ -13,11 +13,17 @@ public class FriendTests : GameTest
 		FB.IncomingRequests.Add(new FBRequest { Id = "request1", From = FB.Friends[0], Data = "gift,gift_tea" });
 		int gifts = myProfileManager.currentProfile.getVar("tab_gifts_recieved");
 		Visit("episode_0/friends");
+		FB.Offline = true;
 		Play("click 200 600\nframes 20\ntap UIManager/Camera/facebook_upsell/connectButton\nframes 30");
+		FB.Offline = false;
+		Play("frames 150");
 		Assert.Equal("Ann", myProfileManager.currentProfile.GetNeighbour("2").FirstName);
 		Assert.Equal(NeighbourItem.ENeighbourType.NEIGHBOUR, myProfileManager.currentProfile.GetNeighbour("3").NeighbourType);
 
+		FB.Offline = true;
 		Play("click 600 600\nframes 30");
+		FB.Offline = false;
+		Play("frames 150");
 		Gui_InboxItemTemplate message = GuiManager.current.getGui("inbox").GetComponentInChildren<Gui_InboxItemTemplate>();
 		Assert.Equal(AppRequestType.GIFT, message.MyAppRequest.RequestType);
 		Assert.StartsWith("Ann ", message.description.text);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Parse;
 using Facebook;
 using System.Linq;
@@ -290,7 +291,7 @@ class FaceBookWrapper
 			if (myProfileManager.currentProfile != null)
 				Main.SetUserInfoJson(UserInfoJson);
 		} else {
-			FB.API("/me?fields=id,name,first_name,last_name,birthday,gender,locale,friends.fields(id,name,first_name,last_name,installed)", HttpMethod.GET, getUserInfoCallback);
+			myLevelManager.instance.StartCoroutine(callLater(() => FB.API("/me?fields=id,name,first_name,last_name,birthday,gender,locale,friends.fields(id,name,first_name,last_name,installed)", HttpMethod.GET, getUserInfoCallback)));
 		}
 	}
 
@@ -304,7 +305,7 @@ class FaceBookWrapper
 			if( Main.instance != null )
 				Main.instance.setUserCurrency( CurrencyInfoJson );
 		} else {
-			FB.API("/me?fields=currency", HttpMethod.GET, getCurrencyInfoCallback);
+			myLevelManager.instance.StartCoroutine(callLater(GetCurrencyInfo));
 		}
 	}
 
@@ -334,8 +335,16 @@ class FaceBookWrapper
 				OnRequestsRecieved = null;
 			}
 		} else {
-			GetUserPendingRequests();
+			myLevelManager.instance.StartCoroutine(callLater(GetUserPendingRequests));
 		}
+	}
+
+	static IEnumerator callLater(Action call)
+	{
+		float time = Time.realtimeSinceStartup + 5f;
+		while (Time.realtimeSinceStartup < time)
+			yield return null;
+		call();
 	}
 
 	public static void RequestPurchase(Inventory.PremiumPurchase premiumPurchase)

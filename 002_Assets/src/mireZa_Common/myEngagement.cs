@@ -808,6 +808,7 @@ public class NeighbourItem
                         }
                         successful = true;
                     }
+                    download.Dispose();
                 }
             }
             if (!successful)
@@ -816,6 +817,7 @@ public class NeighbourItem
                 Debug.LogError("DOWNLOAD ERROR IN \"" + m_imageurl + "&redirect=false\" : " + link.error);
             }
         }
+        link.Dispose();
     }
 
     public void UpdateNeighbour(Dictionary<string,object> json)
@@ -850,7 +852,7 @@ public class NeighbourItem
         }
         if (json.ContainsKey("birthday"))
         {
-            m_birthday= System.DateTime.Parse(json["birthday"].ToString());
+            System.DateTime.TryParse(json["birthday"].ToString(), out m_birthday);
         }
         if (json.ContainsKey("gender"))
         {

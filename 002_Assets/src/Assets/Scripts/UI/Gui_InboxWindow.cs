@@ -10,6 +10,7 @@ public class Gui_InboxWindow : GuiWindow
 
 	public void checkForMessages()
 	{
+		FaceBookWrapper.OnRequestsRecieved -= populateMessages;
 		FaceBookWrapper.OnRequestsRecieved += populateMessages;
 		FaceBookWrapper.GetUserPendingRequests();
 	}
