@@ -90,6 +90,7 @@ public class MusicSound : UnityEngine.Object
                     return;
 				
                 trackList = null;								
+                TrackNames = null;
 				
                 for(int i = 0; i < 4; i++)
                     fadeOutToDestroy(i);
@@ -100,6 +101,7 @@ public class MusicSound : UnityEngine.Object
             else
             {
                 trackList = null;
+                TrackNames = null;
                 
 				for(int i = 0; i < 4; i++)
                     fadeOutToDestroy(i);

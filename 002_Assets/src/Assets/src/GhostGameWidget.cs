@@ -55,6 +55,7 @@ public class GhostGameWidget : Widget
 	
 	public static GhostGameWidget createDynamicWidget ( string typeName )
 	{
+		GameObject temp = null;
 		try
 		{
 			if ( typeName == string.Empty )
@@ -66,7 +67,7 @@ public class GhostGameWidget : Widget
 				typeName = "GhostGameWidget";
 			}
 			
-			GameObject temp = new GameObject();
+			temp = new GameObject();
 			if( temp == null )
 			{
 				Debug.Log( "GameObject for GhostGameWidget failed to create!" );
@@ -81,10 +82,12 @@ public class GhostGameWidget : Widget
 		catch ( InvalidCastException )
 		{
 			Debug.LogError( "Failed to create instance of widget '" + typeName + "' due to a failed cast" );
+			Destroy( temp );
 		}
 		catch ( Exception ) // put after so we can try to get the specific exception info first
 		{
 			Debug.LogError( "Failed to create instance of widget '" + typeName + "'" );
+			Destroy( temp );
 		}
 		return null;
 	}

@@ -59,7 +59,9 @@ public class Sparkle : GhostGameWidget
 			if (particleRenderer.sharedMaterial.GetColor("_TintColor").a != alpha)
 			{
 				// Save our alpha to the renderer
-				particleRenderer.sharedMaterial.SetColor("_TintColor", new Color(1, 1, 1, alpha));
+				Color tint = particleRenderer.sharedMaterial.GetColor("_TintColor");
+				tint.a = alpha;
+				particleRenderer.material.SetColor("_TintColor", tint);
 			}
 		}
 	}

@@ -27,7 +27,7 @@ public class AmbientSound:UnityEngine.Object
 				DestroyObject(fadingAmbientSources[channel]);
 			}
 			fadingAmbientSources[channel] = ambientSources[channel];
-			fadingAmbientSources[channel].volume = maxVol;
+			fadingAmbientSources[channel].volume = Mathf.Clamp(fadingAmbientSources[channel].volume, 0f, maxVol);
 			ambientSources[channel] = null;
 		}
 	}

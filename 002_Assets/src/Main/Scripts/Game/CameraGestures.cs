@@ -10,7 +10,7 @@ public class CameraGestures : MonoBehaviour
         m_main = GetComponent<Main>();
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.touchCount == 2)
         {

@@ -56,14 +56,14 @@ public class Gui_QuestTaskItemTemplate : MonoBehaviour
         if (hintLabel != null)
             hintLabel.text = Localization.Localize(t.HintString);
 
-        if (descLabel == null)
-            descLabel = (UILabel)GetComponent("ItemName");
+        if (descLabel == null && transform.Find("ItemName") != null)
+            descLabel = transform.Find("ItemName").GetComponent<UILabel>();
 
         if (descLabel != null)
             descLabel.text = Localization.Localize(name);
 
-        if (quantityLabel == null)
-            quantityLabel = (UILabel)GetComponent("Quantity");
+        if (quantityLabel == null && transform.Find("Quantity") != null)
+            quantityLabel = transform.Find("Quantity").GetComponent<UILabel>();
 
         if (quantityLabel != null)
         {

@@ -376,7 +376,7 @@ public class Gui_InventoryBar : Gui
 			Debug.Log("newGui is null!!");
 		}
 		
-		if(reposition)
+		if(reposition && go2 != null)
 		{
 			inventoryBar.Reposition();
 			

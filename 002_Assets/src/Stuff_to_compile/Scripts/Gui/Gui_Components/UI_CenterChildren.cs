@@ -36,14 +36,14 @@ public class UI_CenterChildren : MonoBehaviour {
 			if (direction == Direction.Horizontal || direction == Direction.Both){
 				float deltaX = transform.position.x - objCenter.x;
 				foreach (Transform goChildren in transform) {
-					goChildren.Translate(deltaX,0,0);
+					goChildren.position += new Vector3(deltaX,0,0);
 				}
 			}
 			
 			if (direction == Direction.Vertical || direction == Direction.Both){
 				float deltaY = transform.position.y - objCenter.y;
 				foreach (Transform goChildren in transform){
-					goChildren.Translate(0,deltaY,0);
+					goChildren.position += new Vector3(0,deltaY,0);
 				}
 			}
 		}

@@ -470,8 +470,8 @@ public class Widget : MonoBehaviour
 		Point2D returnPoint = new Point2D();
 
 		Vector3 mods = Game.current.gameCamera.cachedCamera.WorldToScreenPoint(transform.position);
-		returnPoint.x *= mods.x;
-		returnPoint.y *= mods.y;
+		returnPoint.x = mods.x;
+		returnPoint.y = mods.y;
 
 		return returnPoint;
 	}
@@ -1059,6 +1059,7 @@ public class Widget : MonoBehaviour
 			
 			point2.y = screenLocation.y;
 			GCTools.renderLine(renderMat, point1, point2, 2, Color.red);
+			Destroy(renderMat);
 
 			//debug text
 			GCTools.renderDebugText(id + " " + size.ToString(), screenLocation);

@@ -90,11 +90,11 @@ public class InGameConsole : Gui
 			// Do the old SendMessage thing.
 			if(myString.Contains("sendmessage "))
 				{
-				myString = myString.Replace ("sendmessage ", string.Empty);
+				myString = myString.Replace ("sendmessage ", string.Empty) + " ";
 				
 				string targetGameObject = myString.Substring(0, myString.IndexOf(' '));
 				
-				string targetMessage = myString.Substring(myString.IndexOf(' ') + 1);
+				string targetMessage = myString.Substring(myString.IndexOf(' ') + 1).TrimEnd();
 				
 				GameObject target = GameObject.Find(targetGameObject);
 				
@@ -108,7 +108,7 @@ public class InGameConsole : Gui
 			
 			if(myString.Contains("setvar "))
 				{
-				myString = myString.Replace ("setvar ", string.Empty);
+				myString = myString.Replace ("setvar ", string.Empty) + " ";
 				
 				string targetVar = myString.Substring(0, myString.IndexOf(' '));
 				
@@ -184,7 +184,7 @@ public class InGameConsole : Gui
 			
 			if(myString.Contains("setobj "))
 				{
-				myString = myString.Replace ("setobj ", string.Empty);
+				myString = myString.Replace ("setobj ", string.Empty) + " ";
 				
 				string obj = myString.Substring(0, myString.IndexOf(' '));
 				
