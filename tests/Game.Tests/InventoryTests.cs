@@ -73,6 +73,10 @@ public class InventoryTests : GameTest
 
 		Assert.Contains("The lamp lights the cellar", Play("click " + At("inv_lamp")));
 		Assert.Equal(1, lamp.Quantity);
+
+		Assert.Contains("The torch lights the cellar", Play("click " + At("inv_torch")));
+		Assert.Contains("The torch lights the cellar", Play("click " + At("inv_torch")));
+		Assert.Equal(ItemStatus.IN_HAND, inventory.getItemByName("inv_torch").Status);
 	}
 
 	[Fact]

@@ -118,7 +118,9 @@ public class QuestTests : GameTest
 		Play("click 800 600\nframes 10\nkey C\nframes 30\ntype givestars 2\nkey Return\nframes 90");
 		Assert.True(EpisodeManager.IsComplete("episode_0"));
 		int stars = myProfileManager.currentProfile.Stars;
+		int rolls = myProfileManager.currentProfile.LootCounter;
 		Play("click 200 600\nframes 30");
+		Assert.Equal(rolls, myProfileManager.currentProfile.LootCounter);
 		Assert.Equal("episode_1", Text("ep_confirm/episodeTitle"));
 		Assert.Equal("2", Text("ep_confirm/playButtonLabel"));
 		Assert.Equal("q_medal", Text("ep_confirm/rewardItemLabel"));
@@ -149,6 +151,15 @@ public class QuestTests : GameTest
 
 		Assert.Contains("The rewards are put away", Play("tap UIManager/Camera/episode_rewards/closeButton\nframes 30"));
 		Assert.False(Window("episode_rewards").gameObject.activeInHierarchy);
+		if (Window("ios_rate").gameObject.activeInHierarchy)
+		{
+			Play("tap UIManager/Camera/ios_rate/laterButton\nframes 30");
+		}
+		myProfileManager.currentProfile.DoubleCoinBoost = true;
+		Play("click 200 600\nframes 30");
+		myProfileManager.currentProfile.DoubleCoinBoost = false;
+		Assert.Equal(coins + 750, myProfileManager.currentProfile.NCurrency);
+		Play("tap UIManager/Camera/episode_rewards/closeButton\nframes 30");
 		if (Window("ios_rate").gameObject.activeInHierarchy)
 		{
 			Play("tap UIManager/Camera/ios_rate/laterButton\nframes 30");

@@ -52,7 +52,15 @@ public class ShopTests : GameTest
 		Play("tap UIManager/Camera/currency_store_window/coinsTab\nframes 5\ntap UIManager/Camera/currency_store_window/coins/dragPanel/PageGrid/PageTemplate(Clone)/000100001_shop_coins_small/buyButton\nframes 30");
 		Assert.Equal(110UL, profile.NCurrency);
 		Assert.Equal(diamonds + 550, profile.PCurrency);
-		Play("tap UIManager/Camera/currency_store_window/closeButton\ntap UIManager/Camera/shop/closeButton\nframes 30");
+		Play("tap UIManager/Camera/currency_store_window/closeButton\nframes 30");
+
+		Assert.Equal("3", page.Find("5_shop_magnifier/buyButton/Label").GetComponent<UILabel>().text);
+		int magnifiers = profile.getItem("shop_magnifier").Quantity;
+		Play("tap UIManager/Camera/shop/tools/dragPanel/PageGrid/PageTemplate(Clone)/5_shop_magnifier/buyButton\nframes 30\ntap UIManager/Camera/confirm_purchase/purchaseButton\nframes 30");
+		Assert.Equal(magnifiers + 1, profile.getItem("shop_magnifier").Quantity);
+		Assert.Equal(diamonds + 547, profile.PCurrency);
+		Assert.Equal(110UL, profile.NCurrency);
+		Play("tap UIManager/Camera/shop/closeButton\nframes 30");
 	}
 
 	[Fact]

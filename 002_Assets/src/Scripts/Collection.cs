@@ -171,15 +171,15 @@ public class Collection {
 	public static void ScheduleCollectionNotification()
 	{
 		NotificationManager.CancelLocalNotification("exhibits");
-		DateTime earliestSchedule = Main.ServerTimestamp;
+		DateTime earliestSchedule = DateTime.MaxValue;
 		foreach(Collection c in collections)
 		{
-			if(c.nextCollectionTime > earliestSchedule)
+			if(c.nextCollectionTime > Main.ServerTimestamp && c.nextCollectionTime < earliestSchedule)
 			{
 				earliestSchedule = c.nextCollectionTime;
 			}
 		}
-		if(earliestSchedule > Main.ServerTimestamp)
+		if(earliestSchedule < DateTime.MaxValue)
 		{
 			NotificationManager.ScheduleLocalNotification("exhibits", earliestSchedule);
 		}

@@ -723,7 +723,7 @@ public class QuestData
 							}
 							try
 							{
-								((VisitHobTask)currentTask).Visited = (currentTask.TargetQuantity - quantity == 0);
+								((VisitHobTask)currentTask).Visited = (quantity == 0);
 							}
 							catch
 							{

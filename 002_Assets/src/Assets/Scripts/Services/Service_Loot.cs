@@ -109,7 +109,7 @@ public class Service_Loot : Service
                         continue;
 
                     case "credits":
-                        results.NCurrency += drop.Quantity;
+                        results.NCurrency += myProfileManager.currentProfile.DoubleCoinBoost ? drop.Quantity * 2 : drop.Quantity;
                         continue;
 
                     case "cash":
@@ -130,21 +130,18 @@ public class Service_Loot : Service
             {
                 for (int i = link.Quantity; i > 0; i--)
                 {
-                    LootResult linkResults = Loot(link.ID);
+                    LootResult linkResults = GetLootResult(link.ID, checkLootRoll);
 
                     results.NCurrency += linkResults.NCurrency;
                     results.PCurrency += linkResults.PCurrency;
 
                     foreach (var item in linkResults.Items)
                     {
-                        results.Items.Add(item.Key, item.Value);
+                        results.Items[item.Key] = results.Items.ContainsKey(item.Key) ? results.Items[item.Key] + item.Value : item.Value;
                     }
                 }
             }
         }
-
-        if (myProfileManager.currentProfile.DoubleCoinBoost)
-            results.NCurrency *= 2;
 
         return results;
     }
@@ -206,8 +203,9 @@ public class Service_Loot : Service
                         continue;
 
                     case "credits":
-                        myProfileManager.currentProfile.GrantNCurrency((ulong)drop.Quantity, false);
-                        results.NCurrency += drop.Quantity;
+                        int credits = myProfileManager.currentProfile.DoubleCoinBoost ? drop.Quantity * 2 : drop.Quantity;
+                        myProfileManager.currentProfile.GrantNCurrency((ulong)credits, false);
+                        results.NCurrency += credits;
                         continue;
 
                     case "cash":
@@ -255,7 +253,7 @@ public class Service_Loot : Service
 
                     foreach (var item in linkResults.Items)
                     {
-                        results.Items.Add(item.Key, item.Value);
+                        results.Items[item.Key] = results.Items.ContainsKey(item.Key) ? results.Items[item.Key] + item.Value : item.Value;
                     }
                 }
             }
@@ -266,9 +264,6 @@ public class Service_Loot : Service
         {
             Debug.Log("Loot table '" + id + "' is not defined!");
         }
-
-        if (myProfileManager.currentProfile.DoubleCoinBoost)
-            results.NCurrency *= 2;
 
         return results;
     }

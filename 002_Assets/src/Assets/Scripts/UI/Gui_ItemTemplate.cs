@@ -66,7 +66,7 @@ public class Gui_ItemTemplate : MonoBehaviour
         {
 			if(item.Purchasable)
 			{				
-	            if (cashCost > 0 && item.Default_purchase_type == PurchaseType.RESOURCE)
+	            if (cashCost > 0 && item.Default_purchase_type == PurchaseType.PREMIUM)
 	            {
 	                buyButton.GetComponentInChildren<UILabel>().text = cashCost.ToString();
 					buyButton.GetComponent<UIButtonMessage>().target = gameObject;

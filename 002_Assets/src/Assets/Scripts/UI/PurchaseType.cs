@@ -1,4 +1,4 @@
 public static class PurchaseType
 {
-	public const StoreData.CurrencyType RESOURCE = StoreData.CurrencyType.PURCHASE_RESOURCES;
+	public const StoreData.CurrencyType PREMIUM = StoreData.CurrencyType.PURCHASE_PREMIUM;
 }

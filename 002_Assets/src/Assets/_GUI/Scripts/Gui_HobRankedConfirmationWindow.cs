@@ -30,7 +30,7 @@ class Gui_HobRankedConfirmationWindow : GuiWindow
 
 	private void InitializeCostLabels(Puzzle puzzle)
 	{
-		playCoinButtonLabel.text = puzzle.currentcoincost.ToString("#,###,###");
+		playCoinButtonLabel.text = puzzle.currentcoincost.ToString("#,##0");
 	}
 
 	public void Open(string puzzleID, string scene)

@@ -118,7 +118,7 @@ public class Gui_InventoryBarItemTemplate : MonoBehaviour
 			}
 			
 			//If the item has no more supply or limited uses, remove it from the inventory
-			if(inventoryItem.Quantity <= 0 && inventoryItem.ItemClass != null)
+			if(inventoryItem.Quantity <= 0 && inventoryItem.Quantity != -1 && inventoryItem.ItemClass != null)
 			{
 		        myProfileManager.currentProfile.inventory.drop(inventoryItem);
 			}

@@ -265,7 +265,10 @@ public class RHogBase : GhostGameWidget
 							{
 								if (item.id == itemid)
 								{
-									currentItems.Add(s);
+									if (!currentItems.Contains(s))
+									{
+										currentItems.Add(s);
+									}
 									found = false;
 								}
 							}
@@ -308,12 +311,14 @@ public class RHogBase : GhostGameWidget
 				//The new onus is on us to not do that.
 				//Note that will find duplicated items at this level of comparison.
 
-				for (int i = 0; i < reqItemsToFill; i++)
+				List<object> pool = new List<object>(randomItemPool);
+				for (int i = 0; i < reqItemsToFill && pool.Count > 0; i++)
 				{
 					object o = null;
 
-					int randContainer = GCTools.getRandomInt(0, randomItemPool.Count);
-					o = randomItemPool[randContainer];
+					int randContainer = GCTools.getRandomInt(0, pool.Count);
+					o = pool[randContainer];
+					pool.RemoveAt(randContainer);
 
 					int d = 0;
 

@@ -307,9 +307,9 @@ public class Gui_HOBTallyScreen : GuiWindow {
 			NGUITools.SetActiveChildren(containerTween.gameObject, false);
 			Service.get<Service_Exclusivity>().request(this);
 			Game.current.PauseScripts = true;
+			
+			playSceneComplete();
 		}
-		
-		playSceneComplete();
 	}
 	
 	public override void Close()
