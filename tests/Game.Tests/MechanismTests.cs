@@ -110,6 +110,16 @@ public class MechanismTests : GameTest
 		Enter("mech_crates");
 		Transform crate = GameObject.Find("crate").transform;
 		Transform barrel = GameObject.Find("barrel").transform;
+		Assert.NotNull(GameObject.Find("Post(Clone)"));
+		Transform cart = GameObject.Find("cart").transform;
+		Transform lift = GameObject.Find("lift").transform;
+		Play("drag 400 645 100 645\nframes 10");
+		Assert.Equal(new Vector3(-550f, 180f, 0f), cart.position);
+		Play("drag 200 645 900 645\nframes 10\ndrag 1160 506 1160 750\nframes 10");
+		Assert.Equal(new Vector3(-100f, 180f, 0f), cart.position);
+		Assert.Equal(new Vector3(650f, 200f, 0f), lift.position);
+		Play("drag 1160 660 1160 300\nframes 10");
+		Assert.Equal(new Vector3(650f, -150f, 0f), lift.position);
 		Play("drag 400 428 900 428\nframes 10\ndrag 640 428 900 560\nframes 10");
 		Assert.Equal(new Vector3(-100f, -100f, 0f), crate.position);
 		Assert.Equal(new Vector3(0f, 50f, 0f), barrel.position);
@@ -185,6 +195,9 @@ public class MechanismTests : GameTest
 		Play("click 150 650\nframes 20\nclick 450 650\nframes 20");
 		Assert.Same(At("path.b"), trail.currentLine);
 		Assert.Equal("400,100", trail.location.ToString());
+		Play("click 150 650\nframes 20");
+		Assert.Same(At("path.a"), trail.currentLine);
+		Assert.Empty(((TrailPoint)At("path.a")).connectedLinks);
 		Assert.DoesNotContain("The path is drawn", Play("click 150 350\nframes 20"));
 		Assert.Same(At("path.d"), trail.currentLine);
 		Assert.Empty(((TrailPoint)At("path.a")).connectedLinks);
@@ -216,6 +229,7 @@ public class MechanismTests : GameTest
 		float turned = big.getRotation();
 		Play("frames 1");
 		Assert.NotEqual(turned, big.getRotation());
+		Assert.Equal(-2.5f, big.getRotation() - turned, 1);
 		Assert.Equal(Puzzle.Status.UNSTARTED, Status("mech_geartrain"));
 
 		string output = Play("drag 350 300 450 550\nframes 30");

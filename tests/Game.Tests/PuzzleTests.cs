@@ -98,6 +98,7 @@ public class PuzzleTests : GameTest
 		Gem ruby = GameObject.Find("ruby").GetComponent<Gem>();
 		Play(Clicks("300 500", 1) + Clicks("900 500", 1));
 		Assert.Equal("slot_3", ruby.CurrentSlot.id);
+		Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "GemGlow(Clone)");
 		Play(Clicks("600 500", 1));
 		Assert.Equal("slot_2", ruby.CurrentSlot.id);
 		Assert.Equal(Puzzle.Status.UNSTARTED, Status("pz_gems"));
@@ -117,6 +118,8 @@ public class PuzzleTests : GameTest
 		Assert.Equal(Puzzle.Status.UNSTARTED, Status("pz_vault"));
 		Assert.Contains("The vault door swings open", Play(Clicks("440 400", 1) + Clicks("440 250", 1) + "frames 10"));
 		Assert.Equal(Puzzle.Status.COMPLETED, Status("pz_vault"));
+		Play(Clicks("440 400", 1) + Clicks("340 250", 1));
+		Assert.Equal("moon", GameObject.Find("quad0/selection").GetComponent<UISprite>().spriteName);
 		Game.current.gameCamera.eventReceiverMask = mask;
 	}
 

@@ -164,7 +164,7 @@ public class Gear : PeggableItem
 	
 	public void setNewRotation (float newRotation)
 	{
-		base.setRotation ((Rotation + newRotation) * rotationFactor);
+		base.setRotation (Rotation + newRotation * rotationFactor);
 		if (occupiedPeg != null)
 		{
 			foreach (Peg currPeg in occupiedPeg.nextPegs)

@@ -40,8 +40,8 @@ public class GemManager : GhostGameWidget
 		{
 			DestroyObject(selectedEffect);
 			selectedEffect = null;
-			clearHighlights();
 		}
+		clearHighlights();
 		Selected = target;		
 		
 		if (!string.IsNullOrEmpty(selectedEffectName))

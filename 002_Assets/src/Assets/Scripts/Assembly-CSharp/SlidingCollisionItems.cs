@@ -123,7 +123,10 @@ public class SlidingCollisionItems : DraggableItem
 		transform.localScale = new Vector3(size.x, size.y, 100);
 		
 		// We need to destroy our temporary cube
-		GameObject.Destroy(temporaryCube);
+		if (temporaryCube != potentialPrefab)
+		{
+			GameObject.Destroy(temporaryCube);
+		}
 		temporaryCube = null;
 		
 		// If our camera already exists, just go grab it
@@ -268,8 +271,8 @@ public class SlidingCollisionItems : DraggableItem
 		// Now, move us right, and cast to the left  * BOTTOM OFFSET *
 		float bottomLeft = -10000f;
 		float bottomDist = -10000f;
-		float bLDist = -10000f;
-		float bLBDist     = -10000f;
+		float bLDist = float.MaxValue;
+		float bLBDist     = float.MaxValue;
 		if (Physics.Raycast(start, Vector3.left, out hit))
 		{
 			// We have hit something, record our position to left and our distance
@@ -316,8 +319,8 @@ public class SlidingCollisionItems : DraggableItem
 		// Now, move us right, and cast to the left  * TOP OFFSET *
 		float topRight = -10000;
 		float topDist = -10000;
-		float tRDist = -10000;
-		float tRTDist = -10000;
+		float tRDist = float.MaxValue;
+		float tRTDist = float.MaxValue;
 		if (Physics.Raycast(start, Vector3.right, out hit))
 		{
 			// We have hit something, record our position to left and our distance
@@ -362,8 +365,8 @@ public class SlidingCollisionItems : DraggableItem
 		// Now, move left, and cast up  * LEFT OFFSET *
 		float leftTop = -10000;
 		float leftDist = -10000;
-		float lTDist = -10000;
-		float lTLDist = -10000;
+		float lTDist = float.MaxValue;
+		float lTLDist = float.MaxValue;
 		if (Physics.Raycast(start, Vector3.up, out hit))
 		{
 			// We have hit something, record our position to left and our distance
@@ -408,8 +411,8 @@ public class SlidingCollisionItems : DraggableItem
 		// Now, move left, and cast down  * LEFT OFFSET *
 		float leftDown = -10000;
 		float leftDist = -10000;
-		float lDDist = -10000;
-		float lDLDist = -10000;
+		float lDDist = float.MaxValue;
+		float lDLDist = float.MaxValue;
 		if (Physics.Raycast(start, Vector3.down, out hit))
 		{
 			// We have hit something, record our position to left and our distance

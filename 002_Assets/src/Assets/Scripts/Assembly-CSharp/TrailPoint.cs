@@ -101,7 +101,8 @@ public class TrailPoint : GhostGameWidget
 					trail.resetLine();
 					trail.StartLine(this);
 				}
-				trail.SetLineTarget(this);
+				else
+					trail.SetLineTarget(this);
 			}
 			else
 			{

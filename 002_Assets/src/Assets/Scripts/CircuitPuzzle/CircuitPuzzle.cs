@@ -67,7 +67,7 @@ public class CircuitPuzzle : MonoBehaviour {
 	}
 	
 	public void completePuzzle(){
-		Game.current.gameCamera.eventReceiverMask = LayerMask.NameToLayer("Nothing");
+		Game.current.gameCamera.eventReceiverMask = 0;
 		if(eventCatcher != null){
           	eventCatcher.collider.enabled = false;
    		 }

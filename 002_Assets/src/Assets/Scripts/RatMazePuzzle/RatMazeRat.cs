@@ -33,7 +33,7 @@ public class RatMazeRat : MonoBehaviour
 	
 	void PuzzleComplete()
 	{
-		Game.current.gameCamera.eventReceiverMask = LayerMask.NameToLayer("Nothing");
+		Game.current.gameCamera.eventReceiverMask = 0;
         m_puzzleComplete = true;
 		HideArrows();
 	}

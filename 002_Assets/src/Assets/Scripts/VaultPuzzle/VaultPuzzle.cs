@@ -64,7 +64,7 @@ public class VaultPuzzle : MonoBehaviour
 		{
 			if(Game.current != null)
 			{
-	            Game.current.gameCamera.eventReceiverMask = LayerMask.NameToLayer("Nothing");
+	            Game.current.gameCamera.eventReceiverMask = 0;
 			}
 			Service.get<Service_Scripting>().runScript(ScriptID);
 		}
