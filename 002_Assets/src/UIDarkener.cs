@@ -40,6 +40,7 @@ public class UIDarkener : MonoBehaviour {
 
 	public void Hide(GameObject window) {
 		if(window == mWindow) {
+			CancelInvoke("playTween");
 			TweenAlpha.Begin(gameObject, tweenDuration, 0f);
 			mWindow = null;
 		}

@@ -30,6 +30,8 @@ public class ActivatorTests : GameTest
 		Assert.False(Service.get<Service_Sound>().isActive);
 		Assert.Contains("The bell rings", Play("click 1100 700\nframes 2"));
 
+		Assert.Single(Play("click 975 125\nframes 30").Split('\n'), line => line == "The riddle is solved");
+
 		Assert.Contains("The cabinet is opened", Play("click 100 150\nframes 2"));
 		Play("tap UIManager/Camera/subscene_panel/closeButton\nframes 2");
 		Assert.DoesNotContain("The cabinet is opened", Play("click 100 150\nframes 2"));

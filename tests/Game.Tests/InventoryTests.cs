@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -28,9 +29,13 @@ public class InventoryTests : GameTest
 	{
 		Enter("attic");
 		Assert.Equal(ItemStatus.TO_BE_FOUND, inventory.getItemByName("inv_key").Status);
-		Assert.NotNull(Gui_InventoryBar.Instance.GetItem("inv_key").GetComponent<Gui_InventoryBarBlueprintTemplate>());
+		Gui_InventoryBarBlueprintTemplate blueprint = Gui_InventoryBar.Instance.GetItem("inv_key").GetComponent<Gui_InventoryBarBlueprintTemplate>();
+		Assert.NotNull(blueprint);
 
-		string output = Play("click 150 650\nframes 60\nclick 350 650\nframes 60\nclick 550 650\nframes 60\nclick 750 650\nframes 30");
+		string output = Play("click 150 650\nframes 5\ntap UIManager/Camera/inventory/MainBar/bar/inventoryBar/grid/" + blueprint.name + "/mainButton\nframes 55");
+		UIEventListener.BoolDelegate press = UIEventListener.Get(UICamera.genericEventHandler).onPress;
+		Assert.True(press == null || Array.TrueForAll(press.GetInvocationList(), listener => listener.Target != (object)blueprint));
+		output += Play("click 350 650\nframes 60\nclick 550 650\nframes 60\nclick 750 650\nframes 30");
 		Assert.Contains("A key under the floorboard", output);
 		Assert.Contains("The key is found", output);
 		Assert.Equal(3, output.Split("Something is found").Length - 1);
@@ -42,7 +47,8 @@ public class InventoryTests : GameTest
 		Assert.NotNull(Gui_InventoryBar.Instance.GetItem("inv_key").GetComponent<Gui_InventoryBarItemTemplate>());
 		Assert.Null(Gui_InventoryBar.Instance.GetItem("inv_letter"));
 
-		Enter("study");
+		Play("frames 200");
+		Assert.DoesNotContain("Showing!", Visit("episode_0/study"));
 		Enter("attic");
 		Assert.DoesNotContain("found", Play("click 150 650\nframes 60\nclick 350 650\nframes 60"));
 		Assert.False(Game.current.currentScene.getChild("inv_candle").visible);

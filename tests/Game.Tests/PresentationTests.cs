@@ -61,6 +61,7 @@ public class PresentationTests : GameTest
 
 		string output = Play("click 1100 700\nframes 10");
 		Assert.Contains("Unable to find gui 'no_such_window'", output);
+		Assert.DoesNotContain("Exception", output);
 		Assert.Equal("The lamp is lit.", help.DialogueBox.textLabel.text);
 		Assert.Contains("The lamp help is read", Play("frames 60"));
 		Assert.False(help.busy);
@@ -101,6 +102,7 @@ public class PresentationTests : GameTest
 		Assert.Contains("The film shows the second reel", output);
 		Assert.Contains("The film shows the last reel", output);
 		Assert.Equal("film_2", ((UISprite)Game.current.currentScene.getWidgetByPath("film").graphic).spriteName);
+		Assert.DoesNotContain("doesn't exist", Play("click 500 450\nframes 60"));
 		Assert.Contains("Couldn't cast 'screen'", Play("click 1100 50\nframes 2"));
 	}
 

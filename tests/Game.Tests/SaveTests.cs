@@ -49,6 +49,16 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
+	public void AProfileReloadBeforeTheGameIsMadeAgainLoadsCleanly()
+	{
+		Application.LoadLevel("ReloadProfile");
+		Application.LoadLevel("ReloadProfile");
+		Assert.DoesNotContain("NullReferenceException", log.ToString());
+		Play("frames 150");
+		Assert.NotNull(Game.current.currentScene);
+	}
+
+	[Fact]
 	public void AServerProfileNeverSavedDoesNotWinOverAPlayedOneOfAnotherUser()
 	{
 		Dictionary<string, object> played = new Dictionary<string, object> { { "userid", "0000000001" }, { "lastSave", 5L } };

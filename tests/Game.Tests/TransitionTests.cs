@@ -38,4 +38,17 @@ public class TransitionTests : GameTest
 		Play("frames 150");
 		Assert.Equal("episode_0/scene_study", Game.current.currentScene.id);
 	}
+
+	[Fact]
+	public void ATransitionToTheCurrentSceneReloadsItAndOneWithoutAnInstanceLoadsItsScene()
+	{
+		Visit("episode_0/porch");
+		Scene porch = Game.current.currentScene;
+		Play("click 500 200\nframes 150");
+		Assert.Equal("episode_0/scene_porch", Game.current.currentScene.id);
+		Assert.NotSame(porch, Game.current.currentScene);
+
+		Assert.DoesNotContain("Exception", Play("click 200 200\nframes 150"));
+		Assert.Equal("scene_lobby", Game.current.currentScene.id);
+	}
 }

@@ -49,4 +49,24 @@ public class WindowTests : GameTest
 		Play("click 1030 160\nframes 5");
 		Assert.Equal(Screen.width - 20f, GameObject.Find("UIManager/Camera/inventory/MainBar/bar/inventoryBar").GetComponent<UIPanel>().clipRange.z);
 	}
+
+	[Fact]
+	public void TheDarkenerStaysOffWhenItsWindowHidesBeforeTheDelayAndCountersRollOverTheirTime()
+	{
+		GameObject note = GuiManager.current.getGui("note").gameObject;
+		UIDarkener.Instance.Show(note, 0.5f);
+		UIDarkener.Instance.Hide(note);
+		Play("frames 60");
+		Assert.Equal(0f, UIDarkener.Instance.GetComponent<UIPanel>().alpha);
+
+		Play("add Counter UILabel UIRollingCounter");
+		UIRollingCounter counter = GameObject.Find("Counter").GetComponent<UIRollingCounter>();
+		UILabel label = counter.GetComponent<UILabel>();
+		counter.Init(0, "#,##0", "+", string.Empty, true);
+		counter.SetLabel(3, "#,##0", "+", string.Empty, 0.5f, true);
+		Play("frames 2");
+		Assert.Equal("+0", label.text);
+		Play("frames 20");
+		Assert.Equal("+3", label.text);
+	}
 }

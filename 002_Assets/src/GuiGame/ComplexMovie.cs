@@ -143,7 +143,7 @@ public class ComplexMovie : GhostGameWidget
 	
 	internal void incrementStage()
 	{
-		if(currentStage < stages.Count)
+		if(currentStage < stages.Count - 1)
 		{
 			playToStage(currentStage + 1);
 		}

@@ -333,7 +333,9 @@ public class Service_BundleLoader : Service
                     if (m_www.error != null)
                     {
                         Debug.LogError("Bundle finished loading but there was an error!!!!:" + m_www.error + " Path:" + m_path);
-                        ChangeState(BundleState.Unloaded);
+                        m_bundleState = BundleState.Unloaded;
+                        m_www.Dispose();
+                        m_www = null;
                     }
                     else
                     {

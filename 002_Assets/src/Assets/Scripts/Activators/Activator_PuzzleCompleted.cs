@@ -6,6 +6,8 @@ public class Activator_PuzzleCompleted : Activator
 	
 	private Puzzle puzzle;
 	
+	private bool wasCompleted;
+	
 	public override void initFromXmlNode(GCXmlNode node)
 	{
 		base.initFromXmlNode(node);
@@ -23,10 +25,11 @@ public class Activator_PuzzleCompleted : Activator
 				puzzle = myProfileManager.currentProfile.puzzles.getByName(puzzleID);
 			}
 			
-			if (puzzle.status == Puzzle.Status.COMPLETED)
+			if (puzzle.status == Puzzle.Status.COMPLETED && !wasCompleted)
 			{
 				activate();
 			}	
+			wasCompleted = puzzle.status == Puzzle.Status.COMPLETED;
 		}
 	}
 }

@@ -68,9 +68,13 @@ public class Action_HelpBox : GCAction
 			{
 				if(targetGui.Contains("getitem:"))
 				{
-					targetGui = targetGui.Replace("getitem:", string.Empty);
-					ItemWindow win = GuiManager.current.getGui(targetGui.Substring(0, targetGui.IndexOf("."))) as ItemWindow;
-					guiObj = win.GetItem(targetGui.Substring(targetGui.LastIndexOf(".")+1));
+					string itemGui = targetGui.Replace("getitem:", string.Empty);
+					ItemWindow win = GuiManager.current.getGui(itemGui.Substring(0, itemGui.IndexOf("."))) as ItemWindow;
+					if (win == null)
+					{
+						return;
+					}
+					guiObj = win.GetItem(itemGui.Substring(itemGui.LastIndexOf(".")+1));
 				}
 				else
 				{

@@ -16,14 +16,15 @@ public class GuiManager
 		{
 			_masterDarkness = value;
 
+			if(masterDarkener == null)
+			{
+				initMasterDarkness();
+			}
+
 			if(masterDarkener != null)
 			{
 				masterDarkener.color = value;
 				NGUITools.SetActive(masterDarkener.gameObject, value.a > 0.0f);
-			}
-			else
-			{
-				initMasterDarkness();
 			}
 		}
 	}

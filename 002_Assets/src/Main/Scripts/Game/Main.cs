@@ -81,8 +81,11 @@ public class Main : MonoBehaviour
 	private void OnLevelWasLoaded(int level)
 	{
 		Service.notifySceneChange();
-		game.currentScene.cleanup();
-		game.currentScene.delTree();
+		if (game != null)
+		{
+			game.currentScene.cleanup();
+			game.currentScene.delTree();
+		}
 		game = null;
 		GuiManager.current = null;
 	}

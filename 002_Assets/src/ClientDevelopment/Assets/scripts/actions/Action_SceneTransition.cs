@@ -86,7 +86,7 @@ public class Action_SceneTransition : GCAction
       transData.fadeToColor = GCTools.csvRGBAToColor(node.getAttribute("transition_color","0,0,0,0"));
       transData.fadeFromColor = GCTools.csvRGBAToColor(node.getAttribute("transition_in_color",node.getAttribute("transition_color","0,0,0,0")));
       
-      if (transData.secondSceneID == "%current%")
+      if (node.getAttribute("scene") == "%current%")
       {
         transData.secondSceneID = scene.id;
       }

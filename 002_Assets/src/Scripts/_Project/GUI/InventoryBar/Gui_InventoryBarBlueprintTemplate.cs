@@ -132,6 +132,14 @@ public class Gui_InventoryBarBlueprintTemplate : MonoBehaviour
 		UIEventListener.Get(UICamera.genericEventHandler).onPress -= DeselectListener;
 	}
 	
+	private void OnDestroy()
+	{
+		if(m_highlighted)
+		{
+			UIEventListener.Get(UICamera.genericEventHandler).onPress -= DeselectListener;
+		}
+	}
+	
 	private void SetItemText()
 	{
 		string itemText = Localization.Localize(inventoryItem.name);

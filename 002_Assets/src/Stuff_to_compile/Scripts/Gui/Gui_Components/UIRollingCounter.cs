@@ -63,17 +63,12 @@ public class UIRollingCounter : MonoBehaviour
                 double lastValue = m_currentValue;
                 m_currentValue = GCTools.approachValue(m_currentValue, m_targetValue, delta * Time.deltaTime);
 
-                if (shouldRound)
-                {
-                    m_currentValue = Math.Round(m_currentValue);
-                }
-
                 if (lastValue == m_currentValue)
                 {
                     m_currentValue = m_targetValue;
                 }
 
-                label.text = m_prefix + m_currentValue.ToString(m_format) + m_suffix;
+                label.text = m_prefix + (shouldRound ? Math.Round(m_currentValue) : m_currentValue).ToString(m_format) + m_suffix;
 
                 if (RollingSound != null && !Service_Sound.isPlaying(RollingSound))
                 {

@@ -135,16 +135,16 @@ public static class GCTools
 	public static Color csvRGBAToColor(string input)
 	{
 		float[] values = csvToFloats(input, 4);
-		if (csvToStringList(input).Count < 4)
-		{
-			values[3] = 1f;
-		}
 		if (values[0] > 1f || values[1] > 1f || values[2] > 1f || values[3] > 1f)
 		{
 			for (int i = 0; i < values.Length; i++)
 			{
 				values[i] /= 255f;
 			}
+		}
+		if (csvToStringList(input).Count < 4)
+		{
+			values[3] = 1f;
 		}
 		return new Color(values[0], values[1], values[2], values[3]);
 	}

@@ -282,7 +282,8 @@ public class SceneTransition
 			}
 			case Mode.BEGINNING_LOAD:
 			{
-				game.CurrentInstance = secondSceneID.Substring(0,secondSceneID.LastIndexOf("/"));
+				if (secondSceneID.Contains("/"))
+					game.CurrentInstance = secondSceneID.Substring(0,secondSceneID.LastIndexOf("/"));
 				myBundleManager.newLoadStarted = true;
 				game.loadScene(secondSceneID,sceneBundle);
 				if (secondSceneID != string.Empty &&
@@ -466,6 +467,7 @@ public class SceneTransition
 					onTransitionComplete();
 				}
 				myBundleManager.newLoadStarted = false;
+				nextModeDelayFlag = false;
 				return;
 			}
 		}

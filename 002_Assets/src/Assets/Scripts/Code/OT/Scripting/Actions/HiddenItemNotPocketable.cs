@@ -4,6 +4,7 @@ public class HiddenItemNotPocketable : HiddenItem
 {
 	public override void sweepComplete(UITweener tween)
 	{	
+		this.grabComplete = true;
 		this.visible = false;
 		bool result = myProfileManager.currentProfile.inventory.itemGrabbed(this.id, true, true);
 		if (!result)
