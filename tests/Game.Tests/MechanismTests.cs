@@ -65,6 +65,7 @@ public class MechanismTests : GameTest
 	public void ValvesTurnedByHandlesMoveTheirGaugesAndOnlyTheRightTotalLetsTheSteamFlow()
 	{
 		Enter("mech_gears");
+		Assert.NotEqual("-1", At("spare").getState().rawData.dataList["winningValue"]);
 		string output = Play("click 450 250\nframes 5\nclick 450 250\nframes 5\nclick 150 250\nframes 5");
 		Assert.Equal(3, output.Split("Too little steam").Length - 1);
 		Assert.Contains("Too much steam", Play("click 150 250\nframes 5"));
@@ -78,6 +79,10 @@ public class MechanismTests : GameTest
 		Assert.Equal(270f, At("valves.gauge_a").transform.localEulerAngles.z, 1);
 		Assert.Equal(360f - 86.7f, At("valves.gauge_goal").transform.localEulerAngles.z, 1);
 		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_gears"));
+
+		Enter("mech_dials");
+		Enter("mech_gears");
+		Assert.Equal(Valve.ValveState.FULL, ((Valve)At("valves.valve_a")).currentState);
 	}
 	[Fact]
 	public void SlidersMoveAlongTheirLinesAndTheBoltOpensOnlyOnceUnlockedAndPushedHome()
@@ -170,6 +175,10 @@ public class MechanismTests : GameTest
 		Assert.Contains("The circuit is closed", output);
 		Assert.Contains("The dials puzzle is complete", output);
 		Assert.Equal(Puzzle.Status.COMPLETED, Status("mech_dials"));
+		Assert.DoesNotContain("The current flows", Play("drag 250 200 251 200\nframes 5"));
+		Play("click 500 200\nframes 5");
+		Assert.Contains("The circuit is open", Play("click 500 200\nframes 5"));
+		Assert.Equal(-270f, At("board.t2").getRotation(), 1);
 
 		Play("click 750 250\nframes 5\nclick 750 250\nframes 5\nclick 750 250\nframes 5\nclick 750 250\nframes 5");
 		Assert.Equal(1, myProfileManager.currentProfile.getVar("mech_dial_counter"));

@@ -88,7 +88,7 @@ public class PuzzleTests : GameTest
 		int a = (4 - Mathf.RoundToInt(GameObject.Find("rotor_a").transform.localEulerAngles.y / 90f)) % 4;
 		int b = (4 - Mathf.RoundToInt(GameObject.Find("rotor_b").transform.localEulerAngles.y / 90f)) % 4;
 		string output = Play(Clicks("875 625", a == 0 && b == 0 ? 4 : a) + Clicks("1075 625", b) + "frames 30");
-		Assert.Contains("The rotors line up", output);
+		Assert.Single(output.Split('\n'), line => line == "The rotors line up");
 	}
 
 	[Fact]

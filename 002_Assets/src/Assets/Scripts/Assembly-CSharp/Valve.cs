@@ -168,7 +168,7 @@ public class Valve : GhostGameWidget
 	public override void setProperty(string propertyID, object propertyValue)
 	{
 		if(propertyID == "currentValveState")
-			currentState = (ValveState)GCTools.stringToInt(propertyValue.ToString());
+			currentState = (ValveState)Enum.Parse(typeof(ValveState), propertyValue.ToString());
 		base.setProperty(propertyID, propertyValue);
 	}
 
@@ -204,9 +204,6 @@ public class Valve : GhostGameWidget
 				
 		// Now let's tween it there
 		currentState = newState;
-
-		// Update current state (to match as an off multiplier)
-		newState = newState - 1;		
 		
 		// Prepare to rotate
 		float rotateTo = -180 * ((int)newState);

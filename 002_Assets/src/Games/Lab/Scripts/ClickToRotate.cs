@@ -86,7 +86,7 @@ public class ClickToRotate : GhostGameWidget
 			winningRotation = new Vector3();
 
 			// Choose a random rotation to start us off
-			myTarget.transform.Rotate(Axis, RotationAmount * Random.Range(0, sides-1), Space.Self);
+			myTarget.transform.Rotate(Axis, RotationAmount * Random.Range(0, sides), Space.Self);
 			
 			if(baseTexture != null)
 				myTarget.renderer.material.mainTexture = baseTexture;
@@ -165,15 +165,15 @@ public class ClickToRotate : GhostGameWidget
 						foreach (Object i in a)
 						{
 							((ClickToRotate) i).hasWon = true;
-							
-							if(winningScript != string.Empty)
-								Service.get<Service_Scripting>().runScript(winningScript);
-							
-							if(winningSound != null)
-							{
-								Service_Sound.play(winningSound, SoundType.EFFECT);
-							}
-						}				
+						}
+						
+						if(winningScript != string.Empty)
+							Service.get<Service_Scripting>().runScript(winningScript);
+						
+						if(winningSound != null)
+						{
+							Service_Sound.play(winningSound, SoundType.EFFECT);
+						}
 						
 					}
 				}

@@ -329,6 +329,12 @@ public class PieceableItem : DraggableItem
 		return null;
 	}
 	
+	public override void cleanup()
+	{
+		links.RemoveAll(link => link.contains(this));
+		base.cleanup();
+	}
+	
 	private bool isAttachedToImmovable()
 	{
 		foreach (PieceableItem item in getConnectionTree())

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 public class Turntable : Dial
 {
 
@@ -30,11 +31,11 @@ public class Turntable : Dial
                 return null;
             if (Parent is Turntable)
             {
-                foreach (Turntable t in ((TurntableWorkspace)Parent.getParent()).getChildren())
+                foreach (Turntable t in ((TurntableWorkspace)Parent.getParent()).getChildren().OfType<Turntable>())
                 {
                     foreach (Slot s in t.Slots)
                     {
-                        if (s.id == otherSlotID)
+                        if (s != null && s.id == otherSlotID)
                             return s;
                     }
                 }
@@ -52,11 +53,11 @@ public class Turntable : Dial
                     if (s.id == otherSlotID)
                         return s;
                 }
-                foreach (Turntable t in Parent.getChildren())
+                foreach (Turntable t in Parent.getChildren().OfType<Turntable>())
                 {
                     foreach (Slot s in t.Slots)
                     {
-                        if (s.id == otherSlotID)
+                        if (s != null && s.id == otherSlotID)
                             return s;
                     }
                 }
@@ -148,7 +149,7 @@ public class Turntable : Dial
 
     public override void SnapToAngle( float angle, bool checkWin )
     {
-        int snapNum = (int)Mathf.Abs( Mathf.Round( ( angle % 360 ) / snapAngle ) );
+        int snapNum = (int)Mathf.Abs( Mathf.Round( ( ( angle % 360 - 360 ) % 360 ) / snapAngle ) );
         setRotation( -snapNum * snapAngle );
 
         foreach( LinkPoint p in Linkpoints )

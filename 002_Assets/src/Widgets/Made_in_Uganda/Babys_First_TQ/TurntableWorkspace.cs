@@ -56,7 +56,7 @@ public class TurntableWorkspace : GhostGameWidget
 
         }
 
-        if (flag)
+        if (flag && !hasWon)
         {
             hasWon = true;
             if (!String.IsNullOrEmpty(winScript))
@@ -89,7 +89,7 @@ public class TurntableWorkspace : GhostGameWidget
                 break;
             }
         }
-        return link == null ? false : DoTrace(link.parent.Slots[link.slotNum]);
+        return link == null || link.parent.Slots[link.slotNum] == null ? false : DoTrace(link.parent.Slots[link.slotNum]);
     }
 
     public void skipPuzzle()

@@ -62,15 +62,15 @@ class Light_Indicator : GhostGameWidget
 			{
 				setSprite(baseTexture);
 			}
-			else if (currentState == LightState.WRONG_PEG && !string.IsNullOrEmpty(baseTexture))
+			else if (currentState == LightState.WRONG_PEG && !string.IsNullOrEmpty(wrongTexture))
 			{
 				setSprite(wrongTexture);
 			}
-			else if (currentState == LightState.RIGHT_PEG && !string.IsNullOrEmpty(baseTexture))
+			else if (currentState == LightState.RIGHT_PEG && !string.IsNullOrEmpty(rightTexture))
 			{
 				setSprite(rightTexture);
 			}
-			else if (currentState == LightState.CORRECT_PEG && !string.IsNullOrEmpty(baseTexture))
+			else if (currentState == LightState.CORRECT_PEG && !string.IsNullOrEmpty(correctTexture))
 			{
 				setSprite(correctTexture);
 			}

@@ -56,7 +56,8 @@ class Valve_Workspace : GhostGameWidget
 
 		if (winningValue == "-1") {
 			int derp = 0;
-			derp =  allValves[2].stateValues[2];
+			if (allValves.Count > 2)
+				derp =  allValves[2].stateValues[2];
 			winningValue = UnityEngine.Random.Range (minValues+derp, (int)highestValue).ToString ();
 		}
 		calculateWinningState ();
