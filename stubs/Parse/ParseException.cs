@@ -8,6 +8,7 @@ namespace Parse
 		public enum ErrorCode
 		{
 			ObjectNotFound = 101,
+			Timeout = 124,
 			UsernameMissing = 200,
 			PasswordMissing = 201,
 			UsernameTaken = 202,

@@ -1,9 +1,10 @@
-// Stand-in for the Parse SDK's ParseObject: the game's server can't be had here; saved objects are kept in memory for the run.
+// Stand-in for the Parse SDK's ParseObject: the game's server can't be had here; saved objects are kept in memory for the run; a test's own NextFailure fails the next save or log-in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Parse
@@ -11,6 +12,7 @@ namespace Parse
 	public class ParseObject : IEnumerable<KeyValuePair<string, object>>
 	{
 		internal static readonly Dictionary<string, ParseObject> Server = new Dictionary<string, ParseObject>();
+		public static Exception NextFailure;
 		static int lastId;
 
 		internal readonly string className;
@@ -50,6 +52,9 @@ namespace Parse
 
 		public Task SaveAsync()
 		{
+			Exception failure = Interlocked.Exchange(ref NextFailure, null);
+			if (failure != null)
+				return Task.FromException(failure);
 			if (ObjectId != null && !Server.ContainsKey(ObjectId))
 				return Task.FromException(new ParseException(ParseException.ErrorCode.ObjectNotFound, "Object not found for update."));
 			foreach (ParseObject child in values.Values.OfType<ParseObject>().ToList())

@@ -1,13 +1,16 @@
-// Stand-in for the Parse SDK's ParseQuery: the game's server can't be had here; it looks through the objects saved this run.
+// Stand-in for the Parse SDK's ParseQuery: the game's server can't be had here; it looks through the objects saved this run; a test's own NextFailure fails the next query.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Parse
 {
 	public class ParseQuery<T> where T : ParseObject
 	{
+		public static Exception NextFailure;
+
 		readonly string className;
 		readonly List<Func<ParseObject, bool>> conditions;
 
@@ -40,11 +43,17 @@ namespace Parse
 
 		public Task<IEnumerable<T>> FindAsync()
 		{
+			Exception failure = Interlocked.Exchange(ref NextFailure, null);
+			if (failure != null)
+				return Task.FromException<IEnumerable<T>>(failure);
 			return Task.FromResult<IEnumerable<T>>(Matches().Select(o => (T)o.Copy()).ToList());
 		}
 
 		public Task<int> CountAsync()
 		{
+			Exception failure = Interlocked.Exchange(ref NextFailure, null);
+			if (failure != null)
+				return Task.FromException<int>(failure);
 			return Task.FromResult(Matches().Count());
 		}
 

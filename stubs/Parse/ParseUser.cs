@@ -1,6 +1,8 @@
 // Stand-in for the Parse SDK's ParseUser: the game's server can't be had here; users sign up and log in against the objects saved this run.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Parse
@@ -41,6 +43,9 @@ namespace Parse
 
 		public static Task<ParseUser> LogInAsync(string username, string password)
 		{
+			Exception failure = Interlocked.Exchange(ref NextFailure, null);
+			if (failure != null)
+				return Task.FromException<ParseUser>(failure);
 			ParseUser user = Saved().FirstOrDefault(u => u.Username == username && u.Password == password);
 			if (user == null)
 				return Task.FromException<ParseUser>(new ParseException(ParseException.ErrorCode.ObjectNotFound, "invalid login parameters"));

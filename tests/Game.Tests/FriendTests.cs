@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Parse;
@@ -64,10 +65,25 @@ public class FriendTests : GameTest
 		Play("tap UIManager/Camera/hob_ranked_complete/scoreSlots1/shareButton\nframes 10\ntap UIManager/Camera/hob_ranked_complete/closeButton\nframes 200");
 		Assert.Equal("A sharp eye", FB.Posts.Last().Title);
 		Assert.False(result.scoreSlots[1].shareButton.isEnabled);
+		FB.Logout();
+		ParseWrapper.LogOut();
+
+		FB.LocalUserId = "6";
+		long threeDaysAgo = (long)(Main.ServerTimestamp.AddDays(-3) - new DateTime(1970, 1, 1)).TotalSeconds;
+		ParseObject mine = new ParseObject("UserInfo");
+		mine["userID"] = FB.LocalUserId;
+		mine["scores"] = new Dictionary<string, object> { ["hob_parlor"] = new Dictionary<string, object> { ["dailyScore"] = 88888, ["dailyDatePosted"] = threeDaysAgo, ["weeklyScore"] = 88888, ["weeklyDatePosted"] = threeDaysAgo, ["monthlyScore"] = 88888, ["monthlyDatePosted"] = threeDaysAgo, ["alltimeScore"] = 88888, ["alltimeDatePosted"] = threeDaysAgo } };
+		mine.SaveAsync();
+		Gui_UpsellFacebook.instance.Open();
+		Play("tap UIManager/Camera/facebook_upsell/connectButton\nframes 30");
+		Assert.Equal(88888, NeighbourItem.Self.GetRhogScore("hob_parlor", NeighbourItem.ScoreType.WEEKLY));
+		Assert.Equal(88888, NeighbourItem.Self.GetRhogScore("hob_parlor", NeighbourItem.ScoreType.MONTHLY));
+		mine.DeleteAsync();
 		info.DeleteAsync();
 		FB.Friends.Clear();
 		myProfileManager.currentProfile.neighbours.Clear();
 		FB.Logout();
+		FB.LocalUserId = "1";
 		ParseWrapper.LogOut();
 	}
 }

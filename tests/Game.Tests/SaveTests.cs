@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
 using MiniJSON;
 using Parse;
 using UnityEngine;
@@ -123,6 +126,63 @@ public class SaveTests : GameTest
 		Assert.False(Main.SavingEnabled);
 		Main.SavingEnabled = true;
 		ErrorScreen.instance.gameObject.SetActive(false);
+		ParseWrapper.LogOut();
+	}
+
+	[Fact]
+	public void OnlineSavesGoOnPastATimeoutARefererWithoutValuesAFailedLoginOrQueryAndAModifiedUserAtLogin()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Main.CanSave = true;
+		Main.SetUserID("online_saves");
+		myProfileManager.currentProfile.SaveProfile();
+		myProfileManager.currentProfile.UserObject["newlyAcquired"] = "https://pendulum.example/?utm_source=mail&utm_campaign";
+		Main.SetSaveData();
+		Assert.Contains("Saved User", Play("frames 10"));
+		myProfileManager.currentProfile.UserObject.Remove("newlyAcquired");
+		Assert.Equal("mail", ((ParseObject)ParseWrapper.User["userInfo"])["utm_source"]);
+
+		ParseObject.NextFailure = new ParseException(ParseException.ErrorCode.Timeout, "The request timed out.");
+		Assert.Contains("Saved User", Play("type s\nframes 10"));
+
+		string server = Directory.CreateTempSubdirectory("server").FullName;
+		File.WriteAllText(Path.Combine(server, "login"), "{\"data\":{\"version\":0,\"modifiedUser\":true,\"servertime\":" + (long)(DateTime.Now.AddHours(1) - new DateTime(1970, 1, 1)).TotalSeconds + "}}");
+		Main.AppURL = "file://" + server;
+		ParseWrapper.LogOut();
+		Main.SetSaveData();
+		Play("frames 10");
+		Main.AppURL = string.Empty;
+		Assert.InRange(Main.ServerTimeDiff, 3590, 3610);
+		Main.ServerTimeDiff = 0;
+
+		ParseWrapper.LogOut();
+		ParseObject.NextFailure = new ParseException(ParseException.ErrorCode.Timeout, "The request timed out.");
+		Main.SetSaveData();
+		Play("frames 10");
+		Assert.Null(ParseWrapper.User);
+		Assert.False(Game.current.gameIsPaused);
+		Main.SavingEnabled = true;
+		ErrorScreen.instance.gameObject.SetActive(false);
+
+		Main.SetSaveData();
+		Play("frames 10");
+		FB.LocalUserId = "5";
+		ParseQuery<ParseUser>.NextFailure = new WebException("The request timed out.");
+		Gui_UpsellFacebook.instance.Open();
+		Assert.Contains("Linked Successfully with Facebook", Play("tap UIManager/Camera/facebook_upsell/connectButton\nframes 30"));
+		Assert.False(Game.current.gameIsPaused);
+		FB.Logout();
+		ParseWrapper.LogOut();
+
+		ParseQuery<ParseObject>.NextFailure = new ParseException(ParseException.ErrorCode.Timeout, "The request timed out.");
+		Gui_UpsellFacebook.instance.Open();
+		Play("tap UIManager/Camera/facebook_upsell/connectButton\nframes 30");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Main.CanSave = false;
+		Assert.True(ParseWrapper.HasUserInfo);
+		ParseWrapper.User.DeleteAsync();
+		FB.Logout();
+		FB.LocalUserId = "1";
 		ParseWrapper.LogOut();
 	}
 }

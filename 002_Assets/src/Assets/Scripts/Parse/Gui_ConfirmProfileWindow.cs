@@ -62,7 +62,10 @@ public class Gui_ConfirmProfileWindow : GuiWindow
 		ProfileChosenEvent chosen = onChosen;
 		onChosen = null;
 		Close();
-		chosen(profile, isLocal);
+		if (chosen != null)
+		{
+			chosen(profile, isLocal);
+		}
 	}
 
 	private void onFadeComplete()

@@ -176,7 +176,7 @@ public class ParseWrapper {
 
 			if (queryTask.IsFaulted) {
 				ParseException qe = queryTask.Exception.InnerExceptions[0] as ParseException;
-				Debug.LogWarning("Query failed: " + qe.Code + ": " + qe.Message);
+				Debug.LogWarning("Query failed: " + (qe != null ? qe.Code + ": " + qe.Message : queryTask.Exception.Message));
 
 				Debug.Log ("Attmepting to link current user with Facebook");
 				Task t = ParseFacebookUtils.LinkAsync (m_user, userID, accessToken, expiration);
@@ -185,7 +185,7 @@ public class ParseWrapper {
 				}
 				if (t.IsFaulted) {
 					ParseException ee = t.Exception.InnerExceptions[0] as ParseException;
-					Debug.LogWarning ("Error linking ParseUser with Facebook: " + ee.Code + ": " + ee.Message);
+					Debug.LogWarning ("Error linking ParseUser with Facebook: " + (ee != null ? ee.Code + ": " + ee.Message : t.Exception.Message));
 				} else {
 					Task<ParseUser> fetch = m_user.FetchAsync ();
 					while (!fetch.IsCompleted) {
@@ -323,6 +323,9 @@ public class ParseWrapper {
 				}
 				yield return myLevelManager.instance.StartCoroutine(LogIn(Main.UserID, Main.UserID));
 				if(m_user == null) {
+					if (Game.current != null) {
+						Game.current.UnPauseGame();
+					}
 					IsSaving = false;
 					yield break;
 				}
@@ -377,7 +380,8 @@ public class ParseWrapper {
 				
 				if (e != null) {
 					if (e.Message.ToLower().Contains("the request timed out")) {
-						myLevelManager.instance.StartCoroutine(SaveUser());
+						IsSaving = false;
+						yield return myLevelManager.instance.StartCoroutine(SaveUser());
 					} else if (e.Message.ToLower().Contains("internet connection") && e.Message.ToLower().Contains("offline")) {
 						Debug.Log(e.Message);
 						LogOut();
@@ -500,7 +504,7 @@ public class ParseWrapper {
 					referralQuery = referralQuery.Replace("?", String.Empty);
 					foreach (string param in referralQuery.Split('&')) {
 						string paramName = param.Split('=')[0];
-						string paramValue = param.Split('=')[1];
+						string paramValue = param.Contains("=") ? param.Split('=')[1] : String.Empty;
 						switch (paramName) {
 							case "utm_source":
 								m_user_data["utm_source"] = paramValue;
@@ -642,7 +646,7 @@ public class ParseWrapper {
 					}
 					
 					if (inner.ContainsKey("modifiedUser") && inner["modifiedUser"].ToString().ToLower() == "true") {
-						Task<ParseUser> fetchUserTask = m_user.FetchAsync ();
+						Task<ParseUser> fetchUserTask = ParseUser.CurrentUser.FetchAsync ();
 						while (!fetchUserTask.IsCompleted) {
 							yield return null;
 						}
@@ -686,7 +690,7 @@ public class ParseWrapper {
 		while (!queryTask.IsCompleted) {
 			yield return null;
 		}
-		foreach (ParseObject infoObj in queryTask.Result) {
+		foreach (ParseObject infoObj in queryTask.IsFaulted ? new ParseObject[0] : queryTask.Result) {
 			NeighbourItem neighbour = myProfileManager.currentProfile.GetNeighbour(infoObj.Get<string>("userID"));
 			if (neighbour != null) {
 				if (neighbour == NeighbourItem.Self) {
@@ -816,7 +820,7 @@ public class ParseWrapper {
 				datePosted = long.Parse(serverScoreSet["weeklyDatePosted"].ToString());
 				oldDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 				oldDate = oldDate.AddSeconds(datePosted);
-				if (oldDate.AddDays(1) > Main.ServerTimestamp) {
+				if (oldDate.AddDays(7) > Main.ServerTimestamp) {
 					score = int.Parse(serverScoreSet["weeklyScore"].ToString());
 					updateScore (ref scoreSet, "weekly", score, oldDate);
 				}
@@ -824,12 +828,12 @@ public class ParseWrapper {
 				datePosted = long.Parse(serverScoreSet["monthlyDatePosted"].ToString());
 				oldDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 				oldDate = oldDate.AddSeconds(datePosted);
-				if (oldDate.AddDays(1) > Main.ServerTimestamp) {
+				if (oldDate.AddDays(30) > Main.ServerTimestamp) {
 					score = int.Parse(serverScoreSet["monthlyScore"].ToString());
 					updateScore (ref scoreSet, "monthly", score, oldDate);
 				}
 
-				datePosted = long.Parse(serverScoreSet["monthlyDatePosted"].ToString());
+				datePosted = long.Parse(serverScoreSet["alltimeDatePosted"].ToString());
 				oldDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 				oldDate = oldDate.AddSeconds(datePosted);
 				score = int.Parse(serverScoreSet["alltimeScore"].ToString());
