@@ -88,7 +88,7 @@ public class SaveTests : GameTest
 		Main.SetSaveData();
 		Play("frames 10");
 		ParseWrapper.LogOut();
-		ParseUser server = ParseUser.LogInAsync(Main.UserID, Main.UserID).Result;
+		ParseUser server = ParseUser.LogInAsync(Main.UserID, ParseWrapper.LogInPassword()).Result;
 		server["lastSave"] = 4102444800L;
 		server["ncurrency"] = 9999;
 		server.SaveAsync();

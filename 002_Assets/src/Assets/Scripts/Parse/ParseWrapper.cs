@@ -3,6 +3,7 @@ using System.Collections;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Text;
+using System.Security.Cryptography;
 using UnityEngine;
 
 using Parse;
@@ -58,6 +59,20 @@ public class ParseWrapper {
 		m_logInTask = null;
 	}
 
+	public static string LogInPassword() {
+		string path = myProfile.MobileFilePath + "Pendulum.key";
+		string password = GCTools.loadFile(path);
+		if (String.IsNullOrEmpty(password)) {
+			byte[] secret = new byte[32];
+			using (RandomNumberGenerator random = RandomNumberGenerator.Create()) {
+				random.GetBytes(secret);
+			}
+			password = Convert.ToBase64String(secret);
+			GCTools.saveFile(path, password);
+		}
+		return password;
+	}
+
 	public static IEnumerator LogIn(string userName, string pass) {
 		if (InternetIsAvailable()) {
 			// facebook is actually the primary way to log in - we use the this branch!
@@ -71,6 +86,19 @@ public class ParseWrapper {
 				m_logInTask = ParseUser.LogInAsync(userName, pass);
 				while (!m_logInTask.IsCompleted) {
 					yield return null;
+				}
+				if (m_logInTask.IsFaulted) {
+					m_logInTask = ParseUser.LogInAsync(userName, userName);
+					while (!m_logInTask.IsCompleted) {
+						yield return null;
+					}
+					if (!m_logInTask.IsFaulted && m_logInTask.Result != null) {
+						m_logInTask.Result.Password = pass;
+						Task passwordTask = m_logInTask.Result.SaveAsync();
+						while (!passwordTask.IsCompleted) {
+							yield return null;
+						}
+					}
 				}
 				if (m_logInTask.IsFaulted) {
 				// If we fail to login, we will create a new user
@@ -321,7 +349,7 @@ public class ParseWrapper {
 				if (Game.current != null) {
 					Game.current.PauseGame();
 				}
-				yield return myLevelManager.instance.StartCoroutine(LogIn(Main.UserID, Main.UserID));
+				yield return myLevelManager.instance.StartCoroutine(LogIn(Main.UserID, LogInPassword()));
 				if(m_user == null) {
 					if (Game.current != null) {
 						Game.current.UnPauseGame();

@@ -60,7 +60,7 @@ public class myLevelManager : MonoBehaviour
         
 		yield return StartCoroutine(Analytics.StartSession());
 		
-        yield return StartCoroutine(ParseWrapper.LogIn(Main.UserID, Main.UserID));
+        yield return StartCoroutine(ParseWrapper.LogIn(Main.UserID, ParseWrapper.LogInPassword()));
 
         LoaderProgress = 0.3f;
         
