@@ -229,7 +229,7 @@ public class ParseWrapper {
 				}
 				if (m_logInTask.IsFaulted) {
 					ParseException e = m_logInTask.Exception.InnerExceptions[0] as ParseException;
-					GCTools.InvalidateSessionWithMessage("Error logging user into Parse with Facebook: " + e.Code + ": " + e.Message);
+					GCTools.InvalidateSessionWithMessage("Error logging user into Parse with Facebook: " + (e != null ? e.Code + ": " + e.Message : m_logInTask.Exception.Message));
 				} else if (m_logInTask.IsCanceled) {
 					Debug.LogError ("Parse login cancelled");
 				} else {
@@ -255,7 +255,7 @@ public class ParseWrapper {
 				if (t.IsFaulted) {
 					if (t.Exception.InnerExceptions.Count > 0) {
 						ParseException ee = t.Exception.InnerExceptions[0] as ParseException;
-						Debug.LogWarning ("Error linking ParseUser with Facebook: " + ee.Code + ": " + ee.Message);
+						Debug.LogWarning ("Error linking ParseUser with Facebook: " + (ee != null ? ee.Code + ": " + ee.Message : t.Exception.Message));
 
 						LogOut();
 						// If we fail to login, we will create a new user
@@ -265,7 +265,7 @@ public class ParseWrapper {
 						}
 						if (m_logInTask.IsFaulted) {
 							ParseException e = m_logInTask.Exception.InnerExceptions[0] as ParseException;
-							GCTools.InvalidateSessionWithMessage("Error logging user into Parse with Facebook: " + e.Code + ": " + e.Message);
+							GCTools.InvalidateSessionWithMessage("Error logging user into Parse with Facebook: " + (e != null ? e.Code + ": " + e.Message : m_logInTask.Exception.Message));
 						} else if (m_logInTask.IsCanceled) {
 							Debug.LogError ("Parse login cancelled");
 						} else {
