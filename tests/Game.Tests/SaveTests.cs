@@ -130,7 +130,7 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void OnlineSavesGoOnPastATimeoutARefererWithoutValuesAFailedLoginOrQueryAndAModifiedUserAtLogin()
+	public void OnlineSavesGoOnPastATimeoutAReferralParameterWithoutValueAFailedLoginOrQueryAndAModifiedUserAtLogin()
 	{
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Main.CanSave = true;
