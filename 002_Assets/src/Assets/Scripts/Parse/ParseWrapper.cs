@@ -3,6 +3,7 @@ using System.Collections;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Text;
+using System.Security.Cryptography;
 using UnityEngine;
 
 using Parse;
@@ -58,6 +59,20 @@ public class ParseWrapper {
 		m_logInTask = null;
 	}
 
+	public static string LogInPassword() {
+		string path = myProfile.MobileFilePath + "Pendulum.key";
+		string password = GCTools.loadFile(path);
+		if (String.IsNullOrEmpty(password)) {
+			byte[] secret = new byte[32];
+			using (RandomNumberGenerator random = RandomNumberGenerator.Create()) {
+				random.GetBytes(secret);
+			}
+			password = Convert.ToBase64String(secret);
+			GCTools.saveFile(path, password);
+		}
+		return password;
+	}
+
 	public static IEnumerator LogIn(string userName, string pass) {
 		if (InternetIsAvailable()) {
 			// facebook is actually the primary way to log in - we use the this branch!
@@ -71,6 +86,19 @@ public class ParseWrapper {
 				m_logInTask = ParseUser.LogInAsync(userName, pass);
 				while (!m_logInTask.IsCompleted) {
 					yield return null;
+				}
+				if (m_logInTask.IsFaulted) {
+					m_logInTask = ParseUser.LogInAsync(userName, userName);
+					while (!m_logInTask.IsCompleted) {
+						yield return null;
+					}
+					if (!m_logInTask.IsFaulted && m_logInTask.Result != null) {
+						m_logInTask.Result.Password = pass;
+						Task passwordTask = m_logInTask.Result.SaveAsync();
+						while (!passwordTask.IsCompleted) {
+							yield return null;
+						}
+					}
 				}
 				if (m_logInTask.IsFaulted) {
 				// If we fail to login, we will create a new user
@@ -176,7 +204,7 @@ public class ParseWrapper {
 
 			if (queryTask.IsFaulted) {
 				ParseException qe = queryTask.Exception.InnerExceptions[0] as ParseException;
-				Debug.LogWarning("Query failed: " + qe.Code + ": " + qe.Message);
+				Debug.LogWarning("Query failed: " + (qe != null ? qe.Code + ": " + qe.Message : queryTask.Exception.Message));
 
 				Debug.Log ("Attmepting to link current user with Facebook");
 				Task t = ParseFacebookUtils.LinkAsync (m_user, userID, accessToken, expiration);
@@ -185,7 +213,7 @@ public class ParseWrapper {
 				}
 				if (t.IsFaulted) {
 					ParseException ee = t.Exception.InnerExceptions[0] as ParseException;
-					Debug.LogWarning ("Error linking ParseUser with Facebook: " + ee.Code + ": " + ee.Message);
+					Debug.LogWarning ("Error linking ParseUser with Facebook: " + (ee != null ? ee.Code + ": " + ee.Message : t.Exception.Message));
 				} else {
 					Task<ParseUser> fetch = m_user.FetchAsync ();
 					while (!fetch.IsCompleted) {
@@ -201,7 +229,7 @@ public class ParseWrapper {
 				}
 				if (m_logInTask.IsFaulted) {
 					ParseException e = m_logInTask.Exception.InnerExceptions[0] as ParseException;
-					GCTools.InvalidateSessionWithMessage("Error logging user into Parse with Facebook: " + e.Code + ": " + e.Message);
+					GCTools.InvalidateSessionWithMessage("Error logging user into Parse with Facebook: " + (e != null ? e.Code + ": " + e.Message : m_logInTask.Exception.Message));
 				} else if (m_logInTask.IsCanceled) {
 					Debug.LogError ("Parse login cancelled");
 				} else {
@@ -227,7 +255,7 @@ public class ParseWrapper {
 				if (t.IsFaulted) {
 					if (t.Exception.InnerExceptions.Count > 0) {
 						ParseException ee = t.Exception.InnerExceptions[0] as ParseException;
-						Debug.LogWarning ("Error linking ParseUser with Facebook: " + ee.Code + ": " + ee.Message);
+						Debug.LogWarning ("Error linking ParseUser with Facebook: " + (ee != null ? ee.Code + ": " + ee.Message : t.Exception.Message));
 
 						LogOut();
 						// If we fail to login, we will create a new user
@@ -237,7 +265,7 @@ public class ParseWrapper {
 						}
 						if (m_logInTask.IsFaulted) {
 							ParseException e = m_logInTask.Exception.InnerExceptions[0] as ParseException;
-							GCTools.InvalidateSessionWithMessage("Error logging user into Parse with Facebook: " + e.Code + ": " + e.Message);
+							GCTools.InvalidateSessionWithMessage("Error logging user into Parse with Facebook: " + (e != null ? e.Code + ": " + e.Message : m_logInTask.Exception.Message));
 						} else if (m_logInTask.IsCanceled) {
 							Debug.LogError ("Parse login cancelled");
 						} else {
@@ -321,8 +349,11 @@ public class ParseWrapper {
 				if (Game.current != null) {
 					Game.current.PauseGame();
 				}
-				yield return myLevelManager.instance.StartCoroutine(LogIn(Main.UserID, Main.UserID));
+				yield return myLevelManager.instance.StartCoroutine(LogIn(Main.UserID, LogInPassword()));
 				if(m_user == null) {
+					if (Game.current != null) {
+						Game.current.UnPauseGame();
+					}
 					IsSaving = false;
 					yield break;
 				}
@@ -377,7 +408,8 @@ public class ParseWrapper {
 				
 				if (e != null) {
 					if (e.Message.ToLower().Contains("the request timed out")) {
-						myLevelManager.instance.StartCoroutine(SaveUser());
+						IsSaving = false;
+						yield return myLevelManager.instance.StartCoroutine(SaveUser());
 					} else if (e.Message.ToLower().Contains("internet connection") && e.Message.ToLower().Contains("offline")) {
 						Debug.Log(e.Message);
 						LogOut();
@@ -500,7 +532,7 @@ public class ParseWrapper {
 					referralQuery = referralQuery.Replace("?", String.Empty);
 					foreach (string param in referralQuery.Split('&')) {
 						string paramName = param.Split('=')[0];
-						string paramValue = param.Split('=')[1];
+						string paramValue = param.Contains("=") ? param.Split('=')[1] : String.Empty;
 						switch (paramName) {
 							case "utm_source":
 								m_user_data["utm_source"] = paramValue;
@@ -642,7 +674,7 @@ public class ParseWrapper {
 					}
 					
 					if (inner.ContainsKey("modifiedUser") && inner["modifiedUser"].ToString().ToLower() == "true") {
-						Task<ParseUser> fetchUserTask = m_user.FetchAsync ();
+						Task<ParseUser> fetchUserTask = ParseUser.CurrentUser.FetchAsync ();
 						while (!fetchUserTask.IsCompleted) {
 							yield return null;
 						}
@@ -686,7 +718,7 @@ public class ParseWrapper {
 		while (!queryTask.IsCompleted) {
 			yield return null;
 		}
-		foreach (ParseObject infoObj in queryTask.Result) {
+		foreach (ParseObject infoObj in queryTask.IsFaulted ? new ParseObject[0] : queryTask.Result) {
 			NeighbourItem neighbour = myProfileManager.currentProfile.GetNeighbour(infoObj.Get<string>("userID"));
 			if (neighbour != null) {
 				if (neighbour == NeighbourItem.Self) {
@@ -816,7 +848,7 @@ public class ParseWrapper {
 				datePosted = long.Parse(serverScoreSet["weeklyDatePosted"].ToString());
 				oldDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 				oldDate = oldDate.AddSeconds(datePosted);
-				if (oldDate.AddDays(1) > Main.ServerTimestamp) {
+				if (oldDate.AddDays(7) > Main.ServerTimestamp) {
 					score = int.Parse(serverScoreSet["weeklyScore"].ToString());
 					updateScore (ref scoreSet, "weekly", score, oldDate);
 				}
@@ -824,12 +856,12 @@ public class ParseWrapper {
 				datePosted = long.Parse(serverScoreSet["monthlyDatePosted"].ToString());
 				oldDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 				oldDate = oldDate.AddSeconds(datePosted);
-				if (oldDate.AddDays(1) > Main.ServerTimestamp) {
+				if (oldDate.AddDays(30) > Main.ServerTimestamp) {
 					score = int.Parse(serverScoreSet["monthlyScore"].ToString());
 					updateScore (ref scoreSet, "monthly", score, oldDate);
 				}
 
-				datePosted = long.Parse(serverScoreSet["monthlyDatePosted"].ToString());
+				datePosted = long.Parse(serverScoreSet["alltimeDatePosted"].ToString());
 				oldDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 				oldDate = oldDate.AddSeconds(datePosted);
 				score = int.Parse(serverScoreSet["alltimeScore"].ToString());
