@@ -34,7 +34,7 @@ public class RankStarFlourishParticle : MonoBehaviour {
 		curveRot = new AnimationCurve();
 		curveRot.AddKey(new Keyframe(0, 0, 0, 0));
 		curveRot.AddKey(new Keyframe(1.5f, 540, .5f, 0));
-		flourishClip.SetCurve("", typeof(Transform), "localEulerAngles.z", curveRot );
+		flourishClip.SetCurve("", typeof(Transform), "localRotation.z", curveRot );
 		
 		curveScale = new AnimationCurve();
 		curveScale.AddKey(new Keyframe(0, 72, 0, 0));
