@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class AnimatingTexture : MonoBehaviour
+public class AnimatingTexture : MonoBehaviour
 {
     public int uvAnimationTileX;
     public int uvAnimationTileY;

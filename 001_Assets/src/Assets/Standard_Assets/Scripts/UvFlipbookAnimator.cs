@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class UvFlipbookAnimator : MonoBehaviour
+public class UvFlipbookAnimator : MonoBehaviour
 {
     public int uvAnimationTileX;
     public int uvAnimationTileY;
