@@ -20,7 +20,7 @@ public class MusicSound : UnityEngine.Object
     public static AudioSource[] musicSources = new AudioSource[4];
     public static AudioSource[] fadingSources = new AudioSource[4];
 
-    public static FadingState[] bindingFadeSources = new FadingState[] {FadingState.NOTHING, FadingState.NOTHING, FadingState.NOTHING, FadingState.NOTHING};
+    public static FadingState[] fadeStates = new FadingState[] {FadingState.NOTHING, FadingState.NOTHING, FadingState.NOTHING, FadingState.NOTHING};
     
     public enum FadingState
     {
@@ -38,7 +38,7 @@ public class MusicSound : UnityEngine.Object
     {
         if (musicSources[channel] != null)
         {
-            bindingFadeSources[channel] = FadingState.FADING_OUT;
+            fadeStates[channel] = FadingState.FADING_OUT;
         }
     }
 
@@ -52,7 +52,7 @@ public class MusicSound : UnityEngine.Object
             }
             fadingSources[channel] = musicSources[channel];
             musicSources[channel] = null;    
-            bindingFadeSources[channel] = FadingState.NOTHING;
+            fadeStates[channel] = FadingState.NOTHING;
         }
     }
     
@@ -60,7 +60,7 @@ public class MusicSound : UnityEngine.Object
     {
         if (musicSources[channel] != null)
         {
-            bindingFadeSources[channel] = FadingState.FADING_IN_TO_MAX;
+            fadeStates[channel] = FadingState.FADING_IN_TO_MAX;
         }
     }
 
@@ -110,7 +110,7 @@ public class MusicSound : UnityEngine.Object
                 musicSources[channel].volume = maxVol;                
             }
             
-            bindingFadeSources[channel] = FadingState.FADING_IN_TO_MAX;
+            fadeStates[channel] = FadingState.FADING_IN_TO_MAX;
             
             musicSources[channel].clip = clip;
             musicSources[channel].loop = true;
@@ -212,11 +212,11 @@ public class MusicSound : UnityEngine.Object
         {
             if (musicSources[i] != null)
             {
-                if (bindingFadeSources[i] == FadingState.FADING_IN_TO_MAX)
+                if (fadeStates[i] == FadingState.FADING_IN_TO_MAX)
                 {
                     musicSources[i].volume = GCTools.approachValue(musicSources[i].volume, 1 * maxVol, deltaTime * 0.5f);
                 }
-                else if (bindingFadeSources[i] == FadingState.FADING_OUT)
+                else if (fadeStates[i] == FadingState.FADING_OUT)
                 {
                     musicSources[i].volume = GCTools.approachValue(musicSources[i].volume, 0, deltaTime * 0.5f);
                 }
@@ -265,7 +265,7 @@ public class MusicSound : UnityEngine.Object
     internal static bool isPlaying()
     {
         for (int i = 0; i < 4; i++)
-            if (musicSources[i] != null && bindingFadeSources[i] != FadingState.FADING_OUT && musicSources[i].volume > 0)
+            if (musicSources[i] != null && fadeStates[i] != FadingState.FADING_OUT && musicSources[i].volume > 0)
                 return true;
 
         return false;

@@ -19,8 +19,8 @@ class NotificationManager
                 foreach (GCXmlNode entry in root.getChildren("notification"))
                 {
                     string id = entry.getAttribute("id");
-                    int of_id = GCTools.stringToInt(entry.getChild("droid_id").text);
-                    AndroidNotificationBuilder notif = new AndroidNotificationBuilder(of_id, entry.getChild("title").text, entry.getChild("body").text, 0);
+                    int droidID = GCTools.stringToInt(entry.getChild("droid_id").text);
+                    AndroidNotificationBuilder notif = new AndroidNotificationBuilder(droidID, entry.getChild("title").text, entry.getChild("body").text, 0);
                     NotificationList.Add(id, notif);
                 }
                 AndroidRegistrationID = SA_Singleton<GoogleCloudMessageService>.instance.registrationId;
@@ -39,30 +39,30 @@ class NotificationManager
         if (!m_initialized)
             Initialize();
 
-        AndroidNotificationBuilder notificationDate;
+        AndroidNotificationBuilder notification;
 
         if (NotificationList.ContainsKey(id))
         {
-            notificationDate = new AndroidNotificationBuilder(NotificationList[id].Id, NotificationList[id].Title, NotificationList[id].Message, (int)(time - DateTime.Now).TotalSeconds);
-            UnityEngine.Debug.Log("Time = " + notificationDate.Time);
+            notification = new AndroidNotificationBuilder(NotificationList[id].Id, NotificationList[id].Title, NotificationList[id].Message, (int)(time - DateTime.Now).TotalSeconds);
+            UnityEngine.Debug.Log("Time = " + notification.Time);
         }
         else
         {
-            notificationDate = new AndroidNotificationBuilder(0, "Android Notification", "message", (int)(time - DateTime.Now).TotalSeconds);
+            notification = new AndroidNotificationBuilder(0, "Android Notification", "message", (int)(time - DateTime.Now).TotalSeconds);
         }
-        return notificationDate;
+        return notification;
     }
 
     public static void ScheduleLocalNotification(string id, DateTime time)
     {
-        AndroidNotificationBuilder notificationDate = GetLocalNotification(id, time);
-        SA_Singleton<AndroidNotificationManager>.instance.ScheduleLocalNotification(notificationDate);
+        AndroidNotificationBuilder notification = GetLocalNotification(id, time);
+        SA_Singleton<AndroidNotificationManager>.instance.ScheduleLocalNotification(notification);
     }
 
     public static void CancelLocalNotification(string id)
     {
-        AndroidNotificationBuilder notificationDate = GetLocalNotification(id, DateTime.Now);
-        SA_Singleton<AndroidNotificationManager>.instance.CancelLocalNotification(notificationDate.Id, true);
+        AndroidNotificationBuilder notification = GetLocalNotification(id, DateTime.Now);
+        SA_Singleton<AndroidNotificationManager>.instance.CancelLocalNotification(notification.Id, true);
     }
 
     public static void CancelAllNotifications()

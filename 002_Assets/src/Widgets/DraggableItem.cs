@@ -7,7 +7,7 @@ public class DraggableItem : GhostGameWidget
 {
 	public bool			dragEnable = true;
 	protected Point2D	anchorPoint;
-	protected bool		zw = false;
+	protected bool		dragging = false;
 	protected string	draggingCursor;
 	protected string	normalCursor;
 	protected AudioClip pickupSound;
@@ -52,7 +52,7 @@ public class DraggableItem : GhostGameWidget
 				}
 			}
 
-			if ( dragEnable && !zw )
+			if ( dragEnable && !dragging )
 			{
 				startDrag( mouseLoc );
 				return true;
@@ -64,7 +64,7 @@ public class DraggableItem : GhostGameWidget
 	public override void mouseUp( Point2D mouseLoc )
 	{
 		base.mouseUp( mouseLoc );
-		if ( zw == true )
+		if ( dragging == true )
 		{
 			release();
 		}
@@ -72,7 +72,7 @@ public class DraggableItem : GhostGameWidget
 
 	public override void mouseMove( Point2D mouseLoc )
 	{
-		if ( zw == true )
+		if ( dragging == true )
 		{
 			base.mouseMove( mouseLoc );
 			location = mouseLoc - anchorPoint;
@@ -87,7 +87,7 @@ public class DraggableItem : GhostGameWidget
 	{
 		Main.instance.DragLocked = true;
 		anchorPoint = mouseLoc - location;
-		zw = true;
+		dragging = true;
 		cursorID = draggingCursor;
 
 		if ( pickupSound != null )
@@ -99,7 +99,7 @@ public class DraggableItem : GhostGameWidget
 	public virtual void release()
 	{
 		Main.instance.DragLocked = false;
-		zw = false;
+		dragging = false;
 		cursorID = normalCursor;
 
 		if ( dropSound != null )

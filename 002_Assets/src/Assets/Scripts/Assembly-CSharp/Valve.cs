@@ -49,10 +49,10 @@ public class Valve : GhostGameWidget
 		base.postInit();
 		
 		// Find the puzzle window
-		object myValve = ((Valve_Workspace)UnityEngine.Object.FindObjectOfType(typeof(Valve_Workspace)));
-		if(myValve != null)
+		object workspace = ((Valve_Workspace)UnityEngine.Object.FindObjectOfType(typeof(Valve_Workspace)));
+		if(workspace != null)
 		{
-			theWorkspace = ((Valve_Workspace)myValve);
+			theWorkspace = ((Valve_Workspace)workspace);
 		}
 	}
 	

@@ -479,17 +479,17 @@ public class Service_Objectives
     private bool doRhogHint()
     {
 
-        RHItem hintItems = Service.get<Service_RHog>().getHintableItem();
+        RHItem hintItem = Service.get<Service_RHog>().getHintableItem();
         Service.get<Service_RHog>().ResetCurrentHint();
-        return doRhogHint(hintItems);
+        return doRhogHint(hintItem);
     }
 
 
     public bool doRhogBombHint()
     {
 
-        RHItem hintItems = Service.get<Service_RHog>().getHintableItem(); //get items on screen
-        return doRhogBombHint(hintItems);
+        RHItem hintItem = Service.get<Service_RHog>().getHintableItem(); //get items on screen
+        return doRhogBombHint(hintItem);
     }
 
     public bool doRhogBombHint(RHItem item)

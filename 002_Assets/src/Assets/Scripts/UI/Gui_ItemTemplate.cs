@@ -356,8 +356,8 @@ public class Gui_ItemTemplate : MonoBehaviour
                 Item.UsePowerup();
                 if (Store is Gui_StorageWindow)
                 {
-                    Gui_StorageWindow windatow = (Gui_StorageWindow)GuiManager.current.getGui("storage");
-                    windatow.UpdateStorage();
+                    Gui_StorageWindow storageWindow = (Gui_StorageWindow)GuiManager.current.getGui("storage");
+                    storageWindow.UpdateStorage();
                 }
                 Analytics.ItemUsedEvent(Item, string.Empty);
                 Analytics.uiInteractionEvent(gameObject.name, "useItem", GetType().ToString(), Store.gameObject.name);

@@ -27,9 +27,9 @@ public class SlidableItem : GhostGameWidget
 	protected float startPosition;
 	
 	// Line endpoints
-	protected Point2D Q = new Point2D();
+	protected Point2D lineEnd = new Point2D();
 	
-	protected Point2D W = new Point2D();
+	protected Point2D lineStart = new Point2D();
 	
 	protected Point2D LastMouseLoc = new Point2D();
 	
@@ -138,11 +138,11 @@ public class SlidableItem : GhostGameWidget
 		
 		Main.instance.DragLocked = true;
 		
-		W.x = mouseLoc.x - (destination.x - origin.x) * positionOnLine;
-		W.y = mouseLoc.y - (destination.y - origin.y) * positionOnLine;
+		lineStart.x = mouseLoc.x - (destination.x - origin.x) * positionOnLine;
+		lineStart.y = mouseLoc.y - (destination.y - origin.y) * positionOnLine;
 		
-		Q.x = W.x + (destination.x - origin.x);
-		Q.y = W.y + (destination.y - origin.y);
+		lineEnd.x = lineStart.x + (destination.x - origin.x);
+		lineEnd.y = lineStart.y + (destination.y - origin.y);
 
 		//AUDIO
 
@@ -197,7 +197,7 @@ public class SlidableItem : GhostGameWidget
 		
 		if (mouseDownFlag)
 		{
-			setTargetPosition(closestPointGetT(W, Q, mouseLoc));
+			setTargetPosition(closestPointGetT(lineStart, lineEnd, mouseLoc));
 		}
 	}
 	

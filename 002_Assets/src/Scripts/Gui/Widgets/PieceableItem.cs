@@ -121,7 +121,7 @@ public class PieceableItem : DraggableItem
 
     public override void mouseMove(Point2D mouseLoc)
     {
-		if(zw)
+		if(dragging)
 		{
 			if (!isAttachedToImmovable())
 			{
@@ -368,8 +368,8 @@ public class PieceableItem : DraggableItem
 		//update pieces in tree
 		foreach (PieceableItem item in tree)
 		{
-			Point2D stuffed = item.target - this.target;
-			item.location = stuffed + this.location;
+			Point2D offset = item.target - this.target;
+			item.location = offset + this.location;
 		}
 		
 	}

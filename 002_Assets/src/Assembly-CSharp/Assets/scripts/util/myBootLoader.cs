@@ -26,8 +26,8 @@ public class myBootLoader : MonoBehaviour
 			}
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
-		GameObject _GameObject = GameObject.Find("UIManager");
-		if (_GameObject == null)
+		GameObject uiManager = GameObject.Find("UIManager");
+		if (uiManager == null)
 		{
 			GameObject obj2 = (GameObject)UnityEngine.Object.Instantiate(this.GUIManager);
 			obj2.name = "UIManager";

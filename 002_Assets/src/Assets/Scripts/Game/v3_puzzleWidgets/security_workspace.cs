@@ -108,19 +108,19 @@ class Security_Workspace : GhostGameWidget
 	// checking if winner
 	public static void checkWinner()
 	{
-		int isFull = 0;
+		int numOccupiedPegs = 0;
 
 		foreach (Peg p in allPegs)
 		{
 			if (p.occupant != null)
 			{
-				isFull++;
+				numOccupiedPegs++;
 			}
 		}
 
 		// doing this only when all the pegs are actually occupied
 		// not 100% sure it needs to be checked anymore
-		if (allPegs.Count == isFull)
+		if (allPegs.Count == numOccupiedPegs)
 		{
 			// turning off all lights - not exactly sure why, but they do take their cues from here :/
 			foreach (Light_Indicator l in allLights)

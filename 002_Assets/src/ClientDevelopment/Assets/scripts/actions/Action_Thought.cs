@@ -25,10 +25,10 @@ public class Action_Thought : GCAction
 
         speaker = node.getAttribute("speaker", string.Empty);
 
-        string a = node.getAttribute( "portrait_image" );
-        if(!string.IsNullOrEmpty(a))
+        string portraitImage = node.getAttribute( "portrait_image" );
+        if(!string.IsNullOrEmpty(portraitImage))
         {
-            portrait = a.Substring( a.LastIndexOf("/")+1 );
+            portrait = portraitImage.Substring( portraitImage.LastIndexOf("/")+1 );
             if( string.IsNullOrEmpty(speaker) )
             {
                 string temp = portrait;

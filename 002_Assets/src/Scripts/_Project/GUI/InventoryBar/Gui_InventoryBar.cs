@@ -194,9 +194,9 @@ public class Gui_InventoryBar : Gui
 	{
 		if(myProfileManager.currentProfile.canUsePowerUp("obj_quest_hint"))
 		{
-			bool checkPlayerAvailability = myProfileManager.currentProfile.attemptPowerUpUse("obj_quest_hint");
+			bool success = myProfileManager.currentProfile.attemptPowerUpUse("obj_quest_hint");
 
-			if(checkPlayerAvailability == true && !string.IsNullOrEmpty(Analytics.lastHintUsed))
+			if(success == true && !string.IsNullOrEmpty(Analytics.lastHintUsed))
 			{
 				// The quantity passed into the design event should equal the number of the current scene as a way to identify the quest by number
 				// If the scene is a blueprint, then send the name of the objective

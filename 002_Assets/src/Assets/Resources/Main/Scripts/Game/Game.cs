@@ -31,10 +31,10 @@ public class Game
 	public Game(GameObject camera)
 	{
 		cameraRef = camera;
-		GameObject GO_dolly = GameObject.Find("InGameConsole");
-		if(GO_dolly != null)
+		GameObject consoleObject = GameObject.Find("InGameConsole");
+		if(consoleObject != null)
 		{
-			ConsoleRef = (InGameConsole)GO_dolly.GetComponent<InGameConsole>();
+			ConsoleRef = consoleObject.GetComponent<InGameConsole>();
 		}
 		current = this;
 	}

@@ -4,7 +4,7 @@ class Light_Peg : PeggableItem
 {
 	public override void mouseUp(Point2D mouseLoc)
 	{
-		if (zw)
+		if (dragging)
 		{
 			base.mouseUp(mouseLoc);
 

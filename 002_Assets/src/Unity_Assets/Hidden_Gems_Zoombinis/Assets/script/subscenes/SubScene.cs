@@ -206,8 +206,8 @@ public class SubScene : GhostGameWidget
 	public Point2D getMouseCoordinate()
 	{
 		Vector3 rawMousePos = this.viewport.camera.ScreenToWorldPoint(Input.mousePosition);
-		Vector3 test = this.transform.parent.InverseTransformPoint(rawMousePos);
-		return new Point2D(test.x,-test.y);
+		Vector3 localMousePos = this.transform.parent.InverseTransformPoint(rawMousePos);
+		return new Point2D(localMousePos.x,-localMousePos.y);
 		
 	}
 }

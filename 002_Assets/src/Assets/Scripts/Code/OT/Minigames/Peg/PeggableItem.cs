@@ -94,7 +94,7 @@ public class PeggableItem : DraggableItem
 	{
 		if(bTexChanged)
 		{			
-			if(zw && !string.IsNullOrEmpty(grabbedTexture))
+			if(dragging && !string.IsNullOrEmpty(grabbedTexture))
 			{
 				setSprite(grabbedTexture);
 			}
@@ -138,7 +138,7 @@ public class PeggableItem : DraggableItem
 	{
 		base.mouseMove(mouseLoc);
 		
-		if(zw)
+		if(dragging)
 		{
 			this.tempPeg = null;
 			isBeingDragged = true;
@@ -275,7 +275,7 @@ public class PeggableItem : DraggableItem
 			}
 		}
 		
-		this.zw = false;
+		this.dragging = false;
 		this.location = this.location.copyFrom(originalLocation);
 		this.occupiedPeg = null;
 		this.previousPeg = null;

@@ -18,7 +18,7 @@ public class PeggableItem_Prefab : PeggableItem
 	}
 	public override void mouseUp(Point2D mouseLoc)
     {
-		if(zw)
+		if(dragging)
 		{
 			if(tempPeg == null)
 			{

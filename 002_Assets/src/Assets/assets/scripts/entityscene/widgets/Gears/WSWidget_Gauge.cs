@@ -10,7 +10,7 @@ public class Gauge : GhostGameWidget
 {
 	#region Members
 	private int currentValue = 1000;
-	private string tempConnected;
+	private string connectedValveID;
 	private Valve connectedValve;
 	private Valve.ValveState currentState;
 	private float currentRotation;
@@ -21,9 +21,9 @@ public class Gauge : GhostGameWidget
 	#region Inherited Members
 	public override void postInit(){
 		base.postInit ();			
-		if (!System.String.IsNullOrEmpty(tempConnected)){
+		if (!System.String.IsNullOrEmpty(connectedValveID)){
 			foreach(Widget item in parent.getChildren()){
-				if(item is Valve&&item.id == tempConnected){
+				if(item is Valve&&item.id == connectedValveID){
 					connectedValve = (Valve)item;
 					setState(connectedValve.currentState);
 				}
@@ -44,8 +44,8 @@ public class Gauge : GhostGameWidget
 		/// Exact gauge determines whether the widget is to represent the workspace numeral as a value out of the highest possible.
 		/// This numeral is represented at 0-1 and scaled to a point on the gauge (Limited by 260 degree rotation).
 		/// </summary>
-		tempConnected = node.getAttribute("connects_to");
-		if (String.IsNullOrEmpty(tempConnected)&&GCTools.stringToBool (node.getAttribute("exact_gauge","false"))) {
+		connectedValveID = node.getAttribute("connects_to");
+		if (String.IsNullOrEmpty(connectedValveID)&&GCTools.stringToBool (node.getAttribute("exact_gauge","false"))) {
 			exactGauge = true;
 		}
 	}

@@ -55,10 +55,10 @@ class Valve_Workspace : GhostGameWidget
 		}
 
 		if (winningValue == "-1") {
-			int derp = 0;
+			int thirdValveFullValue = 0;
 			if (allValves.Count > 2)
-				derp =  allValves[2].stateValues[2];
-			winningValue = UnityEngine.Random.Range (minValues+derp, (int)highestValue).ToString ();
+				thirdValveFullValue =  allValves[2].stateValues[2];
+			winningValue = UnityEngine.Random.Range (minValues+thirdValveFullValue, (int)highestValue).ToString ();
 		}
 		calculateWinningState ();
 	}
