@@ -49,10 +49,7 @@ public class UICursorTooltip : MonoBehaviour {
 			text.text = currentText;
 			
 			if (scalingTransitions) {
-				Vector3 offset = mSize * 0.25f;
-				offset.y = -offset.y;
-				Vector3 temporaryScale = Vector3.one * (1.5f - mCurrent * 0.5f);
-				mTrans.localScale = temporaryScale;
+				mTrans.localScale = Vector3.one * (1.5f - mCurrent * 0.5f);
 			}
 		}
 

@@ -257,7 +257,7 @@ class FaceBookWrapper
 		List<AppRequest> requests = new List<AppRequest>();
 		foreach (KeyValuePair<string, AppRequest> pair in appRequests)
 		{
-			requests.Add((AppRequest)pair.Value);
+			requests.Add(pair.Value);
 		}
 		
 		return requests;
@@ -322,8 +322,8 @@ class FaceBookWrapper
 				var list = dict["data"] as List<object>;
 				foreach(var item in list ) {
 					var messageDict = item as Dictionary<string, object>;
-					var toDict = messageDict["from"] as Dictionary<string, object>;
-					AddAppRequest( messageDict["id"].ToString(), messageDict["data"].ToString(), toDict["id"].ToString());
+					var fromDict = messageDict["from"] as Dictionary<string, object>;
+					AddAppRequest( messageDict["id"].ToString(), messageDict["data"].ToString(), fromDict["id"].ToString());
 				}
 			}
 			if(Main.instance != null)
@@ -402,10 +402,8 @@ class FaceBookWrapper
 	static void PostLink(string name, string caption, string description, string imageurl, string linkurl, string shortLink)
 	{
 		ShowFacebookBlocker();
-		string link = linkurl;
-		string shorty = shortLink;
 		
-		FB.Feed(string.Empty, link, name, caption, description, imageurl, string.Empty, shorty, link, string.Empty, null, PostLinkCallback);
+		FB.Feed(string.Empty, linkurl, name, caption, description, imageurl, string.Empty, shortLink, linkurl, string.Empty, null, PostLinkCallback);
 	}
 
 	static void PostLinkCallback(FBResult result)

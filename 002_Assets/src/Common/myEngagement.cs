@@ -95,7 +95,6 @@ public class InventoryItem
         get { return m_status; }
         set
         {
-            ItemStatus previousValue = m_status;
             if (m_status != value)
             {
                 m_status = value;

@@ -140,8 +140,7 @@ public class Collection {
         {
             int earningCap = this.collectionLevels[this.Level].earning_cap;
             double totalSeconds, secondsPassed;
-            TimeSpan ts = this.nextCollectionTime - this.lastCollectionTime;
-            totalSeconds = ts.TotalSeconds;
+            totalSeconds = (this.nextCollectionTime - this.lastCollectionTime).TotalSeconds;
             secondsPassed = (Main.ServerTimestamp - this.lastCollectionTime).TotalSeconds;
             if(secondsPassed >= totalSeconds)
             {
@@ -149,8 +148,7 @@ public class Collection {
             }
             else
             {
-                int coinValue = (int) (((double)earningCap / totalSeconds ) * secondsPassed);
-                return coinValue;
+                return (int) ((earningCap / totalSeconds ) * secondsPassed);
             }
         }
         return 0;

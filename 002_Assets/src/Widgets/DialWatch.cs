@@ -56,8 +56,7 @@ public class DialWatch : Dial
 	public override void SetDialRotation( float angle, float deltaAngle )
 	{
 		base.SetDialRotation( angle, deltaAngle );
-		float tempAngle = otherHand.oldRotation + ( deltaAngle + ( rotCount * 360 ) ) * moveRatio;
-		otherHand.setRotation( tempAngle );
+		otherHand.setRotation( otherHand.oldRotation + ( deltaAngle + ( rotCount * 360 ) ) * moveRatio );
 	}
 
 	public override void SnapToAngle( float angle, bool checkWin )

@@ -1107,8 +1107,7 @@ public class QuestData
 		{
 			get 
 			{
-				short curRank = (short)myProfileManager.currentProfile.getPuzzleRanking(m_rhob);
-				m_currentRank = curRank;
+				m_currentRank = myProfileManager.currentProfile.getPuzzleRanking(m_rhob);
 				return m_currentRank;
 			}
 			set 
@@ -1128,8 +1127,7 @@ public class QuestData
 				{
 					return true;
 				}
-				short curRank = (short)myProfileManager.currentProfile.getPuzzleRanking(m_rhob);
-				m_currentRank = curRank;
+				m_currentRank = myProfileManager.currentProfile.getPuzzleRanking(m_rhob);
 				return (m_currentRank >= m_targetRank)? true : false;
 			}
 		}

@@ -131,8 +131,7 @@ public class FlourishableItem : GhostGameWidget
 
 	protected void playFoundSound()
 	{
-		AudioClip sound = SoundsManager.requestAudioClip("ui_item_found");
-		Service_Sound.play(sound, SoundType.EFFECT);
+		Service_Sound.play(SoundsManager.requestAudioClip("ui_item_found"), SoundType.EFFECT);
 	}
 
 }

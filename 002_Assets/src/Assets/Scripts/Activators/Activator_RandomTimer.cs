@@ -39,6 +39,6 @@ public class Activator_RandomTimer : Activator
 		private void resetTimer()
 		{
 				
-				interval = (float)GCTools.getRandomFloat(intervalMin, intervalMax);			
+				interval = GCTools.getRandomFloat(intervalMin, intervalMax);			
 		}
 }

@@ -12,7 +12,7 @@ public class VaultQuadButton : MonoBehaviour
 	
 	void Start()
 	{
-		vault = (VaultPuzzle)NGUITools.FindInParents<VaultPuzzle>(gameObject);
+		vault = NGUITools.FindInParents<VaultPuzzle>(gameObject);
 		selectionButtonArray = GetComponentsInChildren<VaultSelectionButton>();
 		for(int i = 0; i < selectionButtonArray.Length; i++)
 		{

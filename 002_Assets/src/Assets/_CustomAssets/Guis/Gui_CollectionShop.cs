@@ -113,7 +113,7 @@ public class Gui_CollectionShop : GuiWindow, ItemWindow
 				{
 					if(pair.Key.StoreData.containsStore(this.id))
 					{
-						GameObject newGui = NGUITools.AddChild(itemsGrid.gameObject, itemTemplate) as GameObject;
+						GameObject newGui = NGUITools.AddChild(itemsGrid.gameObject, itemTemplate);
 						
 						if(newGui!= null)
 						{
@@ -390,7 +390,7 @@ public class Gui_CollectionShop : GuiWindow, ItemWindow
 		exclusivity.request(this);
 		Service_Sound.play(SoundsManager.requestAudioClip("ui_menu_swoosh_in"), SoundType.EFFECT);
 		NGUITools.SetActive(gameObject, true);
-		GCTools.playTweens(gameObject, 0, true, false, (GameObject)null, string.Empty);
+		GCTools.playTweens(gameObject, 0, true, false, null, string.Empty);
 		UIDarkener.Instance.Show(gameObject,0.0f);
 	}
 	

@@ -62,7 +62,7 @@ public class Gui_Collections : GuiWindow, ItemWindow
 		exclusivity.request(this);
 		Service_Sound.play(SoundsManager.requestAudioClip("ui_menu_swoosh_in"), SoundType.EFFECT);
 		UpdateCollections();
-		GCTools.playTweens(gameObject, 0, true, false, (GameObject)null, string.Empty);
+		GCTools.playTweens(gameObject, 0, true, false, null, string.Empty);
 		UIDarkener.Instance.Show(gameObject,0.0f);
 		PageGrid.UpdateArrows();
 		

@@ -141,8 +141,7 @@ class Gui_HobRankedConfirmationWindow : GuiWindow
 			((Gui_MapScreen)GuiManager.current.getGui("map")).closeMap();
 			if (!string.IsNullOrEmpty(ScriptID))
 			{
-				Service_Scripting gamedataProcessor2 = Service.get<Service_Scripting>();
-				gamedataProcessor2.runScript(ScriptID);
+				Service.get<Service_Scripting>().runScript(ScriptID);
 			}
 		}
 	}

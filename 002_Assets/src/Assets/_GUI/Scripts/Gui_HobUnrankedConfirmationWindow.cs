@@ -84,8 +84,7 @@ class Gui_HobUnrankedConfirmationWindow : GuiWindow
 			((Gui_MapScreen)GuiManager.current.getGui("map")).closeMap();
 			if (!string.IsNullOrEmpty(ScriptID))
 			{
-				Service_Scripting gamedataProcessor2 = Service.get<Service_Scripting>();
-				gamedataProcessor2.runScript(ScriptID);
+				Service.get<Service_Scripting>().runScript(ScriptID);
 			}
 			if (transition != null)
 			{

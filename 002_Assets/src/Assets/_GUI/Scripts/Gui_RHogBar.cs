@@ -49,9 +49,9 @@ public class Gui_RHogBar : Gui
 	/// <summary>
 	/// Only show the bar for RHobs, otherwise hide it.
 	/// </summary>
-	public void ShowBarForRHob(bool hide)
+	public void ShowBarForRHob(bool show)
 	{
-		NGUITools.SetActive(gameObject, hide);
+		NGUITools.SetActive(gameObject, show);
 	}
 
 	protected override void localUpdate()
@@ -116,15 +116,13 @@ public class Gui_RHogBar : Gui
 			// SET ITEMS FOUND LABEL
 			if (itemsFoundLabel != null)
 			{
-				int numItems = rhog.NumFoundItems;
-				itemsFoundLabel.text = numItems.ToString();
+				itemsFoundLabel.text = rhog.NumFoundItems.ToString();
 			}
 
 			// SET SCORE LABEL
 			if (scoreLabel != null)
 			{
-				long currentScore = rhog.getRHogScore();
-				scoreLabel.text = currentScore.ToString("#,##0");
+				scoreLabel.text = rhog.getRHogScore().ToString("#,##0");
 			}
 
 				
@@ -263,8 +261,7 @@ public class Gui_RHogBar : Gui
 		}
 		else if (tutorialHintAvailable)
 		{
-			Service_Hint hintService = Service.get<Service_Hint>();
-			hintService.UseRHogInstantHint();
+			Service.get<Service_Hint>().UseRHogInstantHint();
 			tutorialHintAvailable = false;
 		}
 		// Give the player the ability to just buy it since they are in need.

@@ -219,8 +219,7 @@ public class Service_RHog : Service
                 } 
                 else if( rHogItem is RHItem ) 
                 {
-                    RHItem rHogItemAsItem = (RHItem)rHogItem;
-                    setItemFound(rHogItemAsItem);
+                    setItemFound((RHItem)rHogItem);
                 }
             }
             Debug.Log("RHOG Skipped!");
@@ -243,7 +242,7 @@ public class Service_RHog : Service
 
         comboMeter = combo + 1;
 
-        basescore += (int)Constants.COMBO_LEVELS[combo].BaseScore;
+        basescore += Constants.COMBO_LEVELS[combo].BaseScore;
 
         // this score is the comboScore that you acquire on Finding an item
         myProfileManager.currentProfile.puzzles.addToScore(currentPuzzleInstance, bonus);
@@ -255,8 +254,7 @@ public class Service_RHog : Service
     /// </summary>
     public long getRHogScore() 
     {
-    	long score = myProfileManager.currentProfile.puzzles.getInstanceScore(currentPuzzleInstance);
-    	return score;
+    	return myProfileManager.currentProfile.puzzles.getInstanceScore(currentPuzzleInstance);
     }
 
     /// <summary>
@@ -299,7 +297,7 @@ public class Service_RHog : Service
             curTime = Constants.COMBO_LEVELS[combo].Timer * tm;
         }
 
-		bonus = (int)Constants.COMBO_LEVELS[combo].BaseScore;
+		bonus = Constants.COMBO_LEVELS[combo].BaseScore;
 
 			if (combo > 1)
 			{

@@ -190,8 +190,7 @@ public class ClickToRotate : GhostGameWidget
 			else
 			{
 				// Wait to be told to be visible = true before hiding self completely
-				MeshRenderer m = myTarget.GetComponent<MeshRenderer>();
-				m.enabled = this.visible;
+				myTarget.GetComponent<MeshRenderer>().enabled = this.visible;
 			}
 		}
 		else if(myTarget != null  && hasWon && !doneWinAnim &&  GCTools.approachValue(ref winPhaseTimer, 0, deltaTime))

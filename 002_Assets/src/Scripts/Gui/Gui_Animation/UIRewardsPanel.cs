@@ -22,7 +22,7 @@ public class UIRewardsPanel : MonoBehaviour {
 
     public void UpdateRewards(Service_Loot.LootResult loot)
     {
-        UpdateRewards(loot, (List<Reward>)null);
+        UpdateRewards(loot, null);
     }
 
     public void UpdateRewards(Service_Loot.LootResult loot, List<Reward> otherRewards)

@@ -216,8 +216,7 @@ public class PieceableItem : DraggableItem
 		{
 			temp.Add(this);
 		}
-		PieceableItemComparer pieceComp = new PieceableItemComparer();
-		temp.Sort(pieceComp);
+		temp.Sort(new PieceableItemComparer());
 		
 		//redefine depth for each piece
 		foreach(PieceableItem item in temp)

@@ -18,8 +18,7 @@ public class QuadSelectResetButton : GhostGameWidget
 		{
 			if(wid is QuadSelectButton)
 			{
-				QuadSelectButton qWid = (QuadSelectButton)wid;
-				buddyList.Add(qWid);
+				buddyList.Add((QuadSelectButton)wid);
 			}
 		}
 	}

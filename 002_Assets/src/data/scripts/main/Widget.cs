@@ -461,17 +461,16 @@ public class Widget : MonoBehaviour
 	public Point2D getAbsoluteLocation()
 	{
 		//return field value if widget is in a ghostwidget (does not use recursion)
-		Point2D absolute = new Point2D(location.x, location.y);
-		return absolute;
+		return new Point2D(location.x, location.y);
 	}
 
 	public Point2D getAbsoluteScreenLocation()
 	{
 		Point2D returnPoint = new Point2D();
 
-		Vector3 mods = Game.current.gameCamera.cachedCamera.WorldToScreenPoint(transform.position);
-		returnPoint.x = mods.x;
-		returnPoint.y = mods.y;
+		Vector3 screenPoint = Game.current.gameCamera.cachedCamera.WorldToScreenPoint(transform.position);
+		returnPoint.x = screenPoint.x;
+		returnPoint.y = screenPoint.y;
 
 		return returnPoint;
 	}

@@ -160,8 +160,7 @@ public class myLevelManager : MonoBehaviour
 					}
 					splashScriptObj = null;
 				}
-			myProfile story = new myProfile();
-			myProfileManager.currentProfile = story;
+			myProfileManager.currentProfile = new myProfile();
 		}
 		if (myProfileManager.currentProfile != null && !myProfileManager.currentProfile.IsLoaded && !myProfileManager.currentProfile.IsLoading)
 		{

@@ -18,8 +18,7 @@ public class Action_SetSprite : GCAction
 		Widget tempObject = scene.getChild(targetName);
 		if (tempObject != null && tempObject.graphic is UISprite)
 		{
-			UISprite sprite = (tempObject.graphic as UISprite);
-			sprite.spriteName = spriteName;
+			(tempObject.graphic as UISprite).spriteName = spriteName;
 		}
 		
 	}

@@ -12,8 +12,7 @@ public class ActivatorList : List<Activator>
 		{
 			GameObject go = new GameObject(activatorNode.getAttribute("id"));
 			
-			string tempStr = "Activator_" + activatorNode.getAttribute("type");
-			Activator temp = Activator.getActivatorByType(tempStr);
+			Activator temp = Activator.getActivatorByType("Activator_" + activatorNode.getAttribute("type"));
 			temp.init(null);
 			temp.initFromXmlNode(activatorNode);
 			

@@ -36,8 +36,7 @@ public class QuestManager
             {
                 foreach (GCXmlNode individual_quest in questNode.getChildren("quest"))
                 {
-                    QuestData q = new QuestData(individual_quest);
-                    quests.Add(q);
+                    quests.Add(new QuestData(individual_quest));
                 }
             }
             else

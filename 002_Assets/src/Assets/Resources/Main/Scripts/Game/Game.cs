@@ -233,8 +233,7 @@ public class Game
 		                                      data);
 		
 		sceneTransition.onTransitionComplete += transitionComplete;
-		Service_HelpBox hintManager = Service.get<Service_HelpBox>();
-		hintManager.clearHelpBoxQueue();
+		Service.get<Service_HelpBox>().clearHelpBoxQueue();
 		
 		sceneTransition.play();
 	

@@ -211,7 +211,7 @@ public class RHogBase : GhostGameWidget
 		{
 			if (child is RHItem)
 			{
-				randomItemPool.Add((RHItem)child);
+				randomItemPool.Add(child);
 				allItems.Add(child);
 			}
 		}

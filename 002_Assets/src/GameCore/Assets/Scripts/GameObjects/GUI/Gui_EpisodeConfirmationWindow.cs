@@ -42,7 +42,7 @@ internal class Gui_EpisodeConfirmationWindow : GuiWindow
     private string SceneID = string.Empty;
     private string ScriptID = string.Empty;
 
-	private Service_Exclusivity exclusivity = Service.get<Service_Exclusivity>() as Service_Exclusivity;
+	private Service_Exclusivity exclusivity = Service.get<Service_Exclusivity>();
 
 	public void Open(string episodeID, string scene)
     {

@@ -38,8 +38,8 @@ public class Gui_HelpBox : Gui
 	private QueuedBox queuedbox = null;
     public bool busy = false;
 
-    private Service_HelpBox helpSvc = Service.get<Service_HelpBox>() as Service_HelpBox;
-    private Service_Exclusivity exclusivity = Service.get<Service_Exclusivity>() as Service_Exclusivity;
+    private Service_HelpBox helpSvc = Service.get<Service_HelpBox>();
+    private Service_Exclusivity exclusivity = Service.get<Service_Exclusivity>();
 
 	public override void LocalStart()
 	{
@@ -90,8 +90,7 @@ public class Gui_HelpBox : Gui
 		if (TargetItem != null && TargetWidget != null)
 		{
 			// in this case, we accept any usage of the item as a dismissal
-			GameObject tempTarget = inventory.GetItem(Gui_Dragger.instance.Item.name);
-			if (tempTarget == TargetItem)
+			if (inventory.GetItem(Gui_Dragger.instance.Item.name) == TargetItem)
 			{
 				this.Close();
 			}
@@ -354,8 +353,7 @@ public class Gui_HelpBox : Gui
             GCTools.MoveToLayer(targetGameObject.transform, oldGuiLayer);
             if (removePanel)
             {
-                UIPanel selfPanel = targetGameObject.GetComponent<UIPanel>();
-                NGUITools.Destroy(selfPanel);
+                NGUITools.Destroy(targetGameObject.GetComponent<UIPanel>());
                 removePanel = false;
             }
 
@@ -380,8 +378,7 @@ public class Gui_HelpBox : Gui
             GCTools.MoveToLayer(TargetWidget.transform, oldWidgetLayer); // Put it back!
             if (removeWidgetPanel)
             {
-                UIPanel widgetPanel = TargetWidget.gameObject.GetComponent<UIPanel>();
-                NGUITools.Destroy(widgetPanel);
+                NGUITools.Destroy(TargetWidget.gameObject.GetComponent<UIPanel>());
                 removeWidgetPanel = false;
             }
 

@@ -5,7 +5,7 @@ public class Gui_SpeechSystem : Gui
 	public static Gui_SpeechSystem current;
 	public Gui_DialogueBox currentLabel;
 	
-	private Service_Conversation convoService = Service.get<Service_Conversation>() as Service_Conversation;
+	private Service_Conversation convoService = Service.get<Service_Conversation>();
 
 	protected override void localAwake()
 	{

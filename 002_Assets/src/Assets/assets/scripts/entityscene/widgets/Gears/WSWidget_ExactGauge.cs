@@ -34,8 +34,7 @@ class ExactGauge : GhostGameWidget
 		base.localUpdate (deltaTime);
 		if (!String.IsNullOrEmpty(theWorkspace.winningValue) &&theWorkspace.highestValue != 0){
 			calculatedAngle = GCTools.stringToFloat(theWorkspace.winningValue)/theWorkspace.highestValue;
-			float tempAngle = 260*calculatedAngle;
-			calculatedAngle = tempAngle-130;
+			calculatedAngle = 260*calculatedAngle-130;
 		}
 		setRotation(calculatedAngle);
 		

@@ -335,8 +335,7 @@ public class InGameConsole : Gui
 	
 	private void SetVariable(string var, int value)
 		{
-		Service_Variables vars = Service.get<Service_Variables>();
-		vars.set (var, value);
+		Service.get<Service_Variables>().set (var, value);
 		}
 	
 	private void SetObjective(string obj, int value)
