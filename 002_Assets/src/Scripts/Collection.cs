@@ -52,7 +52,7 @@ public class Collection {
 	public Collection(string name)
 	{
 		m_id = name;
-		for(int i = 1; i <= 5; i++)
+		for(int i = 1; i <= Constants.MAX_EXHIBIT_LEVEL; i++)
 		{
 			collectionLevels[i] = new CollectionLevel();
 		}

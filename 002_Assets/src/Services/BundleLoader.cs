@@ -157,11 +157,11 @@ public class Service_BundleLoader : Service
                     m_bundleState = newState;
                     if (m_bundleState == BundleState.Loading)
                     {
-                        m_www.threadPriority = ThreadPriority.High;
+                        m_www.threadPriority = LOADING_THREAD_PRIORITY;
                     }
                     else
                     {
-                        m_www.threadPriority = ThreadPriority.BelowNormal;
+                        m_www.threadPriority = BACKGROUND_THREAD_PRIORITY;
                     }
                     if (m_loadStartTime == -1)
                     {
@@ -201,7 +201,7 @@ public class Service_BundleLoader : Service
             if (newState == BundleState.BackgroundLoading)
             {
                 m_bundleState = newState;
-                m_www.threadPriority = ThreadPriority.BelowNormal;
+                m_www.threadPriority = BACKGROUND_THREAD_PRIORITY;
             }
             else if (newState == BundleState.Loaded)
             {
@@ -236,7 +236,7 @@ public class Service_BundleLoader : Service
                 {
                     newState = BundleState.BackgroundLoading;
                     m_bundleState = newState;
-                    m_www.threadPriority = ThreadPriority.BelowNormal;
+                    m_www.threadPriority = BACKGROUND_THREAD_PRIORITY;
                 }
             }
         }
@@ -259,7 +259,7 @@ public class Service_BundleLoader : Service
                     if (newState == BundleState.Loading)
                     {
                         m_bundleState = newState;
-                        m_www.threadPriority = ThreadPriority.High;
+                        m_www.threadPriority = LOADING_THREAD_PRIORITY;
                     }
                     else if (newState == BundleState.Loaded)
                     {

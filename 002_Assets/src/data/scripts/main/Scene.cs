@@ -201,10 +201,10 @@ public class Scene : GhostGameWidget
 	public override void mouseDrag(Vector2 delta)
 	{
 		base.mouseDrag(delta);
-		if (!panLocked && currentSubScene == null && size.x > 1280)
+		if (!panLocked && currentSubScene == null && size.x > Constants.WIDE_SCREEN_WIDTH)
 		{
 			Transform cameraTransform = Game.current.gameCamera.transform;
-			float x = Mathf.Clamp(cameraTransform.localPosition.x - delta.x, 0f, size.x - 1280);
+			float x = Mathf.Clamp(cameraTransform.localPosition.x - delta.x, 0f, size.x - Constants.WIDE_SCREEN_WIDTH);
 			Game.current.setCameraPosition(new Vector3(x, cameraTransform.localPosition.y, cameraTransform.localPosition.z), true);
 			panned = true;
 		}

@@ -167,7 +167,7 @@ public class Gui_HOBTallyScreen : GuiWindow {
 	private void starFilled(HOBRankStar star)
 	{
 		++currentStarIndex;
-		if (currentStarIndex >= 5) //Max rank reached
+		if (currentStarIndex >= Constants.MAX_HOB_RANK) //Max rank reached
 		{
 			starFillComplete(star);
 		}

@@ -645,13 +645,13 @@ public class Game
 	public void PanRight()
 	{
 		if(currentScene != null && gameCamera != null)
-			this.setCameraPosition(new Vector3(currentScene.size.x - 1280,gameCamera.transform.localPosition.y,gameCamera.transform.localPosition.z),false);
+			this.setCameraPosition(new Vector3(currentScene.size.x - Constants.WIDE_SCREEN_WIDTH,gameCamera.transform.localPosition.y,gameCamera.transform.localPosition.z),false);
 	}
 	internal void setCameraPosition(float relativePos, bool snap)
 	{
 		if(gameCamera != null)
 		{
-			this.setCameraPosition(new Vector3((relativePos * (currentScene.size.x - 1280)),gameCamera.transform.localPosition.y,gameCamera.transform.localPosition.z), snap);
+			this.setCameraPosition(new Vector3((relativePos * (currentScene.size.x - Constants.WIDE_SCREEN_WIDTH)),gameCamera.transform.localPosition.y,gameCamera.transform.localPosition.z), snap);
 		
 		}
 	}
@@ -667,9 +667,9 @@ public class Game
 	}
 	internal float getCameraLocationIndex()
 	{
-		if(gameCamera != null && currentScene.size.x > 1280)
+		if(gameCamera != null && currentScene.size.x > Constants.WIDE_SCREEN_WIDTH)
 		{
-			return Mathf.Clamp01(gameCamera.transform.localPosition.x/(currentScene.size.x - 1280));
+			return Mathf.Clamp01(gameCamera.transform.localPosition.x/(currentScene.size.x - Constants.WIDE_SCREEN_WIDTH));
 		}
 		return 0;
 	}

@@ -43,7 +43,7 @@ public class RHogBase : GhostGameWidget
 		
 		if (size.isZero())
 
-			size = new Point2D(1280, 800);
+			size = new Point2D(Constants.WIDE_SCREEN_WIDTH, Constants.WIDE_SCREEN_HEIGHT);
 
 		/* Loading Stacks becasue they are referenced by items.
 		 * This can later be refactored into polymorphic widgets (below)
